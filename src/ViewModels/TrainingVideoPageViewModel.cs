@@ -1,0 +1,65 @@
+using PrideRel.Models;
+using PrideRel.Services.Contracts;
+using Prism.Commands;
+using Prism.Mvvm;
+using Prism.Navigation;
+using System;
+
+namespace PrideRel.ViewModels
+{
+    public class TrainingVideoPageViewModel : BindableBase, INavigationAware, INavigatedAware
+    {
+        private readonly IAgentRepository _agentRepository;
+        private readonly INavigationService _navigationService;
+        private DelegateCommand _backCommand;
+
+        public Agent Agent { get; set; }
+
+        /// <summary>
+        /// Created on first access and reused afterwards.
+        /// </summary>
+        public DelegateCommand BackCommand => _backCommand ?? (_backCommand = new DelegateCommand(ExecuteBackCommand));
+
+        public TrainingVideoPageViewModel(INavigationService navigationService,
+                                          IAgentRepository agentRepository)
+        {
+            _navigationService = navigationService;
+            _agentRepository = agentRepository;
+        }
+
+        public void OnNavigatedFrom(INavigationParameters parameters)
+        {
+        }
+
+        public async void OnNavigatedTo(INavigationParameters parameters)
+        {
+            // Exceptions from the awaited repository call are caught here, since this handler is
+            // async void.
+            try
+            {
+                if (parameters.ContainsKey("AgentId"))
+                {
+                    // ToString lets the parameter arrive as either a Guid or its string form; a
+                    // value that does not parse leaves Agent unchanged.
+                    if (Guid.TryParse(parameters["AgentId"].ToString(), out var agentId))
+                    {
+                        Agent = await _agentRepository.GetAgentByAgentId(agentId);
+                    };
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private async void ExecuteBackCommand()
+        {
+            var navigationParameter = new NavigationParameters();
+            // Passes the agent's Id under the same "AgentId" key that OnNavigatedTo reads, so the
+            // page opened by this route loads the same agent again.
+            navigationParameter.Add("AgentId", Agent.Id);
+            await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/TrainingVideoPage", navigationParameter);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PrideRel.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class Medicare360Page : ContentPage
+	{
+		public Medicare360Page ()
+		{
+			InitializeComponent ();
+            // iOS only: 30 units of top padding clear the status bar.
+            if (Device.RuntimePlatform == Device.iOS)
+            {
+                topBar.Padding = new Thickness(0, 30, 0, 0);
+                topBar.HeightRequest = 60;
+            }
+        }
+
+	}
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PrideRel.Views
+{
+	public partial class RegistrationPage : TabbedPage
+	{
+		/// <summary>
+		/// Tabs and layout come from the page markup, not code.
+		/// </summary>
+		public RegistrationPage()
+		{
+			// Must run first; it builds the tabs declared in markup.
+			InitializeComponent();
+		}
+	}
+}
