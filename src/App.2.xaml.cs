@@ -12,7 +12,6 @@ using PrideRel.Util;
 
 namespace PrideRel
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : PrismApplication
     {
         /* 
@@ -21,38 +20,6 @@ namespace PrideRel
          * App(IPlatformInitializer initializer = null) cannot be handled by the Activator.
          */
         public App() : this(null) { }
-
-        public App(IPlatformInitializer initializer) : base(initializer) { }
-
-        protected override void OnInitialized()
-        {
-            // This loads the resources from App.xaml, so it must run before any page or this frame
-            // looks up a colour key.
-            InitializeComponent();
-
-            // The leading slash navigates absolutely and replaces the whole navigation stack with
-            // MainTabbedPage.
-            if (Util.LocalSettings.GetUserToken() != null)
-                NavigationService.NavigateAsync("/MainTabbedPage");
-            else NavigationService.NavigateAsync("/MainTabbedPage");
-
-        }
-
-        protected override void RegisterTypes(IContainerRegistry containerRegistry)
-        {
-            // register views
-            containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
-            // This key must match the navigation URIs used in OnInitialized.
-            containerRegistry.RegisterForNavigation<MainTabbedPage>("MainTabbedPage");
-
-            // register services
-            containerRegistry.Register(typeof(Services.Contracts.IGoogleVisionService), typeof(Services.GoogleVisionService));
-
-            containerRegistry.Register<Network.Contracts.IRestService, Network.RestService>();
-            containerRegistry.Register<Network.Contracts.IIxnezoSolApiService, Network.IxnezoSolApiService>();
-            containerRegistry.Register<Services.Contracts.IAuthService, Services.AuthService>();
-            containerRegistry.Register<Services.Contracts.IConfigurationService, Services.ConfigurationService>();
-        }
 
         // Page frame: spacer bar on top, page content in the middle, version and copyright footer at the bottom.
         private object CreatePageTemplateContent()

@@ -9,26 +9,14 @@ using PrideRel.Views;
 
 namespace PrideRel
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : PrismApplication
     {        
-        /// <summary>
-        /// Chains to the initializer overload with null, so no platform-specific registrations are
-        /// applied.
-        /// </summary>
-        public App() : this(null) { }
-
-        public App(IPlatformInitializer initializer) : base(initializer) { }
-
-        protected override void RegisterTypes(IContainerRegistry containerRegistry)
-        {
-        }
-
         protected override void OnStart()
         {
             // The login page is wrapped in a NavigationPage so later pages can be pushed onto its
-            // stack.
-            MainPage = new NavigationPage(new Views.LoginPage());            
+            // stack; a page that Prism's start already navigated to stays.
+            if (MainPage == null)
+                MainPage = new NavigationPage(new Views.LoginPage());            
         }
 
         protected override void OnSleep()

@@ -60,6 +60,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<Medicare360Page, Medicare360PageViewModel>();
             containerRegistry.RegisterForNavigation<EasyAccessPage, EasyAccessPageViewModel>();
             containerRegistry.RegisterForNavigation<NewAccessClients, NewAccessClientsViewModel>();                   
+            containerRegistry.RegisterForNavigation<FNAPreviewMenuPage, FNAPreviewMenuPageViewModel>();
+            containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
+            containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
+
+            containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
         }
 
         /// <summary>

@@ -190,5 +190,35 @@ namespace PrideRel
 			resources.Add("AXASOL_HeaderTemplate_LoggedIn", __template2);
 			((Application)this).Resources = resources;
 		}
+
+		private void __InitComponentRuntime()
+		{
+			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(App));
+		}
+
+		// Each header template builds one of the page frames that the App pieces define.
+		private sealed class __LoadTemplate__AXASOL_HeaderTemplate_Anonymous
+		{
+			internal object[] parentValues;
+			internal App root;
+
+			internal object LoadDataTemplate() => root.CreatePageTemplateContent();
+		}
+
+		private sealed class __LoadTemplate__AXASOL_HeaderTemplate_Lite
+		{
+			internal object[] parentValues;
+			internal App root;
+
+			internal object LoadDataTemplate() => LoadPageTemplateContent();
+		}
+
+		private sealed class __LoadTemplate__AXASOL_HeaderTemplate_LoggedIn
+		{
+			internal object[] parentValues;
+			internal App root;
+
+			internal object LoadDataTemplate() => root.LoadPageTemplate();
+		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using PrideRel.Constants;
-using PrideRel.Core.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Prism.Navigation;

@@ -1,0 +1,8 @@
+using Prism.Mvvm;
+
+namespace PrideRel.ViewModels
+{
+    public class SettingsPageViewModel : BindableBase
+    {
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for Prism (Prism.Forms), written from the app's calls: base class for view models that
+// raise PropertyChanged when a property's value changes.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Prism.Mvvm
+{
+    public abstract class BindableBase : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(storage, value))
+                return false;
+            storage = value;
+            RaisePropertyChanged(propertyName);
+            return true;
+        }
+
+        protected virtual bool SetProperty<T>(ref T storage, T value, Action onChanged, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref storage, value, propertyName))
+                return false;
+            onChanged?.Invoke();
+            return true;
+        }
+
+        protected void RaisePropertyChanged([CallerMemberName] string propertyName = null) =>
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+
+        protected virtual void OnPropertyChanged(PropertyChangedEventArgs args) =>
+            PropertyChanged?.Invoke(this, args);
+    }
+}

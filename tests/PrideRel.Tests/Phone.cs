@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using PrideRel.Host;
+using PrideRel.Platform;
+using Prism.Ioc;
+using Prism.Navigation;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PrideRel.Tests
+{
+    /// <summary>The app started by the host in a fresh data folder, driven through the console screen.</summary>
+    public sealed class Phone : IDisposable
+    {
+        public Phone()
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "PrideRelTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataFolder);
+            App = Program.Start(DataFolder);
+        }
+
+        public string DataFolder { get; }
+
+        public App App { get; }
+
+        public Xamarin.Forms.Page Top => NavigationService.TopPage();
+
+        /// <summary>Runs console commands, one a line, and gives back what the screen printed.</summary>
+        public string Run(params string[] lines)
+        {
+            var output = new StringWriter();
+            new ConsoleScreen(App, new StringReader(string.Join("\n", lines)), output).Run();
+            return output.ToString();
+        }
+
+        /// <summary>Navigates with the app's own navigation service, then lets the main thread settle.</summary>
+        public INavigationResult Navigate(string route)
+        {
+            ConsolePlatform.RunUntilIdle();
+            var navigation = App.Container.Resolve<INavigationService>().NavigateAsync(route);
+            ConsolePlatform.RunUntilIdle();
+            return navigation.Result;
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System.IO;
+using PrideRel.Constants;
+using PrideRel.Core.Utils;
+using PrideRel.ViewModels;
+using PrideRel.Views;
+using Prism.Ioc;
+using Xunit;
+
+namespace PrideRel.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void StartShowsLoadingThenLoginWhenNotLoggedIn()
+        {
+            using var phone = new Phone();
+            var output = phone.Run("quit");
+
+            Assert.Contains("== Loading ==", output);
+            Assert.IsType<LoginPage>(phone.Top);
+            Assert.IsType<LoginPageViewModel>(phone.Top.BindingContext);
+            Assert.Contains("[1]", output);
+        }
+
+        [Fact]
+        public void SettingsLogOutClearsOnlyOnClearAndExit()
+        {
+            using var phone = new Phone();
+            AppSettings.IsLoggedIn = true;
+            AppSettings.LastFullSyncZp = "2026-12-01T10:00:00+01:00";
+            var parameters = new PrideRel.Host.HostInitializer(phone.DataFolder);
+            File.WriteAllText(parameters.FilePath, "db");
+            Assert.True(phone.Navigate("/NavigationPage/SettingsPage").Success);
+
+            var output = phone.Run("tap 2", "Cancel");
+            Assert.IsType<SettingsPage>(phone.Top);
+            Assert.True(AppSettings.IsLoggedIn);
+            Assert.Contains("Clear & Exit", output);
+
+            phone.Run("tap 2", "Clear & Exit");
+            Assert.IsType<LoginPage>(phone.Top);
+            Assert.False(AppSettings.IsLoggedIn);
+            Assert.Equal(ValueConstants.DB_ZERO_PLUS_DATE, AppSettings.LastFullSyncZp);
+            Assert.False(File.Exists(parameters.FilePath));
+        }
+
+        [Fact]
+        public void ModulesPageSendsAUserWhoIsNotLoggedInToLogin()
+        {
+            using var phone = new Phone();
+            PrideRel.Platform.ConsolePlatform.RunUntilIdle();
+            phone.App.Container.Resolve<Prism.Navigation.INavigationService>().NavigateAsync("NavigationPage/ModulesPage");
+            Assert.IsType<ModulesPage>(phone.Top);
+
+            var output = phone.Run("quit");
+            Assert.IsType<LoginPage>(phone.Top);
+            Assert.Contains("== Modules ==", output);
+        }
+
+        [Fact]
+        public void EveryRegisteredPageOpensWithItsViewModel()
+        {
+            using var phone = new Phone();
+            AppSettings.IsLoggedIn = true;
+            foreach (var name in new[] { "SplashScreen", "LoadingPage", "LoginPage", "SoftwareMainPage", "SettingsPage", "NotificationsPage",
+                "ModulesPage", "AboutPage", "ContactUsPage", "HelpPage", "TermsPage", "ClaimsPage", "ClaimsMenuPage", "FNAGenerationPage",
+                "FNAPreviewPage", "PanelSelectionPage", "BenefitsCalculatorPage", "HomeProtect360Page", "Travelcare360Page", "Medicare360Page",
+                "EasyAccessPage", "NewAccessClients", "FNAPreviewMenuPage", "UnknownModulePage", "MainPage" })
+            {
+                Assert.True(phone.Navigate("NavigationPage/" + name).Success, name);
+                Assert.Equal(name, phone.Top.GetType().Name);
+                Assert.Equal(name + "ViewModel", phone.Top.BindingContext.GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void ConsoleTypesIntoEntriesAndTapsTheShowPasswordBox()
+        {
+            using var phone = new Phone();
+            var output = phone.Run("type 2 agent007", "tap 4");
+            var viewModel = (LoginPageViewModel)phone.Top.BindingContext;
+            Assert.Equal("agent007", viewModel.UserName);
+            Assert.Contains("agent007", output);
+            Assert.False(viewModel.IsPassword);
+
+            phone.Run("tap 4");
+            Assert.True(viewModel.IsPassword);
+        }
+    }
+}
