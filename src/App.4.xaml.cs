@@ -2,6 +2,11 @@ using PrideRel.Constants;
 using PrideRel.Core.Services;
 using PrideRel.Core.Utils;
 using PrideRel.Extensions;
+using PrideRel.Services.Concretes;
+using PrideRel.Services.Concretes.Managers;
+using PrideRel.Services.Concretes.Repositories;
+using PrideRel.Services.Contracts;
+using PrideRel.Services.Media;
 using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism;
@@ -63,8 +68,23 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<FNAPreviewMenuPage, FNAPreviewMenuPageViewModel>();
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
+            containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
+            containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();
+            containerRegistry.Register<IAgentRepository, AgentRepository>();
+            containerRegistry.Register<IUserManager, AgentRepository>();
+            containerRegistry.Register<IProspectRepository, ProspectRepository>();
+            containerRegistry.Register<IProductPlansRepository, ProductPlansRepository>();
+            containerRegistry.Register<IMotorProductRepository, MotorProductRepository>();
+            containerRegistry.Register<IMotorRidersRepository, MotorRidersRepository>();
+            containerRegistry.Register<IMotorDocumentRepository, MotorDocumentRepository>();
+            containerRegistry.Register<ICountryRepository, CountryRepository>();
+            containerRegistry.Register<IGenBizBranchRepository, GenBizBranchRepository>();
+            containerRegistry.Register<ITravelProductRepository, TravelProductRepository>();
+            containerRegistry.Register<ICalculatorService, CalculatorService>();
+            containerRegistry.Register<IMediaService, MediaService>();
+            containerRegistry.Register<IMediaManager, MediaService>();
         }
 
         /// <summary>

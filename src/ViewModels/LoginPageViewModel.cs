@@ -1,3 +1,8 @@
+using System;
+using PrideRel.Core.Utils;
+using PrideRel.Models;
+using PrideRel.Services.Concretes.Managers;
+using PrideRel.Services.Contracts;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -7,13 +12,18 @@ namespace PrideRel.ViewModels
     public class LoginPageViewModel : BindableBase, INavigationAware
     {
         private readonly INavigationService _navigationService;
+        private readonly Logical _logical;
+        private readonly IAgentRepository _agentRepository;
         private string _title = "Login";
         private string _userName;
         private string _password;
         private bool _isPassword = true;
         private bool _isChecked;
         private bool _isBusy;
+        private string _errorMessage;
+        private bool _hasError;
         private DelegateCommand _checkedCommand;
+        private DelegateCommand _loginCommand;
 
         public string Title
         {
@@ -51,14 +61,31 @@ namespace PrideRel.ViewModels
             set => SetProperty(ref _isBusy, value);
         }
 
+        /// <summary>The back office's refusal, shown in the page's error label.</summary>
+        public string ErrorMessage
+        {
+            get => _errorMessage;
+            set => SetProperty(ref _errorMessage, value);
+        }
+
+        public bool HasError
+        {
+            get => _hasError;
+            set => SetProperty(ref _hasError, value);
+        }
+
+        public DelegateCommand LoginCommand => _loginCommand ?? (_loginCommand = new DelegateCommand(ExecuteLoginCommand));
+
         /// <summary>
         /// The show-password check box: a checked box shows the password in plain text.
         /// </summary>
         public DelegateCommand CheckedCommand => _checkedCommand ?? (_checkedCommand = new DelegateCommand(ExecuteCheckedCommand));
 
-        public LoginPageViewModel(INavigationService navigationService)
+        public LoginPageViewModel(INavigationService navigationService, Logical logical, IAgentRepository agentRepository)
         {
             _navigationService = navigationService;
+            _logical = logical;
+            _agentRepository = agentRepository;
         }
 
         public void OnNavigatedFrom(INavigationParameters parameters)
@@ -67,6 +94,45 @@ namespace PrideRel.ViewModels
 
         public void OnNavigatedTo(INavigationParameters parameters)
         {
+        }
+
+        /// <summary>
+        /// Signs the agent in, keeps the agent and its tokens on the device, records the auth token
+        /// with the back office and opens the welcome page. A refusal stores nothing.
+        /// </summary>
+        private async void ExecuteLoginCommand()
+        {
+            if (IsBusy)
+                return;
+            IsBusy = true;
+            try
+            {
+                var response = await _logical.AgentSignIn(new AgentSignInRequest { UserName = UserName, Password = Password });
+                if (response?.IsSuccessful != true || response.Agent == null)
+                {
+                    ErrorMessage = response?.Message;
+                    HasError = true;
+                    return;
+                }
+                HasError = false;
+                var agent = response.Agent;
+                await _agentRepository.SaveAsync(agent);
+                await _logical.InsertAgentAuthTokenIntoDB(new AgentAuth { AgentCode = agent.AgentCode, AuthToken = agent.AgentAuthToken });
+                AppSettings.IsLoggedIn = true;
+
+                var navigationParameter = new NavigationParameters();
+                navigationParameter.Add("AgentId", agent.Id);
+                await _navigationService.NavigateAsync("/NavigationPage/AgentWelcomePage", navigationParameter);
+            }
+            catch (Exception ex)
+            {
+                ErrorMessage = ex.Message;
+                HasError = true;
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private void ExecuteCheckedCommand()

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Prism.Mvvm;
 using static PrideRel.Models.AgentBookingCaseMailRequest;
-using static PrideRel.Models.CustomerOnboardingCreateCase;
+using PrideRel.Models.CustomerOnboardingCreateCase;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using PrideRel.Helpers;

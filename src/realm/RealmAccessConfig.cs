@@ -1,4 +1,4 @@
-using System.IO;
+using System.Linq;
 using PrideRel.Services.Contracts;
 using Prism.Ioc;
 using Prism.Unity;
@@ -9,14 +9,15 @@ namespace PrideRel.realm
     public static class RealmAccessConfig
     {
         /// <summary>
-        /// Deletes the local database file.
+        /// Drops every table of the local database and creates it again empty.
         /// </summary>
         public static void DropTestDatabase()
         {
-            var parameters = ((PrismApplication)Application.Current).Container.Resolve<IDBConnectionParameters>();
-            if (File.Exists(parameters.FilePath))
+            var connection = ((PrismApplication)Application.Current).Container.Resolve<IRepositoryManager>().Connection;
+            foreach (var mapping in connection.TableMappings.ToList())
             {
-                File.Delete(parameters.FilePath);
+                connection.DropTableAsync(mapping).Wait();
+                connection.CreateTableAsync(mapping.MappedType).Wait();
             }
         }
     }

@@ -13,10 +13,14 @@ namespace PrideRel.Tests
     /// <summary>The app started by the host in a fresh data folder, driven through the console screen.</summary>
     public sealed class Phone : IDisposable
     {
-        public Phone()
+        private readonly bool _keepData;
+
+        /// <summary>Starts in <paramref name="dataFolder"/>, else in a new one that is deleted afterwards unless <paramref name="keepData"/>.</summary>
+        public Phone(string dataFolder = null, bool keepData = false)
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "PrideRelTests", Guid.NewGuid().ToString("N"));
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "PrideRelTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
+            _keepData = keepData;
             App = Program.Start(DataFolder);
         }
 
@@ -45,7 +49,8 @@ namespace PrideRel.Tests
 
         public void Dispose()
         {
-            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+            if (!_keepData)
+                try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }
     }
 }

@@ -1,4 +1,5 @@
-using System.IO;
+using PrideRel.Models;
+using PrideRel.Services.Contracts;
 using PrideRel.Constants;
 using PrideRel.Core.Utils;
 using PrideRel.ViewModels;
@@ -28,9 +29,9 @@ namespace PrideRel.Tests
             using var phone = new Phone();
             AppSettings.IsLoggedIn = true;
             AppSettings.LastFullSyncZp = "2026-12-01T10:00:00+01:00";
-            var parameters = new PrideRel.Host.HostInitializer(phone.DataFolder);
-            File.WriteAllText(parameters.FilePath, "db");
             Assert.True(phone.Navigate("/NavigationPage/SettingsPage").Success);
+            var agents = phone.App.Container.Resolve<IAgentRepository>();
+            agents.SaveAsync(new Agent { AgentCode = "AG1001" }).Wait();
 
             var output = phone.Run("tap 2", "Cancel");
             Assert.IsType<SettingsPage>(phone.Top);
@@ -41,7 +42,7 @@ namespace PrideRel.Tests
             Assert.IsType<LoginPage>(phone.Top);
             Assert.False(AppSettings.IsLoggedIn);
             Assert.Equal(ValueConstants.DB_ZERO_PLUS_DATE, AppSettings.LastFullSyncZp);
-            Assert.False(File.Exists(parameters.FilePath));
+            Assert.Empty(agents.GetAgents().Result);
         }
 
         [Fact]
@@ -61,15 +62,18 @@ namespace PrideRel.Tests
         public void EveryRegisteredPageOpensWithItsViewModel()
         {
             using var phone = new Phone();
-            AppSettings.IsLoggedIn = true;
+            PrideRel.Platform.ConsolePlatform.RunUntilIdle();
+            var navigationService = phone.App.Container.Resolve<Prism.Navigation.INavigationService>();
             foreach (var name in new[] { "SplashScreen", "LoadingPage", "LoginPage", "SoftwareMainPage", "SettingsPage", "NotificationsPage",
                 "ModulesPage", "AboutPage", "ContactUsPage", "HelpPage", "TermsPage", "ClaimsPage", "ClaimsMenuPage", "FNAGenerationPage",
                 "FNAPreviewPage", "PanelSelectionPage", "BenefitsCalculatorPage", "HomeProtect360Page", "Travelcare360Page", "Medicare360Page",
-                "EasyAccessPage", "NewAccessClients", "FNAPreviewMenuPage", "UnknownModulePage", "MainPage" })
+                "EasyAccessPage", "NewAccessClients", "FNAPreviewMenuPage", "UnknownModulePage", "MainPage", "AgentWelcomePage" })
             {
-                Assert.True(phone.Navigate("NavigationPage/" + name).Success, name);
+                var navigation = navigationService.NavigateAsync("NavigationPage/" + name);
                 Assert.Equal(name, phone.Top.GetType().Name);
                 Assert.Equal(name + "ViewModel", phone.Top.BindingContext.GetType().Name);
+                PrideRel.Platform.ConsolePlatform.RunUntilIdle();
+                Assert.True(navigation.Result.Success, name);
             }
         }
 

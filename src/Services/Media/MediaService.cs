@@ -8,7 +8,7 @@ using Xamarin.Forms.Internals;
 
 namespace PrideRel.Services.Media
 {
-    public class MediaService : IMediaService
+    public class MediaService : IMediaService, Contracts.IMediaManager
     {
         #region Field(s)
 

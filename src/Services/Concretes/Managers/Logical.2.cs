@@ -1,3 +1,4 @@
+using PrideRel.Helpers.Logic;
 using PrideRel.Models;
 using PrideRel.Services.Contracts;
 using Newtonsoft.Json;

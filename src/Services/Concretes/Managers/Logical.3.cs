@@ -1,3 +1,4 @@
+using PrideRel.Helpers.Logic;
 using PrideRel.Models;
 using Newtonsoft.Json;
 using System;
@@ -380,7 +381,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string regUrl = "https://errand-service.example/erranders/register";
+                string regUrl = Helpers.BackOfficeSettings.BaseAddress + "/erranders/register";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer);
@@ -412,7 +413,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string regUrl = "https://errand-service.example/seekers/register";
+                string regUrl = Helpers.BackOfficeSettings.BaseAddress + "/seekers/register";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer);
@@ -445,7 +446,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string logInUrl = "https://errand-service.example/erranders/login";
+                string logInUrl = Helpers.BackOfficeSettings.BaseAddress + "/erranders/login";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer); ;
@@ -478,7 +479,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string logInUrl = "https://errand-service.example/seekers/login";
+                string logInUrl = Helpers.BackOfficeSettings.BaseAddress + "/seekers/login";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer);
@@ -511,7 +512,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string logInUrl = "https://errand-service.example/seekers/";
+                string logInUrl = Helpers.BackOfficeSettings.BaseAddress + "/seekers/";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 // No Authorization header is set on this client, unlike the register and login
@@ -546,7 +547,7 @@ namespace PrideRel.Services.Concretes.Managers
             try
             {
                 HttpClient clientHelper = new HttpClient();
-                string logInUrl = "https://errand-service.example/erranders/";
+                string logInUrl = Helpers.BackOfficeSettings.BaseAddress + "/erranders/";
                 var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 // As in UpdateSeeker, no bearer header is sent and the email address is appended

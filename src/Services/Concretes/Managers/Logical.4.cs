@@ -834,5 +834,137 @@ namespace PrideRel.Services.Concretes.Managers
 
             return verifyPayStackPaymentResponse;
         }
+            /// <summary>
+        /// Signs an agent in with user name and password. A refusal comes back in the same
+        /// response type with IsSuccessful false and the back office's message.
+        /// </summary>
+        public async Task<AgentSignInResponse> AgentSignIn(AgentSignInRequest request)
+        {
+            var Response = new AgentSignInResponse();
+
+            try
+            {
+                var clientHelper = new HttpClient();
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                // No bearer header: signing in is what gives the agent a token.
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.AgentSignIn, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AgentSignInResponse>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AgentSignInResponse>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        public async Task<QuoteIdDto> GetQuoteAsync(QuoteIdDto request)
+        {
+            var Response = new QuoteIdDto();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(10.00)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.GetQuote, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<QuoteIdDto>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<QuoteIdDto>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+
+            return Response;
+        }
+
+        public async Task<bool> QuoteIdMailAsync(QuoteIdMailRequest request)
+        {
+            var MailSent = false;
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(10.00)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.QuoteIdMail, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    MailSent = JsonConvert.DeserializeObject<bool>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    MailSent = JsonConvert.DeserializeObject<bool>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+
+            return MailSent;
+        }
+
+        public async Task<List<AdvisorDetailsDto>> GetTeamManagersDetailsByAgentcode(string AgentCode)
+        {
+            List<AdvisorDetailsDto> TeamManagers = new List<AdvisorDetailsDto>();
+            try
+            {
+                HttpClient clientHelper = new HttpClient();
+                clientHelper.Timeout = TimeSpan.FromMinutes(5);
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.GetAsync(IxnezoSolUrls.GetTeamManagersDetails + AgentCode);
+                if (response.IsSuccessStatusCode)
+                {
+                    var res = response.Content.ReadAsStringAsync().Result;
+                    TeamManagers = JsonConvert.DeserializeObject<List<AdvisorDetailsDto>>(res);
+                }
+                else
+                {
+                    var res = response.Content.ReadAsStringAsync().Result;
+                    TeamManagers = JsonConvert.DeserializeObject<List<AdvisorDetailsDto>>(res);
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.Message.ToString();
+            }
+            return TeamManagers;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using PrideRel.Helpers.Logic;
 using PrideRel.Models;
 using PrideRel.Models.CustomerOnboardingCreateCase;
 using PrideRel.Services.Contracts;

@@ -19,6 +19,8 @@ namespace PrideRel.Services.Concretes.Managers
 
         public bool IsInitialized { get; private set; }
 
+        public SQLiteAsyncConnection Connection => _connection;
+
         public RepositoryManager(IDBConnectionParameters dbConnectionParameters)
         {
             _dbConnectionParameters = dbConnectionParameters;

@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class BearerTokenResponse
+    {
+        public string AccessToken { get; set; }
+    }
+}

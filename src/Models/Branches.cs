@@ -1,0 +1,11 @@
+using SQLite;
+using System;
+
+namespace PrideRel.Models
+{
+    public class Branches
+    {
+        [PrimaryKey]
+        public Guid Id { get; set; }
+    }
+}

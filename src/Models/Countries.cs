@@ -1,0 +1,13 @@
+using SQLite;
+using System;
+
+namespace PrideRel.Models
+{
+    public class Countries
+    {
+        [PrimaryKey]
+        public Guid Id { get; set; }
+
+        public string CountryCode { get; set; }
+    }
+}

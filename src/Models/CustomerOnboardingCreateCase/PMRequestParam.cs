@@ -1,0 +1,6 @@
+namespace PrideRel.Models.CustomerOnboardingCreateCase
+{
+    public class PMRequestParam
+    {
+    }
+}

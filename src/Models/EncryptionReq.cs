@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class EncryptionReq
+    {
+        public string encryptedDetails { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class Errander
+    {
+        public string EmailAddress { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class PayStackPaymentResponse
+    {
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrideRel.Models
+{
+    public class PaymentDetails
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using SQLite;
+using System;
+
+namespace PrideRel.Models
+{
+    public class ProductPlan
+    {
+        [PrimaryKey]
+        public Guid Id { get; set; }
+    }
+}

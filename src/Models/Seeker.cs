@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class Seeker
+    {
+        public string EmailAddress { get; set; }
+    }
+}

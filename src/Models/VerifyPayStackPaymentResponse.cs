@@ -1,0 +1,7 @@
+namespace PrideRel.Models
+{
+    public class VerifyPayStackPaymentResponse
+    {
+        public string Message { get; set; }
+    }
+}
