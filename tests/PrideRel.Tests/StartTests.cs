@@ -50,10 +50,14 @@ namespace PrideRel.Tests
         {
             using var phone = new Phone();
             PrideRel.Platform.ConsolePlatform.RunUntilIdle();
+            Assert.False(AppSettings.IsLoggedIn);
             phone.App.Container.Resolve<Prism.Navigation.INavigationService>().NavigateAsync("NavigationPage/ModulesPage");
             Assert.IsType<ModulesPage>(phone.Top);
 
             var output = phone.Run("quit");
+            // The delay runs off the main thread, so a slow machine may need another turn.
+            for (var turn = 0; turn < 5 && !(phone.Top is LoginPage); turn++)
+                PrideRel.Platform.ConsolePlatform.RunUntilIdle();
             Assert.IsType<LoginPage>(phone.Top);
             Assert.Contains("== Modules ==", output);
         }
