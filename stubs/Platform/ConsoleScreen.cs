@@ -182,7 +182,6 @@ namespace PrideRel.Platform
             switch (element)
             {
                 case ListView list: Rows(list); return;
-                case ItemsView items: Rows(items); return;
                 case View _ when tapper != null: Use(view, "tap: " + TextIn(view), () => tapper.SendTapped(view)); return;
                 case Label label:
                     var text = label.Text ?? label.FormattedText?.ToString();
@@ -192,7 +191,6 @@ namespace PrideRel.Platform
                 case SearchBar search: Use(search, $"search {search.Placeholder}: {search.Text}"); return;
                 case InputView input: Use(input, $"{input.Placeholder}: {input.Text}"); return;
                 case Button button: Use(button, $"({button.Text})", button.SendClicked); return;
-                case ImageButton image: Use(image, $"(image: {Source(image.Source)})", ((IButtonController)image).SendClicked); return;
                 case Picker picker:
                     Use(picker, $"{picker.Title}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "")}");
                     Out.WriteLine("    options: " + string.Join(" | ", picker.Items));
@@ -223,44 +221,19 @@ namespace PrideRel.Platform
         {
             Walk(list.Header as View);
             var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            if (list.IsGroupingEnabled)
-                for (int g = 0; g < cells.Count; g++)
-                {
-                    var group = cells.GetGroup(g);
-                    if (group.HeaderContent != null) Out.WriteLine("-- " + CellText(group.HeaderContent));
-                    for (int i = 0; i < group.Count; i++) Row(list, group[i], g, i);
-                }
-            else
-                for (int i = 0; i < cells.Count; i++) Row(list, cells[i], -1, i);
+            for (int i = 0; i < cells.Count; i++) Row(list, cells[i], i);
             Walk(list.Footer as View);
         }
 
-        void Row(ListView list, Cell cell, int group, int index)
+        void Row(ListView list, Cell cell, int index)
         {
             var content = (cell as ViewCell)?.View;
             var tapper = Tapper(content);
             Use(list, "row: " + CellText(cell), () =>
             {
                 if (tapper.Gesture != null) tapper.Gesture.SendTapped(tapper.View);
-                else if (group >= 0) list.NotifyRowTapped(group, index, cell);
                 else list.NotifyRowTapped(index, cell);
             });
-        }
-
-        void Rows(ItemsView items)
-        {
-            foreach (var item in items.ItemsSource ?? new object[0])
-            {
-                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
-                var content = template?.CreateContent() as View;
-                if (content != null) { content.BindingContext = item; content.Parent = items; }
-                var tapper = Tapper(content);
-                Use(items, "row: " + (content != null ? TextIn(content) : item?.ToString()), () =>
-                {
-                    if (items is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None) selectable.SelectedItem = item;
-                    else tapper.Gesture?.SendTapped(tapper.View);
-                });
-            }
         }
 
         static (TapGestureRecognizer Gesture, View View) Tapper(Element element)
@@ -312,13 +285,12 @@ namespace PrideRel.Platform
             }
         }
 
-        // ---- dialogs: alerts, action sheets, prompts and paths are answered by the next line ----
+        // ---- dialogs: alerts, action sheets and paths are answered by the next line ----
 
         internal static void SubscribeToDialogs()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(DialogSubscriber, Page.AlertSignalName, OnAlert);
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(DialogSubscriber, Page.ActionSheetSignalName, OnActionSheet);
-            MessagingCenter.Subscribe<Page, PromptArguments>(DialogSubscriber, Page.PromptSignalName, OnPrompt);
         }
 
         static void OnAlert(Page sender, AlertArguments alert)
@@ -333,12 +305,6 @@ namespace PrideRel.Platform
             var buttons = (sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => b != null).ToList();
             var answer = ConsolePlatform.Screen?.Ask($"!! choose: {sheet.Title}\n   buttons: {string.Join(" | ", buttons)}")?.Trim();
             sheet.SetResult(buttons.FirstOrDefault(b => string.Equals(b, answer, StringComparison.OrdinalIgnoreCase)) ?? answer ?? sheet.Cancel);
-        }
-
-        static void OnPrompt(Page sender, PromptArguments prompt)
-        {
-            var answer = ConsolePlatform.Screen?.Ask($"!! prompt: {prompt.Title}{Line(prompt.Message)}\n   (type the answer; an empty line is {prompt.Cancel})");
-            prompt.SetResult(string.IsNullOrEmpty(answer) ? null : answer);
         }
 
         static string Line(string text) => string.IsNullOrEmpty(text) ? "" : "\n" + text;

@@ -6,7 +6,6 @@ namespace Prism.Ioc
 {
     public interface IContainerRegistry
     {
-        void Register(Type from, Type to);
         void Register<TFrom, TTo>() where TTo : TFrom;
         void RegisterInstance<T>(T instance);
         void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
@@ -21,7 +20,6 @@ namespace Prism.Ioc
     public interface IContainerProvider
     {
         object Resolve(Type type);
-        object Resolve(Type type, string name);
     }
 
     public static class ContainerProviderExtensions

@@ -1,6 +1,5 @@
 // Stand-in for Prism (Prism.Forms), written from the app's calls: base class for view models that
 // raise PropertyChanged when a property's value changes.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -16,22 +15,8 @@ namespace Prism.Mvvm
             if (EqualityComparer<T>.Default.Equals(storage, value))
                 return false;
             storage = value;
-            RaisePropertyChanged(propertyName);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             return true;
         }
-
-        protected virtual bool SetProperty<T>(ref T storage, T value, Action onChanged, [CallerMemberName] string propertyName = null)
-        {
-            if (!SetProperty(ref storage, value, propertyName))
-                return false;
-            onChanged?.Invoke();
-            return true;
-        }
-
-        protected void RaisePropertyChanged([CallerMemberName] string propertyName = null) =>
-            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
-
-        protected virtual void OnPropertyChanged(PropertyChangedEventArgs args) =>
-            PropertyChanged?.Invoke(this, args);
     }
 }

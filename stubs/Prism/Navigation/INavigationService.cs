@@ -20,7 +20,6 @@ namespace Prism.Navigation
 
     public interface INavigationParameters : IEnumerable<KeyValuePair<string, object>>
     {
-        int Count { get; }
         object this[string key] { get; }
         void Add(string key, object value);
         bool ContainsKey(string key);

@@ -23,8 +23,6 @@ namespace Prism.Navigation
             }
         }
 
-        public int Count => _entries.Count;
-
         /// <summary>The value stored under <paramref name="key"/>, or null when there is none.</summary>
         public object this[string key]
         {

@@ -27,8 +27,6 @@ namespace Prism.Unity
 
         internal IUnityContainer Instance { get; }
 
-        public void Register(Type from, Type to) => Instance.RegisterType(from, to);
-
         public void Register<TFrom, TTo>() where TTo : TFrom => Instance.RegisterType<TFrom, TTo>();
 
         public void RegisterInstance<T>(T instance) => Instance.RegisterInstance(instance);
@@ -52,8 +50,6 @@ namespace Prism.Unity
         }
 
         public object Resolve(Type type) => Instance.Resolve(type);
-
-        public object Resolve(Type type, string name) => Instance.Resolve(type, name);
 
         /// <summary>Resolves a type, giving every INavigationService it asks for the one passed.</summary>
         internal object Resolve(Type type, string name, INavigationService navigationService) =>
