@@ -40,9 +40,7 @@ namespace Prism.Mvvm
             var name = viewType.FullName;
             if (name == null || !name.Contains(".Views."))
                 return null;
-            name = name.Replace(".Views.", ".ViewModels.");
-            return viewType.Assembly.GetType(name + "ViewModel")
-                ?? (name.EndsWith("View") ? viewType.Assembly.GetType(name + "Model") : null);
+            return viewType.Assembly.GetType(name.Replace(".Views.", ".ViewModels.") + "ViewModel");
         }
     }
 }
