@@ -10,11 +10,11 @@ namespace PrideRel.BackOffice
     public class AgentCredentialsRequest { public string AgentCode { get; set; } public string Password { get; set; } }
     public class AgentAuthRequest { public string AgentCode { get; set; } public string AuthToken { get; set; } }
 
-    public static class BackOfficeServer
+    public static partial class BackOfficeServer
     {
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { PropertyNamingPolicy = null, PropertyNameCaseInsensitive = true };
 
-        public static WebApplication Start(string url, string dataFile)
+        public static WebApplication Start(string url, string dataFile, string outbox = null)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.UseUrls(url);
@@ -24,7 +24,7 @@ namespace PrideRel.BackOffice
                 o.SerializerOptions.PropertyNamingPolicy = null;
                 o.SerializerOptions.PropertyNameCaseInsensitive = true;
             });
-            builder.Services.AddSingleton(BackOfficeState.Load(dataFile, Json));
+            builder.Services.AddSingleton(BackOfficeState.Load(dataFile, Json, outbox ?? Environment.GetEnvironmentVariable("PRIDEREL_OUTBOX") ?? Path.Combine(AppContext.BaseDirectory, "outbox")));
 
             var app = builder.Build();
             app.Use(async (ctx, next) =>
@@ -108,7 +108,7 @@ namespace PrideRel.BackOffice
         }
 
         // Reads a JSON body; an empty or malformed body reads as an empty request.
-        static async Task<T> Read<T>(HttpRequest req) where T : new()
+        internal static async Task<T> Read<T>(HttpRequest req) where T : new()
         {
             try { return await JsonSerializer.DeserializeAsync<T>(req.Body, Json) ?? new T(); }
             catch (JsonException) { return new T(); }

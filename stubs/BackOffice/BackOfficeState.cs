@@ -1,6 +1,7 @@
 // Stand-in for the insurer's back office (not served here): what it holds in memory — the agents
 // read from the data file, the access tokens and encrypted-details handles it has issued (each
-// mapped to an agent code) and the auth tokens the app has recorded for an agent.
+// mapped to an agent code), the auth tokens the app has recorded for an agent, the payment
+// references marked paid, and the outbox folder that mails are written to.
 using System.Security.Cryptography;
 using System.Text.Json;
 
@@ -18,28 +19,57 @@ namespace PrideRel.BackOffice
         public string Location { get; set; }
     }
 
-    public class BackOfficeData
+    public partial class BackOfficeData
     {
         public List<AgentRecord> Agents { get; set; } = new List<AgentRecord>();
     }
 
-    public class BackOfficeState
+    public partial class BackOfficeState
     {
         readonly object _gate = new object();
         readonly List<AgentRecord> _agents;
         readonly Dictionary<string, string> _accessTokens = new Dictionary<string, string>();   // token -> agent code
         readonly Dictionary<string, string> _handles = new Dictionary<string, string>();        // handle -> agent code
         readonly HashSet<(string AgentCode, string Token)> _recorded = new HashSet<(string, string)>();
+        readonly HashSet<string> _paid = new HashSet<string>();
+        int _mails;
 
-        public BackOfficeState(BackOfficeData data)
+        public BackOfficeState(BackOfficeData data, string outbox = null)
         {
-            _agents = data?.Agents ?? new List<AgentRecord>();
+            Data = data ?? new BackOfficeData();
+            _agents = Data.Agents;
+            Outbox = outbox ?? Path.Combine(Path.GetTempPath(), "PrideRelOutbox");
         }
 
-        public static BackOfficeState Load(string dataFile, JsonSerializerOptions options)
+        public static BackOfficeState Load(string dataFile, JsonSerializerOptions options, string outbox = null)
         {
             var data = JsonSerializer.Deserialize<BackOfficeData>(File.ReadAllText(dataFile), options);
-            return new BackOfficeState(data);
+            return new BackOfficeState(data, outbox);
+        }
+
+        public BackOfficeData Data { get; }
+
+        /// <summary>The folder each mail is written to, one file a mail.</summary>
+        public string Outbox { get; }
+
+        /// <summary>Writes a mail to the outbox and gives back its file.</summary>
+        public string Mail(string to, string subject, string body)
+        {
+            Directory.CreateDirectory(Outbox);
+            var file = Path.Combine(Outbox, $"{DateTime.UtcNow:yyyyMMdd-HHmmss}-{Interlocked.Increment(ref _mails):D4}.txt");
+            File.WriteAllText(file, $"To: {to}\nSubject: {subject}\n\n{body}\n");
+            return file;
+        }
+
+        /// <summary>Only a test's own call marks a payment reference paid; nothing the app sends does.</summary>
+        public void MarkPaid(string reference)
+        {
+            lock (_gate) _paid.Add(reference);
+        }
+
+        public bool IsPaid(string reference)
+        {
+            lock (_gate) return reference != null && _paid.Contains(reference);
         }
 
         public AgentRecord FindByUserName(string userName) =>

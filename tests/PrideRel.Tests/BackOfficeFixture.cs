@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Microsoft.AspNetCore.Builder;
@@ -15,9 +16,19 @@ namespace PrideRel.Tests
         public BackOfficeFixture()
         {
             var address = FreeAddress();
-            _server = BackOfficeServer.Start(address, Path.Combine(AppContext.BaseDirectory, "backoffice-data.json"));
+            Outbox = Path.Combine(Path.GetTempPath(), "PrideRelOutbox", Guid.NewGuid().ToString("N"));
+            _server = BackOfficeServer.Start(address, Path.Combine(AppContext.BaseDirectory, "backoffice-data.json"), Outbox);
             Environment.SetEnvironmentVariable("PRIDEREL_BACKOFFICE", address);
         }
+
+        public string Outbox { get; }
+
+        /// <summary>What the back office holds: a test marks payments paid through it.</summary>
+        public BackOfficeState State => (BackOfficeState)_server.Services.GetService(typeof(BackOfficeState));
+
+        /// <summary>The mails written so far, oldest first.</summary>
+        public string[] Mails() => Directory.Exists(Outbox)
+            ? Directory.GetFiles(Outbox).OrderBy(f => f).Select(File.ReadAllText).ToArray() : new string[0];
 
         public static string FreeAddress()
         {
