@@ -1,6 +1,9 @@
 namespace PrideRel.Models
 {
+    /// <summary>One item of a reference list.</summary>
     public class ResultSample
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
     }
 }
