@@ -69,6 +69,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<ErranderSignIn, ErranderSignInViewModel>();
+            containerRegistry.RegisterForNavigation<RegistrationPage, RegistrationPageViewModel>();
+            containerRegistry.RegisterForNavigation<ErranderEditProfilePage, ErranderEditProfilePageViewModel>();
+            containerRegistry.RegisterForNavigation<SeekerProfile, SeekerProfileViewModel>();
+            containerRegistry.RegisterForNavigation<RatingPage, RatingPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -2,5 +2,7 @@ namespace PrideRel.Models
 {
     public class ErranderSignInModel
     {
+        public string EmailAddress { get; set; }
+        public string Password { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace PrideRel.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RegistrationPage : TabbedPage
 	{
 		/// <summary>

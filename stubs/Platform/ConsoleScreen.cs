@@ -164,6 +164,9 @@ namespace PrideRel.Platform
             Out.WriteLine($"== {(string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title)} ==");
             foreach (var item in chain.SelectMany(p => p.ToolbarItems).Where(i => i.IsEnabled))
                 Use(item, $"toolbar: {item.Text}", ((IMenuItemController)item).Activate);
+            foreach (var tabs in chain.OfType<TabbedPage>())
+                foreach (var tab in tabs.Children)
+                    Use(tab, $"tab: {tab.Title}{(tab == tabs.CurrentPage ? " (shown)" : "")}", () => tabs.CurrentPage = tab);
             if (page is ContentPage content) Walk(content.Content);
         }
 
