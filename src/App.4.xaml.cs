@@ -69,6 +69,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<AgentReferralLink, AgentReferralLinkViewModel>();
+            containerRegistry.RegisterForNavigation<EFormsPageNew, EFormsPageNewViewModel>();
+            containerRegistry.RegisterForNavigation<EmarketingPage, EmarketingPageViewModel>();
+            containerRegistry.RegisterForNavigation<PaperFnaPage, PaperFnaPageViewModel>();
+            containerRegistry.Register<IEmarketingStatusRepository, EmarketingStatusRepository>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -2,5 +2,6 @@ namespace PrideRel.Models
 {
     public class EformsBaseUrl
     {
+        public string BaseUrl { get; set; }
     }
 }

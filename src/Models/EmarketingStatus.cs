@@ -7,5 +7,8 @@ namespace PrideRel.Models
     {
         [PrimaryKey]
         public Guid Id { get; set; }
+        public Guid ProspectId { get; set; }
+        public string Product { get; set; }
+        public DateTime Date { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace PrideRel.Models
 {
     public class EncryptResponse
     {
+        public string EncryptedValue { get; set; }
     }
 }

@@ -1,0 +1,14 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace PrideRel.Extensions
+{
+    /// <summary>True when there are picture bytes to show.</summary>
+    public class ByteToBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is byte[] picture && picture.Length > 0;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace PrideRel.Extensions
+{
+    /// <summary>Gives a list's selected item from its event arguments; other arguments give null.</summary>
+    public class SelectedItemEventArgsConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => (value as SelectedItemChangedEventArgs)?.SelectedItem;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}
