@@ -41,6 +41,12 @@ namespace PrideRel.Tests
             Assert.StartsWith("https://buy.pride.example/referral?ref=", link);
             Assert.NotEqual("https://buy.pride.example/referral?ref=", link);
 
+            // The link names the branch: another branch gives another link.
+            phone.Run("pick 1 Lagos Island");
+            Assert.NotEqual(link, ((AgentReferralLinkViewModel)phone.Top.BindingContext).UrlLink);
+            phone.Run("pick 1 Ikeja");
+            link = ((AgentReferralLinkViewModel)phone.Top.BindingContext).UrlLink;
+
             var output = phone.Run("tap 3", "Ok");
             Assert.Contains("sent to chidi.referral@mail.example", output);
             var mail = Assert.Single(MailsTo("chidi.referral@mail.example"));
@@ -86,6 +92,25 @@ namespace PrideRel.Tests
             Assert.Equal("Edu Plan", row.Product);
             Assert.Contains("[1] : 1", output);
             Assert.Contains("row: ", output);
+        }
+
+        [Fact]
+        public void MailsThatLackTheirChoiceAreRefused()
+        {
+            using var phone = new Phone();
+            var ids = SignInWithProspect(phone, "chidi.refused@mail.example", out var prospect);
+
+            Assert.True(phone.Navigate("/NavigationPage/AgentReferralLink?" + ids).Success);
+            Assert.Contains("Please select a branch", phone.Run("tap 3", "Ok"));
+
+            Assert.True(phone.Navigate("/NavigationPage/EmarketingPage?" + ids).Success);
+            Assert.Contains("Please select a product type.", phone.Run("tap 3", "Ok"));
+            Assert.Empty(phone.App.Container.Resolve<IEmarketingStatusRepository>().GetByProspectId(prospect.Id).Result);
+
+            Assert.True(phone.Navigate("/NavigationPage/EFormsPageNew").Success);
+            Assert.Contains("Please select a form", phone.Run("type 1 Chidi", "type 2 Okafor", "type 3 chidi.refused@mail.example", "tap 5", "Ok"));
+
+            Assert.Empty(MailsTo("chidi.refused@mail.example"));
         }
 
         // PaperFnaPage: [1] first name, [2] last name, [3] date, [4] email, [5] picture, [6] Save.
