@@ -7,6 +7,7 @@ namespace PrideRel.Behaviors
     public class EmailValidatorBehavior : Behavior<Entry>
     {
         private static readonly Regex EmailPattern = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        private Color _textColor;
 
         /// <summary>The rule the entry is checked by, for a view model that must refuse a bad address.</summary>
         public static bool IsValid(string email) => !string.IsNullOrWhiteSpace(email) && EmailPattern.IsMatch(email.Trim());
@@ -14,6 +15,7 @@ namespace PrideRel.Behaviors
         protected override void OnAttachedTo(Entry bindable)
         {
             base.OnAttachedTo(bindable);
+            _textColor = bindable.TextColor;
             bindable.TextChanged += OnTextChanged;
         }
 
@@ -23,9 +25,9 @@ namespace PrideRel.Behaviors
             base.OnDetachingFrom(bindable);
         }
 
-        private static void OnTextChanged(object sender, TextChangedEventArgs e)
+        private void OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            ((Entry)sender).TextColor = string.IsNullOrEmpty(e.NewTextValue) || IsValid(e.NewTextValue) ? Color.Black : Color.Red;
+            ((Entry)sender).TextColor = string.IsNullOrEmpty(e.NewTextValue) || IsValid(e.NewTextValue) ? _textColor : Color.Red;
         }
     }
 }
