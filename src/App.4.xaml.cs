@@ -74,6 +74,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<ErranderEditProfilePage, ErranderEditProfilePageViewModel>();
             containerRegistry.RegisterForNavigation<SeekerProfile, SeekerProfileViewModel>();
             containerRegistry.RegisterForNavigation<RatingPage, RatingPageViewModel>();
+            containerRegistry.RegisterForNavigation<AgentReferralLink, AgentReferralLinkViewModel>();
+            containerRegistry.RegisterForNavigation<EFormsPageNew, EFormsPageNewViewModel>();
+            containerRegistry.RegisterForNavigation<EmarketingPage, EmarketingPageViewModel>();
+            containerRegistry.RegisterForNavigation<PaperFnaPage, PaperFnaPageViewModel>();
+            containerRegistry.Register<IEmarketingStatusRepository, EmarketingStatusRepository>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

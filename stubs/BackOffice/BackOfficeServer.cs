@@ -34,6 +34,7 @@ namespace PrideRel.BackOffice
             });
             MapAgentRoutes(app);
             MapErrandRoutes(app);
+            MapFormsRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;
