@@ -69,6 +69,19 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<BaseMasterDetailPage, BaseMasterDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<MyNavigationPage>();
+            containerRegistry.RegisterForNavigation<BaseNavigationPage, BaseNavigationPageViewModel>();
+            containerRegistry.RegisterForNavigation<MyProfilePage, MyProfilePageViewModel>();
+            containerRegistry.RegisterForNavigation<ExternalAgentLoginPage, ExternalAgentLoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<FirstTimeLoginPage, FirstTimeLoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<ExternalAgentForgotPasswordPage, ExternalAgentForgotPasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<AgentFeedbackPage, AgentFeedbackPageViewModel>();
+            containerRegistry.RegisterForNavigation<TrainingVideoPage, TrainingVideoPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProductVideoPage, ProductVideoPageViewModel>();
+            containerRegistry.RegisterForNavigation<AdvisorCommissionPage, AdvisorCommissionPageViewModel>();
+            containerRegistry.RegisterForNavigation<PssCommissionPage, PssCommissionPageViewModel>();
+            containerRegistry.RegisterForNavigation<TeamManagerCommissionPage, TeamManagerCommissionPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -2,5 +2,8 @@ namespace PrideRel.Models
 {
     public class AdvisorDetailsDto
     {
+        public string AgentCode { get; set; }
+        public string AgentName { get; set; }
+        public string SubAgentCode { get; set; }
     }
 }

@@ -16,5 +16,10 @@ namespace PrideRel.Models
         public string AgentAuthToken { get; set; }
         public string TokenEncrypt { get; set; }
         public byte[] Picture { get; set; }
+        public string FullName { get; set; }
+        public int Gender { get; set; }
+        public bool IsAdvisor { get; set; }
+        public bool IsTeamManager { get; set; }
+        public int SbuCode { get; set; }
     }
 }

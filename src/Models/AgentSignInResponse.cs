@@ -5,5 +5,7 @@ namespace PrideRel.Models
         public bool IsSuccessful { get; set; }
         public string Message { get; set; }
         public Agent Agent { get; set; }
+        /// <summary>An external agent whose password was never set: the app asks for one.</summary>
+        public bool IsFirstTimeLogin { get; set; }
     }
 }

@@ -17,6 +17,7 @@ namespace PrideRel.ViewModels
     /// </summary>
     public class AgentWelcomePageViewModel : BindableBase, INavigationAware
     {
+        private readonly INavigationService _navigationService;
         private readonly IPageDialogService _pageDialogService;
         private readonly IAgentRepository _agentRepository;
         private readonly IMediaService _mediaService;
@@ -30,9 +31,11 @@ namespace PrideRel.ViewModels
         private ImageSource _signaturePicture;
         private bool _isBusy;
         private DelegateCommand _changePictureCommand;
+        private DelegateCommand _proceedCommand;
 
-        public AgentWelcomePageViewModel(IPageDialogService pageDialogService, IAgentRepository agentRepository, IMediaService mediaService)
+        public AgentWelcomePageViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IAgentRepository agentRepository, IMediaService mediaService)
         {
+            _navigationService = navigationService;
             _pageDialogService = pageDialogService;
             _agentRepository = agentRepository;
             _mediaService = mediaService;
@@ -88,6 +91,9 @@ namespace PrideRel.ViewModels
 
         public DelegateCommand ChangePictureCommand => _changePictureCommand ?? (_changePictureCommand = new DelegateCommand(ExecuteChangePictureCommand));
 
+        /// <summary>Opens the agent's home page in the shell.</summary>
+        public DelegateCommand ProceedCommand => _proceedCommand ?? (_proceedCommand = new DelegateCommand(ExecuteProceedCommand));
+
         public void OnNavigatedFrom(INavigationParameters parameters)
         {
         }
@@ -139,6 +145,13 @@ namespace PrideRel.ViewModels
             {
                 IsBusy = false;
             }
+        }
+
+        private async void ExecuteProceedCommand()
+        {
+            var navigationParameter = new NavigationParameters();
+            navigationParameter.Add("AgentId", _agent.Id);
+            await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/BaseNavigationPage", navigationParameter);
         }
 
         private void ShowPicture()

@@ -24,6 +24,8 @@ namespace PrideRel.ViewModels
         private bool _hasError;
         private DelegateCommand _checkedCommand;
         private DelegateCommand _loginCommand;
+        private DelegateCommand _externalLoginCommand;
+        private DelegateCommand _feedbackCommand;
 
         public string Title
         {
@@ -80,6 +82,12 @@ namespace PrideRel.ViewModels
         /// The show-password check box: a checked box shows the password in plain text.
         /// </summary>
         public DelegateCommand CheckedCommand => _checkedCommand ?? (_checkedCommand = new DelegateCommand(ExecuteCheckedCommand));
+
+        /// <summary>Opens the external agents' sign-in.</summary>
+        public DelegateCommand ExternalLoginCommand => _externalLoginCommand ?? (_externalLoginCommand = new DelegateCommand(ExecuteExternalLoginCommand));
+
+        /// <summary>Opens app support, with no agent signed in.</summary>
+        public DelegateCommand FeedbackCommand => _feedbackCommand ?? (_feedbackCommand = new DelegateCommand(ExecuteFeedbackCommand));
 
         public LoginPageViewModel(INavigationService navigationService, Logical logical, IAgentRepository agentRepository)
         {
@@ -138,6 +146,16 @@ namespace PrideRel.ViewModels
         private void ExecuteCheckedCommand()
         {
             IsPassword = !IsChecked;
+        }
+
+        private async void ExecuteExternalLoginCommand()
+        {
+            await _navigationService.NavigateAsync("ExternalAgentLoginPage");
+        }
+
+        private async void ExecuteFeedbackCommand()
+        {
+            await _navigationService.NavigateAsync("AgentFeedbackPage");
         }
     }
 }

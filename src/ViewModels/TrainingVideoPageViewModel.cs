@@ -56,10 +56,9 @@ namespace PrideRel.ViewModels
         private async void ExecuteBackCommand()
         {
             var navigationParameter = new NavigationParameters();
-            // Passes the agent's Id under the same "AgentId" key that OnNavigatedTo reads, so the
-            // page opened by this route loads the same agent again.
+            // Closes the video by going back to the home page in the shell, for the same agent.
             navigationParameter.Add("AgentId", Agent.Id);
-            await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/TrainingVideoPage", navigationParameter);
+            await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/BaseNavigationPage", navigationParameter);
         }
     }
 }

@@ -5,6 +5,9 @@ namespace PrideRel.Views
 
     public partial class AdvisorCommissionPage : ContentPage
     {
+        /// <summary>
+        /// View model comes from Prism autowiring in the XAML, not here.
+        /// </summary>
         public AdvisorCommissionPage()
         {
             // Builds the XAML layout; named elements stay null until this runs.

@@ -33,6 +33,7 @@ namespace PrideRel.BackOffice
                 Console.WriteLine($"back office: {ctx.Request.Method} {ctx.Request.Path} -> {ctx.Response.StatusCode}");
             });
             MapAgentRoutes(app);
+            MapShellRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;
@@ -66,6 +67,7 @@ namespace PrideRel.BackOffice
                         agent.AgentCode, agent.FirstName, agent.EmailAddress, agent.Branch, agent.ContactNumber, agent.Location,
                         AgentAuthToken = state.IssueAccessToken(agent.AgentCode),
                         TokenEncrypt = state.IssueHandle(agent.AgentCode),
+                        agent.FullName, agent.Gender, agent.IsAdvisor, agent.IsTeamManager, agent.SbuCode,
                     },
                 });
             });

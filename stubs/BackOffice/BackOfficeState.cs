@@ -17,6 +17,14 @@ namespace PrideRel.BackOffice
         public string Branch { get; set; }
         public string ContactNumber { get; set; }
         public string Location { get; set; }
+        public string FullName { get; set; }
+        public int Gender { get; set; }
+        public bool IsAdvisor { get; set; }
+        public bool IsTeamManager { get; set; }
+        public string SubAgentCode { get; set; }
+        public string TeamManagerCode { get; set; }
+        public int SbuCode { get; set; }
+        public bool IsExternal { get; set; }
     }
 
     public partial class BackOfficeData

@@ -70,5 +70,12 @@ namespace PrideRel.Helpers.Logic
         public static string updateProspectDetails => BackOfficeSettings.BaseAddress + "/api/ixnezosol/updateProspectDetails";
         public static string verifyOnboardingStatus => BackOfficeSettings.BaseAddress + "/api/ixnezosol/verifyOnboardingStatus/";
         public static string VerifyPayStackPaymentTest => BackOfficeSettings.BaseAddress + "/api/ixnezosol/VerifyPayStackPaymentTest";
+        public static string ExternalAgentSignIn => BackOfficeSettings.BaseAddress + "/api/agents/external/signin";
+        public static string ExternalAgentFirstTimePassword => BackOfficeSettings.BaseAddress + "/api/agents/external/firstTimePassword";
+        public static string ExternalAgentPasswordResetCode => BackOfficeSettings.BaseAddress + "/api/agents/external/passwordResetCode";
+        public static string ExternalAgentChangePassword => BackOfficeSettings.BaseAddress + "/api/agents/external/changePassword";
+        public static string AdvisorCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/AdvisorCommission";
+        public static string PssCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/PssCommission";
+        public static string TeamManagerCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/TeamManagerCommission";
     }
 }

@@ -685,5 +685,273 @@ namespace PrideRel.Services.Concretes.Managers
 
             return policyTypes;
         }
+
+        /// <summary>
+        /// Signs an external agent in with agent code, user name and password. IsFirstTimeLogin comes
+        /// back when the agent's password was never set; a refusal has IsSuccessful false and the message.
+        /// </summary>
+        public async Task<AgentSignInResponse> ExternalAgentSignIn(ExternalAgentRequest request)
+        {
+            var Response = new AgentSignInResponse();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                // No bearer header: the agent has no token before signing in.
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.ExternalAgentSignIn, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AgentSignInResponse>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AgentSignInResponse>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// Sets the password of an external agent whose password was never set.
+        /// </summary>
+        public async Task<SyncDataSample> ExternalAgentFirstTimePassword(ExternalAgentRequest request)
+        {
+            var Response = new SyncDataSample();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                // No bearer header: the agent has no token before signing in.
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.ExternalAgentFirstTimePassword, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// Has the back office mail a password reset code to the external agent.
+        /// </summary>
+        public async Task<SyncDataSample> ExternalAgentPasswordResetCode(ExternalAgentRequest request)
+        {
+            var Response = new SyncDataSample();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                // No bearer header: the agent has no token before signing in.
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.ExternalAgentPasswordResetCode, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// Changes an external agent's password with the reset code mailed to the agent.
+        /// </summary>
+        public async Task<SyncDataSample> ExternalAgentChangePassword(ExternalAgentRequest request)
+        {
+            var Response = new SyncDataSample();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                // No bearer header: the agent has no token before signing in.
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.ExternalAgentChangePassword, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// An advisor's commission for a month, or for the year to date when no month is given. A period
+        /// with no records comes back with IsSuccessful false and the back office's message.
+        /// </summary>
+        public async Task<AdvisorCommission> GetAdvisorCommission(CommissionRequest request)
+        {
+            var Response = new AdvisorCommission();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.AdvisorCommission, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AdvisorCommission>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<AdvisorCommission>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// A PSS's commission for a month or the year to date, as GetAdvisorCommission.
+        /// </summary>
+        public async Task<PssCommission> GetPssCommission(CommissionRequest request)
+        {
+            var Response = new PssCommission();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.PssCommission, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<PssCommission>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<PssCommission>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// A team manager's commission for a month or the year to date, as GetAdvisorCommission.
+        /// </summary>
+        public async Task<TeamManagerCommission> GetTeamManagerCommission(CommissionRequest request)
+        {
+            var Response = new TeamManagerCommission();
+
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.TeamManagerCommission, content);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<TeamManagerCommission>(result);
+                }
+                else
+                {
+                    var result = response.Content.ReadAsStringAsync().Result;
+                    Response = JsonConvert.DeserializeObject<TeamManagerCommission>(result);
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
     }
 }

@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+
+namespace PrideRel.Controls
+{
+    /// <summary>
+    /// A picker drawn with a drop-down image (the platform renderer shows Image beside it).
+    /// </summary>
+    public class CustomPicker : Picker
+    {
+        public static readonly BindableProperty ImageProperty = BindableProperty.Create(nameof(Image), typeof(string), typeof(CustomPicker), string.Empty);
+
+        public string Image
+        {
+            get => (string)GetValue(ImageProperty);
+            set => SetValue(ImageProperty, value);
+        }
+    }
+}

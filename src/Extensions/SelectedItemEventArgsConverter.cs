@@ -1,0 +1,17 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace PrideRel.Extensions
+{
+    /// <summary>
+    /// Gives the selected item of a list's ItemSelected event, for a command bound to the event.
+    /// </summary>
+    public class SelectedItemEventArgsConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            (value as SelectedItemChangedEventArgs)?.SelectedItem;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}
