@@ -79,6 +79,19 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<EmarketingPage, EmarketingPageViewModel>();
             containerRegistry.RegisterForNavigation<PaperFnaPage, PaperFnaPageViewModel>();
             containerRegistry.Register<IEmarketingStatusRepository, EmarketingStatusRepository>();
+            containerRegistry.RegisterForNavigation<BaseMasterDetailPage, BaseMasterDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<MyNavigationPage>();
+            containerRegistry.RegisterForNavigation<BaseNavigationPage, BaseNavigationPageViewModel>();
+            containerRegistry.RegisterForNavigation<MyProfilePage, MyProfilePageViewModel>();
+            containerRegistry.RegisterForNavigation<ExternalAgentLoginPage, ExternalAgentLoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<FirstTimeLoginPage, FirstTimeLoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<ExternalAgentForgotPasswordPage, ExternalAgentForgotPasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<AgentFeedbackPage, AgentFeedbackPageViewModel>();
+            containerRegistry.RegisterForNavigation<TrainingVideoPage, TrainingVideoPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProductVideoPage, ProductVideoPageViewModel>();
+            containerRegistry.RegisterForNavigation<AdvisorCommissionPage, AdvisorCommissionPageViewModel>();
+            containerRegistry.RegisterForNavigation<PssCommissionPage, PssCommissionPageViewModel>();
+            containerRegistry.RegisterForNavigation<TeamManagerCommissionPage, TeamManagerCommissionPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

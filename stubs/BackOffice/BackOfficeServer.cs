@@ -35,6 +35,7 @@ namespace PrideRel.BackOffice
             MapAgentRoutes(app);
             MapErrandRoutes(app);
             MapFormsRoutes(app);
+            MapShellRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;
@@ -68,6 +69,7 @@ namespace PrideRel.BackOffice
                         agent.AgentCode, agent.FirstName, agent.EmailAddress, agent.Branch, agent.ContactNumber, agent.Location,
                         AgentAuthToken = state.IssueAccessToken(agent.AgentCode),
                         TokenEncrypt = state.IssueHandle(agent.AgentCode),
+                        agent.FullName, agent.Gender, agent.IsAdvisor, agent.IsTeamManager, agent.SbuCode,
                     },
                 });
             });
