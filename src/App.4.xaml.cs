@@ -69,6 +69,9 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<TravelQuotePage, TravelQuotePageViewModel>();
+            containerRegistry.RegisterForNavigation<TravelQuoteDisplay, TravelQuoteDisplayViewModel>();
+            containerRegistry.RegisterForNavigation<TravelDetailsPage, TravelDetailsPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

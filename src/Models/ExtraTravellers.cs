@@ -7,5 +7,10 @@ namespace PrideRel.Models
     {
         [PrimaryKey]
         public Guid Id { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string FullName { get; set; }
+        public DateTime DateOfBirth { get; set; }
+        public string GroupPassportNumber { get; set; }
     }
 }

@@ -2,5 +2,7 @@ namespace PrideRel.Models
 {
     public class TravelVariants
     {
+        public int Id { get; set; }
+        public string Variant { get; set; }
     }
 }

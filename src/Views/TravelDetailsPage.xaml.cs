@@ -7,10 +7,5 @@ namespace PrideRel.Views
 	public partial class TravelDetailsPage : ContentPage
 
 	{
-		public TravelDetailsPage ()
-		{
-			// Builds the XAML tree; Prism autowiring in the XAML supplies the view model.
-			InitializeComponent ();
-		}
 	}
 }
