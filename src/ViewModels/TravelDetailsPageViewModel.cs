@@ -168,7 +168,6 @@ namespace PrideRel.ViewModels
 
             var branches = await _logical.GetBranches(1);
             Branches = branches.ReturnedObject.Select(x => x.Name).ToList();
-            SelectedBranch = Branches.FirstOrDefault(x => x == LoggedAgent.Branch);
         }
 
         /// <summary>

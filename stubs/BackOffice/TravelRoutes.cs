@@ -50,29 +50,14 @@ namespace PrideRel.BackOffice
         public List<int> Ages { get; set; } = new List<int>();
     }
 
-    public class TravellerRecord
-    {
-        public string FullName { get; set; }
-        public DateTime DateOfBirth { get; set; }
-        public string GroupPassportNumber { get; set; }
-    }
-
+    /// <summary>What the booking route reads of the app's booking request; the rest is not kept.</summary>
     public class TravelBookingRequest
     {
-        public string AgentCode { get; set; }
-        public string Branch { get; set; }
-        public string PlanType { get; set; }
-        public string Variant { get; set; }
-        public string Destination { get; set; }
         public DateTime CoverStartDate { get; set; }
-        public DateTime CoverEndDate { get; set; }
-        public double Premium { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
-        public string EmailAddress { get; set; }
         public string PassportNumber { get; set; }
         public string PassportDocument { get; set; }
-        public List<TravellerRecord> ExtraTravellers { get; set; } = new List<TravellerRecord>();
     }
 
     public class TravelCertRequest
@@ -152,8 +137,6 @@ namespace PrideRel.BackOffice
                 var refusal = string.IsNullOrWhiteSpace(body.FirstName) || string.IsNullOrWhiteSpace(body.LastName) ? "The insured's name is required."
                     : string.IsNullOrWhiteSpace(body.PassportNumber) ? "The passport number is required."
                     : string.IsNullOrWhiteSpace(body.PassportDocument) ? "The passport's data page is required."
-                    : body.Premium <= 0 ? "The premium is required."
-                    : body.CoverEndDate <= body.CoverStartDate ? "The cover must end after it starts."
                     : null;
                 if (refusal != null)
                     return Results.Json(new { IsSuccessful = false, Message = refusal, PolicyNumber = (string)null }, statusCode: 400);
