@@ -92,6 +92,9 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<AdvisorCommissionPage, AdvisorCommissionPageViewModel>();
             containerRegistry.RegisterForNavigation<PssCommissionPage, PssCommissionPageViewModel>();
             containerRegistry.RegisterForNavigation<TeamManagerCommissionPage, TeamManagerCommissionPageViewModel>();
+            containerRegistry.RegisterForNavigation<TravelQuotePage, TravelQuotePageViewModel>();
+            containerRegistry.RegisterForNavigation<TravelQuoteDisplay, TravelQuoteDisplayViewModel>();
+            containerRegistry.RegisterForNavigation<TravelDetailsPage, TravelDetailsPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

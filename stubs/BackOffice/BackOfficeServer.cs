@@ -36,6 +36,7 @@ namespace PrideRel.BackOffice
             MapErrandRoutes(app);
             MapFormsRoutes(app);
             MapShellRoutes(app);
+            MapTravelRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;
