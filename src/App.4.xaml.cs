@@ -69,6 +69,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<LifeSavingsBookingPage, LifeSavingsBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<EduplanBookingPage, EduplanBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<InstantPlanBookingPage, InstantPlanBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<LifeProductSummaryPage, LifeProductSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<NonMedicalQuestionairePage>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -188,6 +188,14 @@ namespace PrideRel
 			__templateLoader2.root = this;
 			((IDataTemplate)__template2).LoadTemplate = __templateLoader2.LoadDataTemplate;
 			resources.Add("AXASOL_HeaderTemplate_LoggedIn", __template2);
+
+			// Booking page colours and text sizes (EduplanBookingPage)
+			resources.Add("HomePageBackgroundColor", resources["AXASOL_COLORS_Blue_Dark"]);
+			resources.Add("averageNumTextColor", resources["AXASOL_COLORS_Blue_Light"]);
+			resources.Add("MediumTextFontSize", 16.0);
+			resources.Add("LargeTextFontSize", 20.0);
+			resources.Add("XlargeTextFontSize", 24.0);
+			resources.Add("XxLargeTextFontSize", 30.0);
 			((Application)this).Resources = resources;
 		}
 

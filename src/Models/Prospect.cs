@@ -7,5 +7,9 @@ namespace PrideRel.Models
     {
         [PrimaryKey]
         public Guid Id { get; set; }
+        public string FullName { get; set; }
+        public string Email { get; set; }
+        public string CustomerNumber { get; set; }
+        public DateTime Birthdate { get; set; }
     }
 }

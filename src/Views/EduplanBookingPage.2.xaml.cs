@@ -7,13 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace PrideRel.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EduplanBookingPage : ContentPage
     {
-        public EduplanBookingPage()
-        {
-            // Builds the XAML tree; the contributonEntry field stays null until this call returns.
-            InitializeComponent();
-        }
     }
 }

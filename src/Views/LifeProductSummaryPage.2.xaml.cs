@@ -1,9 +1,6 @@
 using System;
 using PrideRel.Constants;
-using PrideRel.Interface;
 using PrideRel.Models;
-using Domain.POCO.Models;
-using Plugin.Model.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,6 +14,7 @@ namespace PrideRel.Views
 		public LifeProductSummaryPage()
 		{
 			InitializeComponent();
+			beneficiaryList.ItemTemplate = CreateBeneficiaryTemplate();
 		}
 		
 		#endregion

@@ -5,10 +5,5 @@ namespace PrideRel.Views
 {
     public partial class LifeProductSummaryPage : ContentPage
     {
-        public LifeProductSummaryPage()
-        {
-            // Builds the markup layout; named controls stay null until this runs.
-            InitializeComponent();
-        }
     }
 }

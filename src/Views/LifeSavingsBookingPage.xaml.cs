@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 namespace PrideRel.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\LifeSavingsBookingPage.xaml")]
     public partial class LifeSavingsBookingPage : ContentPage
     {
         LifeSavingsBookingPageViewModel viewmodel = null;
