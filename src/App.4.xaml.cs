@@ -95,6 +95,11 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<TravelQuotePage, TravelQuotePageViewModel>();
             containerRegistry.RegisterForNavigation<TravelQuoteDisplay, TravelQuoteDisplayViewModel>();
             containerRegistry.RegisterForNavigation<TravelDetailsPage, TravelDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<LifeSavingsBookingPage, LifeSavingsBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<EduplanBookingPage, EduplanBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<InstantPlanBookingPage, InstantPlanBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<LifeProductSummaryPage, LifeProductSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<NonMedicalQuestionairePage>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -11,6 +11,7 @@ namespace PrideRel.Models
         public string PolicyId { get; set; }
         public bool IsPolicyId { get; set; }
         public bool IsNotPolicyId { get; set; }
+        public bool IsMailSent { get; set; }
         public bool IsNotMailSent { get; set; }
     }
 }

@@ -19,5 +19,6 @@ namespace PrideRel.Models
         public string MobileNumber { get; set; }
         public string Address { get; set; }
         public string Nationality { get; set; }
+        public string CustomerNumber { get; set; }
     }
 }

@@ -37,6 +37,7 @@ namespace PrideRel.BackOffice
             MapFormsRoutes(app);
             MapShellRoutes(app);
             MapTravelRoutes(app);
+            MapLifeRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;
