@@ -69,6 +69,13 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<MotorValuationPage, MotorValuationPageViewModel>();
+            containerRegistry.RegisterForNavigation<VehicleDetailsPage, VehicleDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<VehicleSummaryPage, VehicleSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<PayNowPage, PayNowPageViewModel>();
+            containerRegistry.RegisterForNavigation<PayLaterPage, PayLaterPageViewModel>();
+            containerRegistry.RegisterForNavigation<AutoGoBookingPage, AutoGoBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<AutoGoSumPage, AutoGoSumPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

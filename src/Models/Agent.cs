@@ -16,5 +16,14 @@ namespace PrideRel.Models
         public string AgentAuthToken { get; set; }
         public string TokenEncrypt { get; set; }
         public byte[] Picture { get; set; }
+        public string FullName { get; set; }
+        public bool IsAdvisor { get; set; }
+        public bool IsTeamManager { get; set; }
+        public string SubAgentCode { get; set; }
+        public string PssUsername { get; set; }
+        public string SbuName { get; set; }
+        public string SBU { get; set; }
+        public string PolicyProcessingRegion { get; set; }
+        public int PolicyProcessingRegionID { get; set; }
     }
 }

@@ -9,5 +9,6 @@ namespace PrideRel.Models
         public Guid Id { get; set; }
 
         public string CountryCode { get; set; }
+        public string Country { get; set; }
     }
 }

@@ -8,6 +8,7 @@ namespace PrideRel.Models
         [PrimaryKey]
         public Guid Id { get; set; }
 
-        public string BranchCode { get; set; }
+        public int BranchCode { get; set; }
+        public string BranchName { get; set; }
     }
 }

@@ -2,5 +2,7 @@ namespace PrideRel.Models
 {
     public class PayStackPaymentRequest
     {
+        public string Email { get; set; }
+        public string Amount { get; set; }
     }
 }

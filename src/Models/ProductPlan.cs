@@ -7,5 +7,17 @@ namespace PrideRel.Models
     {
         [PrimaryKey]
         public Guid Id { get; set; }
+        public Guid ProspectId { get; set; }
+        public string PlanCategory { get; set; }
+        public string AmountPaid { get; set; }
+        public string QuoteId { get; set; }
+        public bool IsQuoteId { get; set; }
+        public string CaseId { get; set; }
+        public bool IsCaseId { get; set; }
+        public string PolicyId { get; set; }
+        public bool IsPolicyId { get; set; }
+        public bool IsNotPolicyId { get; set; }
+        public bool IsRetryBooking { get; set; }
+        public string PaymentReference { get; set; }
     }
 }

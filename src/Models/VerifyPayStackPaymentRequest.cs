@@ -2,5 +2,6 @@ namespace PrideRel.Models
 {
     public class VerifyPayStackPaymentRequest
     {
+        public string Reference { get; set; }
     }
 }

@@ -667,7 +667,7 @@ namespace PrideRel.ViewModels
                     // The customer lookup has its own try, so a failure there does not stop the
                     // case. The later code then falls back on the default Customer and Nationality
                     // objects.
-                    Customer = await _logical.GetCustomerDetailsByCustomerNumber(SelectedProspect.CustomerNumber);
+                    Customer = await _logical.GetCustomerDetailsByCustomerNumber(SelectedProspect.CustomerNumber) ?? Customer;
                     if (Customer.IsSuccessful)
                     {
                         Nationality = await _countryRepository.GetCountryByCountryCode(Customer.Result.Nationality);

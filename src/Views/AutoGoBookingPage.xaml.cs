@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using PrideRel.Controls;
 using PrideRel.Models;
-using PrideRel.Utilities;
 using PrideRel.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,6 +12,12 @@ namespace PrideRel.Views
     public partial class AutoGoBookingPage : ContentPage
     {
         AutoGoBookingPageViewModel viewModel = null;
+        // The page is built in code (the .2 piece), which sets these.
+        AutoGoBookingPage autoFormPage;
+        CustomEntry chassisEntry;
+        StackLayout stackLayoutA;
+        Label fileLabel;
+        Label labelDelete;
         /// <summary>
         /// Letters and digits only, 16 or 17 long, with I, O and Q excluded in both cases; the
         /// anchors stop longer text from matching part of it.

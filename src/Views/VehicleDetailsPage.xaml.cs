@@ -1,7 +1,5 @@
 using System;
 using PrideRel.Models;
-using PrideRel.Models.CustomEventArgs;
-using PrideRel.Services.LocalDbServices;
 using PrideRel.ViewModels;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -25,8 +23,7 @@ namespace PrideRel.Views
         public VehicleDetailsPage()
         {
             InitializeComponent();
-
-           
+            documentList.ItemTemplate = CreateFileItemTemplate();
         }
 
 

@@ -102,7 +102,10 @@ namespace PrideRel.Platform
                     var index = picker.Items.IndexOf(text);
                     if (index < 0) index = picker.Items.ToList().FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
                     if (index < 0) return Fail($"[{n}] has no item '{text}'");
+                    // A picker is focused while open and unfocused when closed, as on the phone.
+                    controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
                     controller.SetValueFromRenderer(Picker.SelectedIndexProperty, index);
+                    controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     return true;
                 case "date" when element is DatePicker:
                     if (!DateTime.TryParseExact(text, "yyyy-M-d", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)) return Fail($"not a date '{text}' (yyyy-mm-dd)");

@@ -70,5 +70,9 @@ namespace PrideRel.Helpers.Logic
         public static string updateProspectDetails => BackOfficeSettings.BaseAddress + "/api/ixnezosol/updateProspectDetails";
         public static string verifyOnboardingStatus => BackOfficeSettings.BaseAddress + "/api/ixnezosol/verifyOnboardingStatus/";
         public static string VerifyPayStackPaymentTest => BackOfficeSettings.BaseAddress + "/api/ixnezosol/VerifyPayStackPaymentTest";
+        public static string getVehicleMakes => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleMakes";
+        public static string getVehicleModels => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleModels/";
+        public static string getVehicleValue => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleValue";
+        public static string AutoGoBooking => BackOfficeSettings.BaseAddress + "/api/ixnezosol/AutoGoBooking";
     }
 }

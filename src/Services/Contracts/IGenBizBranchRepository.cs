@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using PrideRel.Models;
 
@@ -5,6 +6,7 @@ namespace PrideRel.Services.Contracts
 {
     public interface IGenBizBranchRepository
     {
-        Task<GenBizBranch> GetBranchByBranchCode(string branchCode);
+        Task<GenBizBranch> GetBranchByBranchCode(int branchCode);
+        Task<int> SaveBranchesAsync(List<GenBizBranch> branches);
     }
 }

@@ -8,5 +8,6 @@ namespace PrideRel.Services.Contracts
     {
         Task<MotorProduct> GetMotorProductById(Guid motorProductId);
         Task<int> UpdateAsync(MotorProduct motorProduct);
+        Task<int> SaveAsync(MotorProduct motorProduct);
     }
 }

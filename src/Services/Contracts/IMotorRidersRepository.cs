@@ -7,5 +7,6 @@ namespace PrideRel.Services.Contracts
     public interface IMotorRidersRepository
     {
         Task<MotorRiders> GetMotorRidersByMotorProductId(Guid motorProductId);
+        Task<int> SaveAsync(MotorRiders motorRiders);
     }
 }

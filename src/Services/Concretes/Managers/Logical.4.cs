@@ -966,5 +966,102 @@ namespace PrideRel.Services.Concretes.Managers
             }
             return TeamManagers;
         }
+
+        /// <summary>
+        /// Lists the vehicle makes the valuation knows.
+        /// </summary>
+        public async Task<SyncDataSample> GetVehicleMakes()
+        {
+            SyncDataSample Response = new SyncDataSample();
+            try
+            {
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer);
+                var res = await client.GetAsync(IxnezoSolUrls.getVehicleMakes);
+                var value = res.Content.ReadAsStringAsync().Result;
+                Response = JsonConvert.DeserializeObject<SyncDataSample>(value);
+            }
+            catch (Exception)
+            {
+            }
+            return Response;
+        }
+
+        /// <summary>
+        /// Lists the models of one vehicle make. The make's id is appended to the URL as text.
+        /// </summary>
+        public async Task<SyncDataSample> GetVehicleModels(int makeId)
+        {
+            SyncDataSample Response = new SyncDataSample();
+            try
+            {
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Bearer);
+                var res = await client.GetAsync(IxnezoSolUrls.getVehicleModels + makeId.ToString());
+                var value = res.Content.ReadAsStringAsync().Result;
+                Response = JsonConvert.DeserializeObject<SyncDataSample>(value);
+            }
+            catch (Exception)
+            {
+            }
+            return Response;
+        }
+
+        /// <summary>
+        /// Values a vehicle by make, model and year. A refusal comes back in the same response type
+        /// with IsSuccessful false and the back office's message.
+        /// </summary>
+        public async Task<VehicleValueResponse> GetVehicleValue(VehicleValueRequest request)
+        {
+            var Response = new VehicleValueResponse();
+            try
+            {
+                var clientHelper = new HttpClient();
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.getVehicleValue, content);
+
+                var result = response.Content.ReadAsStringAsync().Result;
+                Response = JsonConvert.DeserializeObject<VehicleValueResponse>(result);
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
+
+        /// <summary>
+        /// Books AutoGo cover. The back office works out the premium and issues the policy number;
+        /// a refusal comes back with IsSuccessful false and its message.
+        /// </summary>
+        public async Task<AutoGoResponse> AutoGoBookingAsync(AutoGoBookingRequest request)
+        {
+            var Response = new AutoGoResponse();
+            try
+            {
+                var clientHelper = new HttpClient
+                {
+                    Timeout = TimeSpan.FromMinutes(5.00)
+                };
+
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+
+                clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Bearer);
+                var response = await clientHelper.PostAsync(IxnezoSolUrls.AutoGoBooking, content);
+
+                var result = response.Content.ReadAsStringAsync().Result;
+                Response = JsonConvert.DeserializeObject<AutoGoResponse>(result);
+            }
+            catch (Exception ex)
+            {
+                Response.Message = ex.Message;
+            }
+
+            return Response;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using PrideRel.Models;
 using PrideRel.Services.Contracts;
@@ -10,7 +11,14 @@ namespace PrideRel.Services.Concretes.Repositories
         {
         }
 
-        public Task<GenBizBranch> GetBranchByBranchCode(string branchCode) =>
+        public Task<GenBizBranch> GetBranchByBranchCode(int branchCode) =>
             _connection.Table<GenBizBranch>().Where(branch => branch.BranchCode == branchCode).FirstOrDefaultAsync();
+
+        /// <summary>Replaces the stored branches with the back office's current list.</summary>
+        public async Task<int> SaveBranchesAsync(List<GenBizBranch> branches)
+        {
+            await _connection.DeleteAllAsync<GenBizBranch>();
+            return await _connection.InsertAllAsync(branches);
+        }
     }
 }

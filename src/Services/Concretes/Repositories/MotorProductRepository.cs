@@ -12,5 +12,7 @@ namespace PrideRel.Services.Concretes.Repositories
         }
 
         public Task<MotorProduct> GetMotorProductById(Guid motorProductId) => FindAsync(motorProductId);
+
+        public Task<int> SaveAsync(MotorProduct motorProduct) => _connection.InsertAsync(motorProduct);
     }
 }

@@ -13,5 +13,7 @@ namespace PrideRel.Services.Concretes.Repositories
 
         public Task<MotorRiders> GetMotorRidersByMotorProductId(Guid motorProductId) =>
             _connection.Table<MotorRiders>().Where(riders => riders.MotorProductId == motorProductId).FirstOrDefaultAsync();
+
+        public Task<int> SaveAsync(MotorRiders motorRiders) => _connection.InsertAsync(motorRiders);
     }
 }

@@ -1,0 +1,16 @@
+using System;
+using System.Globalization;
+using System.IO;
+using Xamarin.Forms;
+
+namespace PrideRel.Extensions
+{
+    /// <summary>Shows a picture held as bytes.</summary>
+    public class ArrayToImageConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is byte[] bytes && bytes.Length > 0 ? ImageSource.FromStream(() => new MemoryStream(bytes)) : null;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}
