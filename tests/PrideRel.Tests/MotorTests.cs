@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PrideRel.Models;
+using PrideRel.Platform;
+using PrideRel.Services.Contracts;
+using PrideRel.ViewModels;
+using PrideRel.Views;
+using Prism.Ioc;
+using Xunit;
+
+namespace PrideRel.Tests
+{
+    public class MotorTests : IClassFixture<BackOfficeFixture>
+    {
+        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
+        private readonly BackOfficeFixture _fixture;
+
+        public MotorTests(BackOfficeFixture fixture) => _fixture = fixture;
+
+        private static T Resolve<T>(Phone phone) => phone.App.Container.Resolve<T>();
+
+        /// <summary>Signs in, seeds a prospect and a plan of this category and opens the page with their ids.</summary>
+        private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Open(Phone phone, string page, string category, string more = "")
+        {
+            phone.Run(SignIn);
+            var agent = Resolve<IAgentRepository>(phone).GetAgents().Result.Single();
+            var prospect = new Prospect
+            {
+                Id = Guid.NewGuid(), FirstName = "Chinedu", LastName = "Okafor", FullName = "Chinedu Okafor", Gender = 1,
+                Birthdate = new DateTime(1985, 4, 12), Email = "chinedu.okafor@mail.example", MobileNumber = "08011112222",
+                Address = "12 Awolowo Road, Ikoyi", StateOfOrigin = "Lagos", CustomerNumber = "CU5001"
+            };
+            Resolve<IProspectRepository>(phone).SaveProspectClientAsync(prospect).Wait();
+            var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = prospect.Id, PlanCategory = category, IsNotPolicyId = true };
+            Resolve<IRepositoryManager>(phone).Connection.InsertAsync(plan).Wait();
+            phone.Navigate($"/NavigationPage/{page}?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}{more}");
+            return (prospect, plan, agent);
+        }
+
+        /// <summary>Console lines; "<pay>" marks the payment reference shown so far paid (as the customer would) and answers Ok.</summary>
+        private string RunPaying(Phone phone, params string[] lines)
+        {
+            var output = new StringWriter();
+            var script = new Queue<string>(lines);
+            var reader = new Lines(() =>
+            {
+                if (script.Count == 0) return null;
+                var line = script.Dequeue();
+                if (line != "<pay>") return line;
+                var reference = System.Text.RegularExpressions.Regex.Matches(output.ToString(), @"reference (PSK\w+)").Last().Groups[1].Value;
+                _fixture.State.MarkPaid(reference);
+                return "Ok";
+            });
+            new ConsoleScreen(phone.App, reader, output).Run();
+            return output.ToString();
+        }
+
+        private sealed class Lines : TextReader
+        {
+            private readonly Func<string> _next;
+            public Lines(Func<string> next) => _next = next;
+            public override string ReadLine() => _next();
+        }
+
+        private static string File(Phone phone, string name)
+        {
+            var path = Path.Combine(phone.DataFolder, name);
+            System.IO.File.WriteAllBytes(path, new byte[] { 7, 8, 9 });
+            return path;
+        }
+
+        private static ProductPlan Plan(Phone phone, Guid id) => Resolve<IProductPlansRepository>(phone).GetProductPlanByProductPlanId(id).Result;
+
+        // VehicleDetailsPage: [1] registration, [2] chassis, [3] engine, [4] branch, [5] base rate, [6] EBB, [7] flood,
+        // [8] TPPD value, [9] TPPD unit rate, [10] document, [11] upload, then the document rows and Proceed.
+        private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Summary(Phone phone)
+        {
+            var opened = Open(phone, "VehicleDetailsPage", "Auto Plus", "&PolicyType=Auto%20Plus&VehicleValue=1000000&VehicleMake=Toyota&VehicleModel=Corolla&VehicleYear=2020");
+            phone.Run("type 1 LND 123 AB", "type 2 JTDBR32E720123456", "type 3 ENG778899", "pick 4 Ikeja", "type 5 2.5",
+                "pick 10 Client Signature", "tap 11", File(phone, "signature.png"), "tap 13");
+            Assert.IsType<VehicleSummaryPage>(phone.Top);
+            return opened;
+        }
+
+        [Fact]
+        public void ValuationGivesTheValueAsksForProofOfARevisedValueAndNeedsAModel()
+        {
+            using var phone = new Phone();
+            Open(phone, "MotorValuationPage", "Auto Plus");
+            var year = (DateTime.Today.Year - 2).ToString();
+
+            var output = phone.Run("pick 1 Toyota", "tap 6", "Ok");
+            Assert.Contains("Please select the vehicle make, model and year", output);
+            Assert.IsType<MotorValuationPage>(phone.Top);
+
+            // Corolla new 10,000,000, two years at 10% a year.
+            output = phone.Run("pick 2 Corolla", $"pick 3 {year}", "tap 5");
+            Assert.Contains("Enter value: 8,000,000", output);
+            Assert.DoesNotContain("proof of valuation", output);
+
+            output = phone.Run("type 4 7500000", "tap 6", File(phone, "valuation.pdf"));
+            Assert.Contains("Please upload an underinsurance consent form or a proof of valuation", output);
+            Assert.Contains("valuation.pdf", output.Substring(output.LastIndexOf("==")));
+            var viewModel = (MotorValuationPageViewModel)phone.Top.BindingContext;
+            Assert.Equal("User's Valuation Document", Assert.Single(viewModel.Documents).FieldName);
+
+            phone.Run("tap 7");
+            Assert.Empty(viewModel.Documents);
+            Assert.Null(viewModel.ProofOfValuation);
+        }
+
+        [Fact]
+        public void VehicleDetailsWorkOutThePremiumAndCheckTheChassisNumber()
+        {
+            using var phone = new Phone();
+            Open(phone, "VehicleDetailsPage", "Auto Plus", "&PolicyType=Auto%20Plus&VehicleValue=1000000");
+
+            var output = phone.Run("type 5 2.5", "type 6 0.5", "type 7 0.25");
+            foreach (var shown in new[] { "Base rate premium: 25,000", "Excess buy back premium: 5,000", "Flood premium: 2,500", "Total premium: 32,500" })
+                Assert.Contains(shown, output);
+
+            output = phone.Run("pick 8 5000000", "pick 9 1500");
+            Assert.Contains("Extra TPPD premium: 4,500", output);
+            Assert.Contains("Total premium: 37,000", output);
+
+            var viewModel = (VehicleDetailsPageViewModel)phone.Top.BindingContext;
+            output = phone.Run("type 2 JTDBR32E720123456");
+            Assert.DoesNotContain("Chassis number invalid", output);
+            Assert.Equal("JTDBR32E720123456", viewModel.ChassisNumber);
+
+            output = phone.Run("type 2 ABC", "Ok");
+            Assert.Contains("Chassis number invalid", output);
+            Assert.Equal(string.Empty, viewModel.ChassisNumber);
+            Assert.False(viewModel.ConditionsMet);
+        }
+
+        [Fact]
+        public void OwnValuationDropsExcessBuyBackAndOtherTypesChargeTppdAboveOneMillion()
+        {
+            using var phone = new Phone();
+            Open(phone, "VehicleDetailsPage", "Auto Classic", "&PolicyType=Auto%20Classic&VehicleValue=1000000&IsUserValuation=true");
+
+            var output = phone.Run("type 5 2.5", "type 6 0.5", "type 7 0.25", "pick 8 5000000", "pick 9 1500");
+
+            Assert.Contains("Excess buy back premium: 0", output);
+            Assert.Contains("Extra TPPD premium: 6,000", output);
+            Assert.Contains("Total premium: 33,500", output);
+        }
+
+        [Fact]
+        public void PayNowReportsAnUnpaidPaymentAndCompletesAPaidOne()
+        {
+            using var phone = new Phone();
+            var (prospect, plan, _) = Summary(phone);
+
+            var output = RunPaying(phone, "tap 1", "Ok", "Ok");
+            Assert.Contains("The payment has not been received", output);
+            Assert.Null(Plan(phone, plan.Id).PolicyId);
+
+            output = RunPaying(phone, "back", "tap 1", "<pay>", "Ok");
+            var paid = Plan(phone, plan.Id);
+            Assert.StartsWith("MTR/", paid.PolicyId);
+            Assert.True(paid.IsPolicyId);
+            Assert.False(string.IsNullOrEmpty(paid.CaseId));
+            Assert.Contains(paid.PolicyId, output);
+            Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(paid.PolicyId));
+        }
+
+        [Fact]
+        public void PayLaterGivesTheQuoteAndCaseIdsAndMailsTheCase()
+        {
+            using var phone = new Phone();
+            var (prospect, plan, agent) = Summary(phone);
+
+            var output = phone.Run("tap 2", "Ok", "Ok", "Ok");
+
+            var saved = Plan(phone, plan.Id);
+            Assert.StartsWith("QT", saved.QuoteId);
+            Assert.True(saved.IsCaseId);
+            Assert.Contains("Your case Id is " + saved.CaseId, output);
+            Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Case " + saved.CaseId));
+            Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(saved.QuoteId));
+        }
+
+        [Fact]
+        public void AutoGoBookingIsSavedAndSummed()
+        {
+            using var phone = new Phone();
+            var (_, plan, _) = Open(phone, "AutoGoBookingPage", "AutoGo");
+
+            // [3] make, [4] model, [5] year, [6] registration, [7] chassis, [8] engine, [9] branch, [11] upload, [13] Proceed.
+            var output = phone.Run("pick 3 Honda", "pick 4 Civic", "pick 5 2019", "type 6 KJA 456 CD", "type 7 1HGCM82633A004352",
+                "type 8 K20A12345", "pick 9 Lagos Island", "tap 11", File(phone, "licence.jpg"), "tap 13");
+
+            var booked = Plan(phone, plan.Id);
+            Assert.StartsWith("AGO/", booked.PolicyId);
+            Assert.True(booked.IsPolicyId);
+            Assert.Equal("15000", booked.AmountPaid);
+            Assert.IsType<AutoGoSumPage>(phone.Top);
+            Assert.Contains("Policy id: " + booked.PolicyId, output);
+            Assert.Contains("2019 Honda Civic", output);
+            // Proceed returns to ProductLogPage, which lists the plan with this policy id once it is joined.
+            phone.Run("tap 1");
+            Assert.Equal(booked.PolicyId, Plan(phone, plan.Id).PolicyId);
+        }
+    }
+}
