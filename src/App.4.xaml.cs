@@ -100,6 +100,13 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<InstantPlanBookingPage, InstantPlanBookingPageViewModel>();
             containerRegistry.RegisterForNavigation<LifeProductSummaryPage, LifeProductSummaryPageViewModel>();
             containerRegistry.RegisterForNavigation<NonMedicalQuestionairePage>();
+            containerRegistry.RegisterForNavigation<MotorValuationPage, MotorValuationPageViewModel>();
+            containerRegistry.RegisterForNavigation<VehicleDetailsPage, VehicleDetailsPageViewModel>();
+            containerRegistry.RegisterForNavigation<VehicleSummaryPage, VehicleSummaryPageViewModel>();
+            containerRegistry.RegisterForNavigation<PayNowPage, PayNowPageViewModel>();
+            containerRegistry.RegisterForNavigation<PayLaterPage, PayLaterPageViewModel>();
+            containerRegistry.RegisterForNavigation<AutoGoBookingPage, AutoGoBookingPageViewModel>();
+            containerRegistry.RegisterForNavigation<AutoGoSumPage, AutoGoSumPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

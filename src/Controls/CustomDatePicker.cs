@@ -2,8 +2,16 @@ using Xamarin.Forms;
 
 namespace PrideRel.Controls
 {
-    /// <summary>A date picker that the platform renderer draws without a border.</summary>
+    /// <summary>A date picker with a placeholder text.</summary>
     public class CustomDatePicker : DatePicker
     {
+        public static readonly BindableProperty PlaceholderProperty =
+            BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(CustomDatePicker), string.Empty);
+
+        public string Placeholder
+        {
+            get { return (string)GetValue(PlaceholderProperty); }
+            set { SetValue(PlaceholderProperty, value); }
+        }
     }
 }

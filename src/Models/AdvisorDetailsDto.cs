@@ -5,5 +5,6 @@ namespace PrideRel.Models
         public string AgentCode { get; set; }
         public string AgentName { get; set; }
         public string SubAgentCode { get; set; }
+        public string Email { get; set; }
     }
 }

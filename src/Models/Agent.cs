@@ -21,5 +21,11 @@ namespace PrideRel.Models
         public bool IsAdvisor { get; set; }
         public bool IsTeamManager { get; set; }
         public int SbuCode { get; set; }
+        public string SubAgentCode { get; set; }
+        public string PssUsername { get; set; }
+        public string SbuName { get; set; }
+        public string SBU { get; set; }
+        public string PolicyProcessingRegion { get; set; }
+        public int PolicyProcessingRegionID { get; set; }
     }
 }

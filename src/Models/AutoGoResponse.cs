@@ -5,5 +5,6 @@ namespace PrideRel.Models
         public bool IsSuccessful { get; set; }
         public string Message { get; set; }
         public string PolicyNumber { get; set; }
+        public string Premium { get; set; }
     }
 }

@@ -4,5 +4,7 @@ namespace PrideRel.Models
     {
         public bool IsSuccessful { get; set; }
         public string Message { get; set; }
+        public string PolicyNumber { get; set; }
+        public string Document { get; set; }
     }
 }

@@ -13,5 +13,13 @@ namespace PrideRel.Models
         public bool IsNotPolicyId { get; set; }
         public bool IsMailSent { get; set; }
         public bool IsNotMailSent { get; set; }
+        public Guid ProspectId { get; set; }
+        public string AmountPaid { get; set; }
+        public string QuoteId { get; set; }
+        public bool IsQuoteId { get; set; }
+        public string CaseId { get; set; }
+        public bool IsCaseId { get; set; }
+        public bool IsRetryBooking { get; set; }
+        public string PaymentReference { get; set; }
     }
 }

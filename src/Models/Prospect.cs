@@ -19,6 +19,7 @@ namespace PrideRel.Models
         public string MobileNumber { get; set; }
         public string Address { get; set; }
         public string Nationality { get; set; }
+        public string StateOfOrigin { get; set; }
         public string CustomerNumber { get; set; }
     }
 }

@@ -38,6 +38,7 @@ namespace PrideRel.BackOffice
             MapShellRoutes(app);
             MapTravelRoutes(app);
             MapLifeRoutes(app);
+            MapMotorRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;

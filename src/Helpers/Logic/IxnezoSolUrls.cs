@@ -77,5 +77,9 @@ namespace PrideRel.Helpers.Logic
         public static string AdvisorCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/AdvisorCommission";
         public static string PssCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/PssCommission";
         public static string TeamManagerCommission => BackOfficeSettings.BaseAddress + "/api/ixnezosol/TeamManagerCommission";
+        public static string getVehicleMakes => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleMakes";
+        public static string getVehicleModels => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleModels/";
+        public static string getVehicleValue => BackOfficeSettings.BaseAddress + "/api/ixnezosol/getVehicleValue";
+        public static string AutoGoBooking => BackOfficeSettings.BaseAddress + "/api/ixnezosol/AutoGoBooking";
     }
 }
