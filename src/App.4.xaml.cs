@@ -69,6 +69,13 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<UnknownModulePage, UnknownModulePageViewModel>();
             containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentWelcomePage, AgentWelcomePageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectListPage, ProspectListPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectRegistrationPage, ProspectRegistrationPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectViewPage>();
+            containerRegistry.RegisterForNavigation<ProductLogPage, ProductLogPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProductLogPage, ProductLogPageViewModel>("ProspectViewDetails");
+            containerRegistry.RegisterForNavigation<CustomerDataPage, CustomerDataPageViewModel>();
+            containerRegistry.RegisterForNavigation<GeneralLogPage, GeneralLogPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

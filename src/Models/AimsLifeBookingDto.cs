@@ -2,5 +2,9 @@ namespace PrideRel.Models
 {
     public class AimsLifeBookingDto
     {
+        public string CaseId { get; set; }
+        public string CustomerNumber { get; set; }
+        public string ProductType { get; set; }
+        public string AgentCode { get; set; }
     }
 }

@@ -2,5 +2,9 @@ namespace PrideRel.Models
 {
     public class InstantPlanPdfCertRequest
     {
+        public string PolicyId { get; set; }
+        public string CustomerName { get; set; }
+        public string EmailAddress { get; set; }
+        public string ProductType { get; set; }
     }
 }

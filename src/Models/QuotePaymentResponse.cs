@@ -2,5 +2,9 @@ namespace PrideRel.Models
 {
     public class QuotePaymentResponse
     {
+        public bool IsSuccessful { get; set; }
+        public string Message { get; set; }
+        public string PolicyId { get; set; }
+        public string AmountPaid { get; set; }
     }
 }

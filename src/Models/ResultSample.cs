@@ -5,5 +5,8 @@ namespace PrideRel.Models
     {
         public int Id { get; set; }
         public string Name { get; set; }
+
+        // A picker shows each item by its name.
+        public override string ToString() => Name;
     }
 }

@@ -36,6 +36,7 @@ namespace PrideRel.ViewModels
         private DelegateCommand _addNewProspect;
         private DelegateCommand<string> _selectedProspectChanged;
         private ICommand _filterProspect;
+        private string _searchText;
         
         public ObservableCollection<Prospect> ProspectsBindable
         {
@@ -75,6 +76,12 @@ namespace PrideRel.ViewModels
         }
 
         public Agent LoggedAgent { get; set; }
+
+        public string SearchText
+        {
+            get => _searchText;
+            set => SetProperty(ref _searchText, value);
+        }
              
         public DelegateCommand AddNewProspectCommand => _addNewProspect ?? (_addNewProspect = new DelegateCommand(ExecuteAddNewProspect));
         public DelegateCommand<string> SelectedProspectChanged => _selectedProspectChanged ?? (_selectedProspectChanged = new DelegateCommand<string>(ExecuteSelectedProspectChangedCommand));

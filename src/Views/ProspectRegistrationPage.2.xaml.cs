@@ -1,21 +1,19 @@
 using System.Timers;
-using PrideRel.BusinessLogic.Interfaces;
-using PrideRel.BusinessLogic.Repositories;
-using PrideRel.BusinessLogic.ViewModels;
-using PrideRel.BusinessLogic.Views;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Prism.Navigation;
 using Xamarin.Forms;
-using PrideRel.DependencyInterfaces;
 
 
 namespace PrideRel.Views
 {
     public partial class ProspectRegistrationPage : ContentPage
     {
+        // Set by InitializeComponent: the product preference section.
+        private StackLayout stackLayoutA;
+
         /// <summary>
         /// Code-behind for a page whose layout is declared in the paired markup file; the
         /// constructor takes no arguments.

@@ -33,6 +33,7 @@ namespace PrideRel.BackOffice
                 Console.WriteLine($"back office: {ctx.Request.Method} {ctx.Request.Path} -> {ctx.Response.StatusCode}");
             });
             MapAgentRoutes(app);
+            MapProspectRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;

@@ -234,6 +234,20 @@ namespace PrideRel.Platform
                 if (tapper.Gesture != null) tapper.Gesture.SendTapped(tapper.View);
                 else list.NotifyRowTapped(index, cell);
             });
+            // The buttons and switches a row shows can be touched on their own, as on a phone.
+            foreach (var control in Controls(content))
+            {
+                if (control is Button button) Use(button, $"  ({button.Text})", button.SendClicked);
+                else if (control is Switch toggle) Use(toggle, $"  switch {(toggle.IsToggled ? "on" : "off")}", () => Set(toggle, Switch.IsToggledProperty, !toggle.IsToggled));
+            }
+        }
+
+        static IEnumerable<View> Controls(Element element)
+        {
+            if (element == null || element is VisualElement ve && !ve.IsVisible) yield break;
+            if (element is Button || element is Switch) { yield return (View)element; yield break; }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                foreach (var control in Controls(child)) yield return control;
         }
 
         static (TapGestureRecognizer Gesture, View View) Tapper(Element element)

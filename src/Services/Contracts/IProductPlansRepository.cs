@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using PrideRel.Models;
 
@@ -8,5 +9,8 @@ namespace PrideRel.Services.Contracts
     {
         Task<ProductPlan> GetProductPlanByProductPlanId(Guid productPlanId);
         Task<int> UpdateAsync(ProductPlan productPlan);
+        Task<List<ProductPlan>> GetAll();
+        Task<List<ProductPlan>> GetProductPlansByProspectId(Guid prospectId);
+        Task<int> SaveProductPlanAsync(ProductPlan productPlan);
     }
 }

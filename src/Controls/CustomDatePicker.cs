@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace PrideRel.Controls
+{
+    public class CustomDatePicker : DatePicker
+    {
+    }
+}
