@@ -272,7 +272,7 @@ namespace PrideRel.ViewModels
                 if (payment.IsSuccessful && !string.IsNullOrEmpty(payment.PolicyId))
                 {
                     plan.PolicyId = payment.PolicyId;
-                    plan.AmountPaid = payment.AmountPaid;
+                    plan.AmountPaid = payment.AmountPaid ?? plan.AmountPaid;
                     plan.IsPolicyId = true;
                     plan.IsNotPolicyId = false;
                     await SavePlan(plan);
