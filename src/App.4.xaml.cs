@@ -107,6 +107,13 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<PayLaterPage, PayLaterPageViewModel>();
             containerRegistry.RegisterForNavigation<AutoGoBookingPage, AutoGoBookingPageViewModel>();
             containerRegistry.RegisterForNavigation<AutoGoSumPage, AutoGoSumPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectListPage, ProspectListPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectRegistrationPage, ProspectRegistrationPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProspectViewPage>();
+            containerRegistry.RegisterForNavigation<ProductLogPage, ProductLogPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProductLogPage, ProductLogPageViewModel>("ProspectViewDetails");
+            containerRegistry.RegisterForNavigation<CustomerDataPage, CustomerDataPageViewModel>();
+            containerRegistry.RegisterForNavigation<GeneralLogPage, GeneralLogPageViewModel>();
 
             containerRegistry.RegisterSingleton<IUserProfileServices, UserProfileServices>();
             containerRegistry.RegisterSingleton<IRepositoryManager, RepositoryManager>();

@@ -6,18 +6,20 @@ using Xamarin.Forms;
 namespace PrideRel.Behaviors
 {
     /// <summary>
-    /// Runs a bound command when the named event of the view fires; the event's arguments, passed
-    /// through Converter when one is set, are the command's parameter. The behavior takes the
-    /// view's binding context so that the command binds against the page's view model.
+    /// Runs Command when the view raises the event named EventName. The command gets
+    /// CommandParameter, else the event's arguments passed through Converter.
     /// </summary>
     public class EventToCommandBehavior : Behavior<View>
     {
-        public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior), null);
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior), null);
+        public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
 
-        private View _view;
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
+
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
+
+        private View _associatedObject;
+        private EventInfo _eventInfo;
         private Delegate _handler;
-        private EventInfo _event;
 
         public string EventName
         {
@@ -31,33 +33,39 @@ namespace PrideRel.Behaviors
             set => SetValue(CommandProperty, value);
         }
 
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
         public IValueConverter Converter { get; set; }
 
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
-            _view = bindable;
+            _associatedObject = bindable;
+            // The behavior's bindings resolve against the view's binding context.
             BindingContext = bindable.BindingContext;
             bindable.BindingContextChanged += OnViewBindingContextChanged;
-            _event = bindable.GetType().GetRuntimeEvent(EventName) ?? throw new ArgumentException($"{bindable.GetType().Name} has no event '{EventName}'");
-            _handler = GetType().GetTypeInfo().GetDeclaredMethod(nameof(OnEvent)).CreateDelegate(_event.EventHandlerType, this);
-            _event.AddEventHandler(bindable, _handler);
+            _eventInfo = bindable.GetType().GetRuntimeEvent(EventName);
+            _handler = new EventHandler<EventArgs>(OnEvent).GetMethodInfo().CreateDelegate(_eventInfo.EventHandlerType, this);
+            _eventInfo.AddEventHandler(bindable, _handler);
         }
 
         protected override void OnDetachingFrom(View bindable)
         {
-            _event?.RemoveEventHandler(bindable, _handler);
+            _eventInfo?.RemoveEventHandler(bindable, _handler);
             bindable.BindingContextChanged -= OnViewBindingContextChanged;
-            BindingContext = null;
-            _view = null;
+            _associatedObject = null;
             base.OnDetachingFrom(bindable);
         }
 
-        private void OnViewBindingContextChanged(object sender, EventArgs e) => BindingContext = _view.BindingContext;
+        private void OnViewBindingContextChanged(object sender, EventArgs e) => BindingContext = _associatedObject.BindingContext;
 
         private void OnEvent(object sender, EventArgs eventArgs)
         {
-            var parameter = Converter == null ? eventArgs : Converter.Convert(eventArgs, typeof(object), null, null);
+            var parameter = CommandParameter ?? (Converter == null ? eventArgs : Converter.Convert(eventArgs, typeof(object), null, null));
             if (Command != null && Command.CanExecute(parameter))
                 Command.Execute(parameter);
         }

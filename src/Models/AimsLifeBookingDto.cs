@@ -21,5 +21,7 @@ namespace PrideRel.Models
         public string Branch { get; set; }
         public string DSA { get; set; }
         public List<Beneficiary> Beneficiaries { get; set; } = new List<Beneficiary>();
+        public string CaseId { get; set; }
+        public string ProductType { get; set; }
     }
 }

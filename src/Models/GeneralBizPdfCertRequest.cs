@@ -14,5 +14,7 @@ namespace PrideRel.Models
         public string StartDate { get; set; }
         public string EndDate { get; set; }
         public string PaymentReference { get; set; }
+        public string PolicyId { get; set; }
+        public string ProductType { get; set; }
     }
 }

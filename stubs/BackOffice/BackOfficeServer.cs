@@ -39,6 +39,7 @@ namespace PrideRel.BackOffice
             MapTravelRoutes(app);
             MapLifeRoutes(app);
             MapMotorRoutes(app);
+            MapProspectRoutes(app);
             MapReferenceRoutes(app);
             app.Start();
             return app;

@@ -21,7 +21,7 @@ namespace PrideRel.Tests
         {
             phone.Run(SignIn);
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
-            prospect = new Prospect { Id = Guid.NewGuid(), FullName = "Chidi Okafor", Email = email, Gender = 1 };
+            prospect = new Prospect { Id = Guid.NewGuid(), FirstName = "Chidi", LastName = "Okafor", Email = email, Gender = 1 };
             phone.App.Container.Resolve<IProspectRepository>().SaveProspectClientAsync(prospect).Wait();
             return $"ProspectId={prospect.Id}&AgentId={agent.Id}";
         }

@@ -26,7 +26,7 @@ namespace PrideRel.Tests
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
             var prospect = new Prospect
             {
-                Id = Guid.NewGuid(), FullName = "Kemi Adeyemi", Email = $"kemi.{Guid.NewGuid():N}@mail.example",
+                Id = Guid.NewGuid(), FirstName = "Kemi", LastName = "Adeyemi", Email = $"kemi.{Guid.NewGuid():N}@mail.example",
                 CustomerNumber = "CU3001", Birthdate = DateTime.Today.AddYears(-age).AddDays(-10)
             };
             phone.App.Container.Resolve<IProspectRepository>().SaveProspectClientAsync(prospect).Wait();

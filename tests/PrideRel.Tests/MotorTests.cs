@@ -28,7 +28,7 @@ namespace PrideRel.Tests
             var agent = Resolve<IAgentRepository>(phone).GetAgents().Result.Single();
             var prospect = new Prospect
             {
-                Id = Guid.NewGuid(), FirstName = "Chinedu", LastName = "Okafor", FullName = "Chinedu Okafor", Gender = 1,
+                Id = Guid.NewGuid(), FirstName = "Chinedu", LastName = "Okafor", Gender = 1,
                 Birthdate = new DateTime(1985, 4, 12), Email = "chinedu.okafor@mail.example", MobileNumber = "08011112222",
                 Address = "12 Awolowo Road, Ikoyi", StateOfOrigin = "Lagos", CustomerNumber = "CU5001"
             };
