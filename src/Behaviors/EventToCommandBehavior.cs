@@ -6,20 +6,29 @@ using Xamarin.Forms;
 namespace PrideRel.Behaviors
 {
     /// <summary>
-    /// Runs Command when the view raises the event named EventName. The command gets
-    /// CommandParameter, else the event's arguments passed through Converter.
+    /// Runs a command when the named event of the view it is attached to fires, passing its
+    /// CommandParameter, else the event arguments through the converter. It follows the view's
+    /// binding context so that the command binds to the page's view model. Without an event name
+    /// it does nothing.
     /// </summary>
     public class EventToCommandBehavior : Behavior<View>
     {
-        public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
+        public static readonly BindableProperty EventNameProperty =
+            BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior), null, propertyChanged: OnEventNameChanged);
 
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
+        public static readonly BindableProperty CommandProperty =
+            BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
 
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
+        public static readonly BindableProperty CommandParameterProperty =
+            BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
 
-        private View _associatedObject;
-        private EventInfo _eventInfo;
+        public static readonly BindableProperty ConverterProperty =
+            BindableProperty.Create(nameof(Converter), typeof(IValueConverter), typeof(EventToCommandBehavior));
+
         private Delegate _handler;
+        private EventInfo _eventInfo;
+
+        public View AssociatedObject { get; private set; }
 
         public string EventName
         {
@@ -39,35 +48,65 @@ namespace PrideRel.Behaviors
             set => SetValue(CommandParameterProperty, value);
         }
 
-        public IValueConverter Converter { get; set; }
+        public IValueConverter Converter
+        {
+            get => (IValueConverter)GetValue(ConverterProperty);
+            set => SetValue(ConverterProperty, value);
+        }
 
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
-            _associatedObject = bindable;
-            // The behavior's bindings resolve against the view's binding context.
+            AssociatedObject = bindable;
             BindingContext = bindable.BindingContext;
             bindable.BindingContextChanged += OnViewBindingContextChanged;
-            _eventInfo = bindable.GetType().GetRuntimeEvent(EventName);
-            _handler = new EventHandler<EventArgs>(OnEvent).GetMethodInfo().CreateDelegate(_eventInfo.EventHandlerType, this);
-            _eventInfo.AddEventHandler(bindable, _handler);
+            RegisterEvent(EventName);
         }
 
         protected override void OnDetachingFrom(View bindable)
         {
-            _eventInfo?.RemoveEventHandler(bindable, _handler);
+            DeregisterEvent();
             bindable.BindingContextChanged -= OnViewBindingContextChanged;
-            _associatedObject = null;
+            AssociatedObject = null;
             base.OnDetachingFrom(bindable);
         }
 
-        private void OnViewBindingContextChanged(object sender, EventArgs e) => BindingContext = _associatedObject.BindingContext;
+        private void OnViewBindingContextChanged(object sender, EventArgs e) => BindingContext = AssociatedObject.BindingContext;
 
-        private void OnEvent(object sender, EventArgs eventArgs)
+        private void RegisterEvent(string name)
         {
-            var parameter = CommandParameter ?? (Converter == null ? eventArgs : Converter.Convert(eventArgs, typeof(object), null, null));
-            if (Command != null && Command.CanExecute(parameter))
+            if (string.IsNullOrWhiteSpace(name) || AssociatedObject == null)
+                return;
+            _eventInfo = AssociatedObject.GetType().GetRuntimeEvent(name)
+                ?? throw new ArgumentException($"EventToCommandBehavior: cannot register the '{name}' event.");
+            _handler = typeof(EventToCommandBehavior).GetTypeInfo().GetDeclaredMethod(nameof(OnEvent)).CreateDelegate(_eventInfo.EventHandlerType, this);
+            _eventInfo.AddEventHandler(AssociatedObject, _handler);
+        }
+
+        private void DeregisterEvent()
+        {
+            if (_eventInfo != null && _handler != null)
+                _eventInfo.RemoveEventHandler(AssociatedObject, _handler);
+            _eventInfo = null;
+            _handler = null;
+        }
+
+        private void OnEvent(object sender, object eventArgs)
+        {
+            if (Command == null)
+                return;
+            var parameter = CommandParameter ?? (Converter != null ? Converter.Convert(eventArgs, typeof(object), null, null) : eventArgs);
+            if (Command.CanExecute(parameter))
                 Command.Execute(parameter);
+        }
+
+        private static void OnEventNameChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var behavior = (EventToCommandBehavior)bindable;
+            if (behavior.AssociatedObject == null)
+                return;
+            behavior.DeregisterEvent();
+            behavior.RegisterEvent((string)newValue);
         }
     }
 }
