@@ -88,7 +88,7 @@ namespace PrideRel
             containerRegistry.RegisterForNavigation<ExternalAgentForgotPasswordPage, ExternalAgentForgotPasswordPageViewModel>();
             containerRegistry.RegisterForNavigation<AgentFeedbackPage, AgentFeedbackPageViewModel>();
             containerRegistry.RegisterForNavigation<TrainingVideoPage, TrainingVideoPageViewModel>();
-            containerRegistry.RegisterForNavigation<ProductVideoPage, ProductVideoPageViewModel>();
+            containerRegistry.RegisterForNavigation<ProductVideoPage, TrainingVideoPageViewModel>();
             containerRegistry.RegisterForNavigation<AdvisorCommissionPage, AdvisorCommissionPageViewModel>();
             containerRegistry.RegisterForNavigation<PssCommissionPage, PssCommissionPageViewModel>();
             containerRegistry.RegisterForNavigation<TeamManagerCommissionPage, TeamManagerCommissionPageViewModel>();
