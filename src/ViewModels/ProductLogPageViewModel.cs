@@ -310,7 +310,7 @@ namespace PrideRel.ViewModels
                     case "General Travel":
                     case "Student Travel":
                     case "Pilgrimage Travel":
-                        sent = !string.IsNullOrEmpty(await _logical.TravelCertificateAndMailAsync(new TravelCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory }));
+                        sent = !string.IsNullOrEmpty(await _logical.TravelCertificateAndMailAsync(new TravelCertRequest { PolicyNumber = plan.PolicyId, InsuredName = customerName, EmailAddress = email, ProductType = plan.PlanCategory }));
                         break;
                     case "Life Savings":
                         sent = (await _logical.LifeSavingsCertificate(new LifeSavingPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
@@ -322,7 +322,8 @@ namespace PrideRel.ViewModels
                         sent = (await _logical.InstantPlanCertificate(new InstantPlanPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
                         break;
                     default:
-                        sent = (await _logical.SendPolicyCertificate(new GeneralBizPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
+                        // A plan paid later was paid under its quote id.
+                        sent = (await _logical.SendPolicyCertificate(new GeneralBizPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, PolicyType = plan.PlanCategory, PaymentReference = plan.PaymentReference ?? plan.QuoteId })).IsSuccessful;
                         break;
                 }
                 if (sent)
@@ -435,7 +436,9 @@ namespace PrideRel.ViewModels
                 {
                     CaseId = plan.CaseId,
                     CustomerNumber = SelectedProspect.CustomerNumber,
-                    ProductType = plan.PlanCategory,
+                    CustomerName = SelectedProspect.FullName,
+                    EmailAddress = SelectedProspect.Email,
+                    ProductName = plan.PlanCategory,
                     AgentCode = LoggedAgent.AgentCode
                 });
                 if (booking.IsSuccessful && !string.IsNullOrEmpty(booking.PolicyId))

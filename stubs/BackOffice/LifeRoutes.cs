@@ -50,6 +50,7 @@ namespace PrideRel.BackOffice
         public decimal TotalPremium { get; set; }
         public int PolicyDuration { get; set; }
         public List<BeneficiaryRecord> Beneficiaries { get; set; } = new List<BeneficiaryRecord>();
+        public string CaseId { get; set; }
     }
     public class LifeCertificateRequest
     {
@@ -156,6 +157,9 @@ namespace PrideRel.BackOffice
             {
                 if (AgentFor(req, state) == null) return Results.Unauthorized();
                 var body = await Read<LifeBookingRequest>(req);
+                // An approved onboarding case is booked with the premium and cover it was approved for.
+                var approved = state.Data.OnboardingCases.FirstOrDefault(c => c.CaseId == body.CaseId && c.Status == "Approved");
+                if (approved != null) { body.Premium = approved.Premium; body.LifeCover = approved.LifeCover; }
                 if (string.IsNullOrEmpty(body.CustomerName) || string.IsNullOrEmpty(body.ProductName) || body.Premium <= 0 || body.LifeCover <= 0)
                     return Results.Json(new { IsSuccessful = false, Message = "The customer, product, premium and cover are required.", PolicyId = (string)null });
                 return Results.Json(new { IsSuccessful = true, Message = "Policy booked.", PolicyId = state.BookLife(body) });
@@ -179,7 +183,7 @@ namespace PrideRel.BackOffice
                 var certificate = $"{product} certificate\nPolicy Id: {body.PolicyId}\nInsured: {body.CustomerName}\n" +
                                   $"Premium: {body.Premium:N2} {body.PaymentFrequency}\nLife cover: {body.LifeCover:N2}\n" +
                                   $"Policy duration: {body.PolicyDuration} years\nTotal premium: {body.TotalPremium:N2}\n" +
-                                  string.Concat(body.Beneficiaries.Select(b => $"Beneficiary: {b.FullName} ({b.Type})\n"));
+                                  string.Concat((body.Beneficiaries ?? new List<BeneficiaryRecord>()).Select(b => $"Beneficiary: {b.FullName} ({b.Type})\n"));
                 state.Mail(body.EmailAddress, $"{product} certificate {body.PolicyId}", certificate);
                 return Results.Json(new { IsSuccessful = true, Message = "Certificate sent." });
             });

@@ -52,7 +52,7 @@ namespace PrideRel.BackOffice
         public int NextSerial() => Interlocked.Increment(ref _serial);
 
         public string AddQuote(string amount) { var id = $"QT{DateTime.UtcNow:yyMMdd}{NextSerial():D5}"; lock (_gate) _quotes[id] = amount; return id; }
-        public string AddCase(CaseRequest request) { var id = (100000 + NextSerial()).ToString(); lock (_gate) _cases[id] = request; return id; }
+        public string AddCase(CaseRequest request) { var id = (100000 + NextSerial()).ToString(); lock (_gate) { _cases[id] = request; Data.OnboardingCases.Add(new OnboardingCaseRecord { CaseId = id, Status = "Pending" }); } return id; }
         public string StartPayment(string amount) { var reference = $"PSK{Guid.NewGuid():N}".Substring(0, 19); lock (_gate) _payments[reference] = amount; return reference; }
         public bool IsStartedPayment(string reference) { lock (_gate) return reference != null && _payments.ContainsKey(reference); }
         public void RecordPayment(PaymentRecord record) { lock (_gate) _paymentRecords.Add(record); }
@@ -177,7 +177,8 @@ namespace PrideRel.BackOffice
                 var reference = body.TryGetValue("PaymentReference", out var r) ? r?.ToString() : null;
                 if (!state.IsPaid(reference))
                     return Results.Json(new { IsSuccessful = false, Message = "The premium has not been paid.", PolicyNumber = (string)null, Document = (string)null });
-                var policy = state.AddPolicy("MTR", body);
+                // A certificate sent again is for the policy already issued.
+                var policy = body.TryGetValue("PolicyId", out var issued) && !string.IsNullOrEmpty(issued?.ToString()) ? issued.ToString() : state.AddPolicy("MTR", body);
                 var fields = new[] { new KeyValuePair<string, object>("PolicyNumber", policy) }.Concat(body);
                 var email = body.TryGetValue("EmailAddress", out var e) ? e?.ToString() : null;
                 if (!string.IsNullOrEmpty(email))

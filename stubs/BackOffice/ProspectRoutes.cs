@@ -42,6 +42,8 @@ namespace PrideRel.BackOffice
     {
         public string CaseId { get; set; }
         public string Status { get; set; }
+        public decimal Premium { get; set; }
+        public decimal LifeCover { get; set; }
     }
 
     public class CustomerUpdateRequest

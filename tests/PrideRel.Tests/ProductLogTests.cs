@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PrideRel.Models;
 using PrideRel.Services.Contracts;
+using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
@@ -45,6 +46,14 @@ namespace PrideRel.Tests
             var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
             var line = screen.Split('\n').First(l => l.StartsWith("[") && l.Contains(text));
             return "tap " + line.Substring(1, line.IndexOf(']') - 1);
+        }
+
+        /// <summary>Taps the button <paramref name="text"/> of the row that begins with <paramref name="category"/> on the last screen printed.</summary>
+        private static string TapIn(string output, string category, string text)
+        {
+            var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
+            var row = screen.Substring(screen.IndexOf("row: " + category + " |", StringComparison.Ordinal));
+            return Tap("== " + row, "(" + text + ")");
         }
 
         [Fact]
@@ -107,6 +116,91 @@ namespace PrideRel.Tests
                 Assert.Contains("Case CASE-3002: Pending", status);
                 Assert.Contains("Case CASE-3002 is not approved yet.", booking);
                 Assert.Null(Stored(phone, plan).PolicyId);
+            }
+        }
+
+        [Fact]
+        public void BookNowAndRetryBookingOpenTheBookingPageOfEachProductWithTheIds()
+        {
+            var plans = new[] { "Auto Plus", "AutoGo", "General Travel", "Life Savings", "Edu Plan", "Instant Plan" }
+                .Select(c => new ProductPlan { PlanCategory = c, IsNotPolicyId = true }).ToList();
+            var retry = new ProductPlan { PlanCategory = "Auto Classic", IsRetryBooking = true };
+            var (phone, screen) = ProductLogWith(plans.Append(retry).ToArray());
+            using (phone)
+            {
+                var log = (ProductLogPageViewModel)phone.Top.BindingContext;
+                var pages = new[] { typeof(MotorValuationPage), typeof(AutoGoBookingPage), typeof(TravelQuotePage), typeof(LifeSavingsBookingPage), typeof(EduplanBookingPage), typeof(InstantPlanBookingPage) };
+                for (int i = 0; i < plans.Count; i++)
+                {
+                    var output = phone.Run(TapIn(screen, plans[i].PlanCategory, "Book Now"));
+                    Assert.IsType(pages[i], phone.Top);
+                    if (i == 0)
+                        Assert.Contains("Policy Type\nAuto Plus\n", output);
+                    else if (i == 1)
+                        Assert.Contains("First Name\nFUNKE\n", output);
+                    else
+                    {
+                        dynamic page = phone.Top.BindingContext;
+                        Assert.Equal(plans[i].Id, (Guid)page.ProductPlan.Id);
+                        Assert.Equal(log.SelectedProspect.Id, (Guid)page.SelectedProspect.Id);
+                        Assert.Equal(log.LoggedAgent.Id, (Guid)page.LoggedAgent.Id);
+                    }
+                    screen = phone.Run("back");
+                }
+
+                var retried = phone.Run(TapIn(screen, "Auto Classic", "Retry Booking"));
+                Assert.IsType<MotorValuationPage>(phone.Top);
+                Assert.Contains("Policy Type\nAuto Classic\n", retried);
+            }
+        }
+
+        [Fact]
+        public void SendCertificateMailsEachProductsCertificateForAPaidPlanAndShowsItSent()
+        {
+            var state = _fixture.State;
+            state.MarkPaid("Q-60021");
+            var motor = new ProductPlan { PlanCategory = "Auto Plus", QuoteId = "Q-60021", PolicyId = state.PolicyFor("Q-60021"), IsPolicyId = true };
+            var travelPolicy = state.BookTravelPolicy(new BackOffice.TravelBookingRequest { CoverStartDate = DateTime.Today.AddDays(7), FirstName = "FUNKE", LastName = "ADEYEMI", PassportNumber = "A0712345", PassportDocument = "cGFzc3BvcnQ=" });
+            var travel = new ProductPlan { PlanCategory = "General Travel", PolicyId = travelPolicy, IsPolicyId = true };
+            var eduPolicy = state.BookLife(new BackOffice.LifeBookingRequest { CustomerName = "FUNKE ADEYEMI", ProductName = "Edu Plan", Premium = 10000, LifeCover = 500000 });
+            var edu = new ProductPlan { PlanCategory = "Edu Plan", PolicyId = eduPolicy, IsPolicyId = true };
+            var (phone, screen) = ProductLogWith(motor, travel, edu);
+            using (phone)
+            {
+                var output = phone.Run(TapIn(screen, "Auto Plus", "Send Certificate"), "Ok");
+                output = phone.Run(TapIn(output, "General Travel", "Send Certificate"), "Ok");
+                output = phone.Run(TapIn(output, "Edu Plan", "Send Certificate"), "Ok");
+
+                var mails = _fixture.Mails().Where(m => m.Contains("To: funke.adeyemi@mail.example")).ToList();
+                Assert.Contains(mails, m => m.Contains("Your policy certificate " + motor.PolicyId) && m.Contains("PolicyType: Auto Plus"));
+                Assert.Contains(mails, m => m.Contains("Travel insurance certificate " + travelPolicy) && m.Contains("Insured: FUNKE ADEYEMI"));
+                Assert.Contains(mails, m => m.Contains("Edu Plan certificate " + eduPolicy) && m.Contains("Insured: FUNKE ADEYEMI"));
+                Assert.All(new[] { motor, travel, edu }, plan => Assert.True(Stored(phone, plan).IsMailSent));
+                Assert.Contains("The certificate has been mailed to funke.adeyemi@mail.example.", output);
+                Assert.DoesNotContain("Oooops", output);
+            }
+        }
+
+        [Fact]
+        public void AnApprovedCasesMailIsResentItsStatusShownAndItsPolicyBooked()
+        {
+            var plan = new ProductPlan { PlanCategory = "Life Savings", CaseId = "CASE-3001", IsCaseId = true, IsNotMailSent = true };
+            var (phone, screen) = ProductLogWith(plan);
+            using (phone)
+            {
+                var agent = ((ProductLogPageViewModel)phone.Top.BindingContext).LoggedAgent;
+                var resent = phone.Run(Tap(screen, "(Resend Mail)"), "Ok");
+                var status = phone.Run(Tap(resent, "(Check Case Status)"), "Ok");
+                var booked = phone.Run(Tap(status, "(Initiate Booking)"), "Ok");
+
+                Assert.Contains("A mail has been sent to your inbox", resent);
+                Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Case CASE-3001 created"));
+                Assert.Contains("Case CASE-3001: Approved", status);
+                var stored = Stored(phone, plan);
+                Assert.StartsWith("LS/", stored.PolicyId);
+                Assert.True(stored.IsPolicyId);
+                Assert.Contains("The policy has been booked. Policy ID: " + stored.PolicyId, booked);
+                Assert.Contains($"Policy ID: | {stored.PolicyId} |", booked);
             }
         }
     }
