@@ -22,6 +22,5 @@ namespace PrideRel.Models
         public string DSA { get; set; }
         public List<Beneficiary> Beneficiaries { get; set; } = new List<Beneficiary>();
         public string CaseId { get; set; }
-        public string ProductType { get; set; }
     }
 }

@@ -15,6 +15,5 @@ namespace PrideRel.Models
         public string EndDate { get; set; }
         public string PaymentReference { get; set; }
         public string PolicyId { get; set; }
-        public string ProductType { get; set; }
     }
 }

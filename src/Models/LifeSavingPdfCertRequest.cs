@@ -13,6 +13,5 @@ namespace PrideRel.Models
         public decimal TotalPremium { get; set; }
         public int PolicyDuration { get; set; }
         public List<Beneficiary> Beneficiaries { get; set; }
-        public string ProductType { get; set; }
     }
 }

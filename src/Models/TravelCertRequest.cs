@@ -15,8 +15,6 @@ namespace PrideRel.Models
         public DateTime CoverEndDate { get; set; }
         public double Premium { get; set; }
         public List<string> Travellers { get; set; }
-        public string PolicyId { get; set; }
-        public string CustomerName { get; set; }
         public string ProductType { get; set; }
     }
 }

@@ -313,13 +313,13 @@ namespace PrideRel.ViewModels
                         sent = !string.IsNullOrEmpty(await _logical.TravelCertificateAndMailAsync(new TravelCertRequest { PolicyNumber = plan.PolicyId, InsuredName = customerName, EmailAddress = email, ProductType = plan.PlanCategory }));
                         break;
                     case "Life Savings":
-                        sent = (await _logical.LifeSavingsCertificate(new LifeSavingPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
+                        sent = (await _logical.LifeSavingsCertificate(new LifeSavingPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email })).IsSuccessful;
                         break;
                     case "Edu Plan":
-                        sent = (await _logical.EduPlanCertificate(new EduPlanPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
+                        sent = (await _logical.EduPlanCertificate(new EduPlanPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email })).IsSuccessful;
                         break;
                     case "Instant Plan":
-                        sent = (await _logical.InstantPlanCertificate(new InstantPlanPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email, ProductType = plan.PlanCategory })).IsSuccessful;
+                        sent = (await _logical.InstantPlanCertificate(new InstantPlanPdfCertRequest { PolicyId = plan.PolicyId, CustomerName = customerName, EmailAddress = email })).IsSuccessful;
                         break;
                     default:
                         // A plan paid later was paid under its quote id.
