@@ -27,5 +27,6 @@ namespace PrideRel.Models
         public string SBU { get; set; }
         public string PolicyProcessingRegion { get; set; }
         public int PolicyProcessingRegionID { get; set; }
+        public bool IsExternalAgent { get; set; }
     }
 }

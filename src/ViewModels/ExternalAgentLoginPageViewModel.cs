@@ -116,6 +116,7 @@ namespace PrideRel.ViewModels
                     return;
                 }
                 var agent = response.Agent;
+                agent.IsExternalAgent = true;
                 await _agentRepository.SaveAsync(agent);
                 await _logical.InsertAgentAuthTokenIntoDB(new AgentAuth { AgentCode = agent.AgentCode, AuthToken = agent.AgentAuthToken });
                 AppSettings.IsLoggedIn = true;

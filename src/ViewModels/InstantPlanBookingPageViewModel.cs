@@ -187,6 +187,8 @@ namespace PrideRel.ViewModels
 
                 CustomerNumber = SelectedProspect.CustomerNumber;
                 AgentName = LoggedAgent.FirstName;
+                SbuName = (await _logical.GetSBUDetails())?.FirstOrDefault(sbu => sbu.SbuCode == LoggedAgent.SbuCode)?.SbuName;
+                IsExternalAgent = LoggedAgent.IsExternalAgent;
                 // Age in completed years; the premium rates go by the age at the next birthday.
                 var birthdate = SelectedProspect.Birthdate.Date;
                 var age = DateTime.Today.Year - birthdate.Year;

@@ -162,6 +162,7 @@ namespace PrideRel.ViewModels
                     plan.IsPolicyId = true;
                     plan.IsNotPolicyId = false;
                     plan.IsRetryBooking = false;
+                    plan.IsMailSent = true;
                 }
                 else
                     plan.IsRetryBooking = true;

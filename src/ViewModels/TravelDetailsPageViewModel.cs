@@ -314,6 +314,7 @@ namespace PrideRel.ViewModels
                     ProductPlan.PolicyId = booking.PolicyNumber;
                     ProductPlan.IsPolicyId = true;
                     ProductPlan.IsNotPolicyId = false;
+                    ProductPlan.IsMailSent = mailSent;
                     ProductPlan.IsNotMailSent = !mailSent;
                     await _productPlanRepository.UpdateAsync(ProductPlan);
 

@@ -13,16 +13,18 @@ namespace PrideRel.Tests
     {
         // LoginPage: [2] user name, [3] password, [5] Login.
         private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
+        // LoginPage [6] opens the external login: [2] agent code, [3] user name, [4] password, [6] Login.
+        private static readonly string[] ExternalSignIn = { "tap 6", "type 2 EX2002", "type 3 femi", "type 4 Femi#2002", "tap 6" };
         private const string Refused = "Value entered does not match the required value for the payment frequency selected";
         private readonly BackOfficeFixture _fixture;
 
         public LifeTests(BackOfficeFixture fixture) => _fixture = fixture;
 
         /// <summary>Signs in, keeps a prospect of the age and a plan of the category, and opens the booking page for them.</summary>
-        private static (Phone Phone, ProductPlan Plan, string Email) Open(string page, string category, int age = 30)
+        private static (Phone Phone, ProductPlan Plan, string Email) Open(string page, string category, int age = 30, string[] signIn = null)
         {
             var phone = new Phone();
-            phone.Run(SignIn);
+            phone.Run(signIn ?? SignIn);
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
             var prospect = new Prospect
             {
@@ -30,14 +32,14 @@ namespace PrideRel.Tests
                 CustomerNumber = "CU3001", Birthdate = DateTime.Today.AddYears(-age).AddDays(-10)
             };
             phone.App.Container.Resolve<IProspectRepository>().SaveProspectClientAsync(prospect).Wait();
-            var plan = new ProductPlan { Id = Guid.NewGuid(), PlanCategory = category, IsNotPolicyId = true };
+            var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = prospect.Id, PlanCategory = category, IsNotPolicyId = true };
             phone.App.Container.Resolve<IRepositoryManager>().Connection.InsertAsync(plan).Wait();
-            phone.Navigate($"/NavigationPage/{page}?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/{page}?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}");
             return (phone, plan, prospect.Email);
         }
 
-        /// <summary>The plan as stored after the summary's Proceed: booked, with the certificate mailed.</summary>
-        private void AssertBooked(Phone phone, ProductPlan plan, string email, string certificate)
+        /// <summary>The plan as stored after the summary's Proceed: booked, with the certificate mailed, and the product log shown with its policy id.</summary>
+        private void AssertBooked(Phone phone, ProductPlan plan, string email, string certificate, string output)
         {
             var stored = phone.App.Container.Resolve<IProductPlansRepository>().GetProductPlanByProductPlanId(plan.Id).Result;
             Assert.False(string.IsNullOrEmpty(stored.PolicyId));
@@ -47,6 +49,8 @@ namespace PrideRel.Tests
             Assert.False(stored.IsNotMailSent);
             var mail = Assert.Single(_fixture.Mails(), m => m.Contains("To: " + email) && m.Contains(certificate));
             Assert.Contains("Policy Id: " + stored.PolicyId, mail);
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains($"row: {plan.PlanCategory} | Policy ID: | {stored.PolicyId} |", output);
         }
 
         // LifeSavingsBookingPage: [1] frequency, [2] duration, [3] contribution, [4] Proceed.
@@ -73,7 +77,7 @@ namespace PrideRel.Tests
                 output = phone.Run("type 1 Tolu Adeyemi", "type 2 Child", "tap 3", "tap 5", "Ok");
                 Assert.Contains("row: Beneficiary Name | Tolu Adeyemi | Beneficiary Type | Child", output);
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Life Savings certificate");
+                AssertBooked(phone, plan, email, "Life Savings certificate", output);
                 Assert.Contains("Beneficiary: Tolu Adeyemi (Child)", _fixture.Mails().Single(m => m.Contains("To: " + email)));
             }
         }
@@ -121,7 +125,7 @@ namespace PrideRel.Tests
 
                 output = phone.Run("tap 4", "Ok");
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Edu Plan certificate");
+                AssertBooked(phone, plan, email, "Edu Plan certificate", output);
             }
         }
 
@@ -150,7 +154,8 @@ namespace PrideRel.Tests
             var (phone, plan, email) = Open("InstantPlanBookingPage", "Instant Plan");
             using (phone)
             {
-                phone.Run("pick 1 333.33 Monthly (Sum Assured 1,000,000)", "pick 3 Lagos Island Life", "pick 4 Bola Ade");
+                var shown = phone.Run("pick 1 333.33 Monthly (Sum Assured 1,000,000)", "pick 3 Lagos Island Life", "pick 4 Bola Ade");
+                Assert.Contains("Lagos Retail", shown);
                 var page = (InstantPlanBookingPageViewModel)phone.Top.BindingContext;
                 Assert.Equal(("Monthly", 1000000m, 1, 4000m), (page.PaymentFrequency, page.SumAssured, page.PolicyDuration, page.TotalPremium));
 
@@ -159,21 +164,23 @@ namespace PrideRel.Tests
                 Assert.Contains("Premium: 333.33", output);
                 output = phone.Run("tap 4", "Ok");
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Instant Plan certificate");
+                AssertBooked(phone, plan, email, "Instant Plan certificate", output);
             }
         }
 
-        // The premiums follow the rate of the age band that holds the age at next birthday.
+        // The premiums follow the rate of the age band that holds the age at next birthday; an external agent picks no SLG.
         [Fact]
         public void InstantPlanPremiumsFollowTheAgeBand()
         {
-            var (phone, _, _) = Open("InstantPlanBookingPage", "Instant Plan", age: 44);
+            var (phone, _, _) = Open("InstantPlanBookingPage", "Instant Plan", age: 44, signIn: ExternalSignIn);
             using (phone)
             {
                 var output = phone.Run("show");
                 Assert.Contains("541.67 Monthly (Sum Assured 1,000,000)", output);
                 Assert.DoesNotContain("333.33 Monthly", output);
                 Assert.Equal(45, ((InstantPlanBookingPageViewModel)phone.Top.BindingContext).AgeAtNextBirthday);
+                Assert.Contains("Abuja Retail", output);
+                Assert.DoesNotContain("SLG Names", output);
             }
         }
     }

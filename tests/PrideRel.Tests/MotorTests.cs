@@ -35,7 +35,7 @@ namespace PrideRel.Tests
             Resolve<IProspectRepository>(phone).SaveProspectClientAsync(prospect).Wait();
             var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = prospect.Id, PlanCategory = category, IsNotPolicyId = true };
             Resolve<IRepositoryManager>(phone).Connection.InsertAsync(plan).Wait();
-            phone.Navigate($"/NavigationPage/{page}?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}{more}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/{page}?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}{more}");
             return (prospect, plan, agent);
         }
 
@@ -163,9 +163,12 @@ namespace PrideRel.Tests
             var paid = Plan(phone, plan.Id);
             Assert.StartsWith("MTR/", paid.PolicyId);
             Assert.True(paid.IsPolicyId);
+            Assert.True(paid.IsMailSent);
             Assert.False(string.IsNullOrEmpty(paid.CaseId));
             Assert.Contains(paid.PolicyId, output);
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(paid.PolicyId));
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains($"Policy ID: | {paid.PolicyId} | Case ID: | {paid.CaseId} |", output.Substring(output.LastIndexOf("== Product Log ==")));
         }
 
         [Fact]
@@ -180,8 +183,10 @@ namespace PrideRel.Tests
             Assert.StartsWith("QT", saved.QuoteId);
             Assert.True(saved.IsCaseId);
             Assert.Contains("Your case Id is " + saved.CaseId, output);
-            Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Case " + saved.CaseId));
+            Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Dear Adaeze Obi,") && m.Contains("Case " + saved.CaseId));
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(saved.QuoteId));
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains($"Quote ID: | {saved.QuoteId} | Case ID: | {saved.CaseId} |", output.Substring(output.LastIndexOf("== Product Log ==")));
         }
 
         [Fact]
@@ -201,9 +206,9 @@ namespace PrideRel.Tests
             Assert.IsType<AutoGoSumPage>(phone.Top);
             Assert.Contains("Policy id: " + booked.PolicyId, output);
             Assert.Contains("2019 Honda Civic", output);
-            // Proceed returns to ProductLogPage, which lists the plan with this policy id once it is joined.
-            phone.Run("tap 1");
-            Assert.Equal(booked.PolicyId, Plan(phone, plan.Id).PolicyId);
+            output = phone.Run("tap 1");
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains($"row: AutoGo | Policy ID: | {booked.PolicyId} |", output);
         }
     }
 }

@@ -50,6 +50,7 @@ namespace PrideRel.Tests
                 Plan = new ProductPlan { Id = Guid.NewGuid(), PlanCategory = "General Travel", IsNotPolicyId = true },
                 Agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single()
             };
+            seeded.Plan.ProspectId = seeded.Prospect.Id;
             connection.InsertAsync(seeded.Prospect).Wait();
             connection.InsertAsync(seeded.Plan).Wait();
             return seeded;
@@ -65,7 +66,7 @@ namespace PrideRel.Tests
                 No_of_Persons = "1", Premium = 2800, CoverStartDate = DateTime.Today.AddDays(5), CoverEndDate = DateTime.Today.AddDays(12)
             };
             phone.App.Container.Resolve<ITravelProductRepository>().SaveAsync(product).Wait();
-            phone.Navigate($"/NavigationPage/TravelDetailsPage?{seeded.Ids}&TravelProductId={product.Id}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/TravelDetailsPage?{seeded.Ids}&TravelProductId={product.Id}");
         }
 
         private static ProductPlan StoredPlan(Phone phone, Seeded seeded) =>
@@ -85,7 +86,7 @@ namespace PrideRel.Tests
         {
             using var phone = new Phone();
             var seeded = SignInAndSeed(phone, "quote@mail.example");
-            phone.Navigate($"/NavigationPage/TravelQuotePage?{seeded.Ids}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/TravelQuotePage?{seeded.Ids}");
 
             var past = phone.Run("pick 1 United Kingdom", $"date 3 {DateTime.Today.AddDays(-1):yyyy-MM-dd}", "type 2 14", "tap 7", "Cancel");
             Assert.Contains("Travel Start Date cannot be earlier than current date", past);
@@ -110,7 +111,7 @@ namespace PrideRel.Tests
         {
             using var phone = new Phone();
             var seeded = SignInAndSeed(phone, "buyer@mail.example");
-            phone.Navigate($"/NavigationPage/TravelQuotePage?{seeded.Ids}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/TravelQuotePage?{seeded.Ids}");
             phone.Run(UkEconomyForTwo.Concat(new[] { "tap 11", "Proceed" }).ToArray());
 
             // TravelDetailsPage: [11] passport number, [14] passport file, [15] Add Traveller; once
@@ -130,10 +131,13 @@ namespace PrideRel.Tests
             Assert.Contains("Policy ID: " + plan.PolicyId, output);
             Assert.True(plan.IsPolicyId);
             Assert.False(plan.IsNotPolicyId);
+            Assert.True(plan.IsMailSent);
             Assert.False(plan.IsNotMailSent);
             var mail = Assert.Single(MailsTo("buyer@mail.example"));
             foreach (var text in new[] { plan.PolicyId, "CHIDI OKAFOR, ADA OKAFOR", "A09876543", "United Kingdom", "NGN 12,600.00" })
                 Assert.Contains(text, mail);
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains($"row: General Travel | Policy ID: | {plan.PolicyId} |", output);
         }
 
         [Fact]
@@ -173,7 +177,7 @@ namespace PrideRel.Tests
         {
             using var phone = new Phone();
             var seeded = SignInAndSeed(phone, "rules@mail.example");
-            phone.Navigate($"/NavigationPage/TravelQuotePage?{seeded.Ids}");
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/TravelQuotePage?{seeded.Ids}");
 
             var output = phone.Run("type 2 732", "Ok", "tap 6", "tap 11", "Ok");
 
