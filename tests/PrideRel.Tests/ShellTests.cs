@@ -42,20 +42,29 @@ namespace PrideRel.Tests
             using (var phone = new Phone(keepData: true))
             {
                 dataFolder = phone.DataFolder;
-                // Menu: [1] Home, [2] Profile, [4] Commission, [6] Dashboard, [7] App Support,
-                // [8] Training Videos, [9] Product Videos, [12] Log out.
+                // Home: [2] BOOK NOW opens the prospect's registration: [3] title, [4] first, [6] last name, [7] gender,
+                // [8] birth date, [9] phone, [10] email, [11] address, [12] consent, [13] class, [14] type, [15] Proceed.
+                // Menu: [1] Home, [2] Profile, [3] Prospects, [4] Commission, [5] General Log, [6] Dashboard,
+                // [7] App Support, [8] Training Videos, [9] Product Videos, [10] EForms, [11] Paper FNA, [12] Log out.
                 var output = phone.Run(SignInAndProceed("adaeze", "Adaeze#1001").Concat(new[]
                 {
-                    "menu", "tap 2", "menu", "tap 1", "menu", "tap 4", "menu", "tap 6", "menu", "tap 7",
-                    "menu", "tap 8", "menu", "tap 9", "menu", "tap 12",
+                    "tap 2", "pick 3 Mr", "type 4 Bola", "type 6 Ade", "pick 7 Male", "date 8 1985-03-02", "type 9 08020000001",
+                    "type 10 bola.ade@mail.example", "type 11 9 Broad Street", "tap 12", "pick 13 Motor", "pick 14 Auto Plus", "tap 15",
+                    "menu", "tap 2", "menu", "tap 1", "menu", "tap 3", "menu", "tap 4", "menu", "tap 5", "menu", "tap 6",
+                    "menu", "tap 7", "menu", "tap 8", "menu", "tap 9", "menu", "tap 10", "menu", "tap 11", "menu", "tap 12",
                 }).ToArray());
 
                 Assert.Contains("[12] tap: Log out", output);
                 Assert.Equal(new[]
                 {
-                    "Welcome Page", "Home", "My Profile", "Home", "PSS Commission Page", "Home", "App Support",
-                    "TrainingVideoPage", "ProductVideoPage", "LoginPage",
+                    "Welcome Page", "Home", "Prospect Registration", "Product Log", "My Profile", "Home", "My Prospects",
+                    "PSS Commission Page", "General Log", "Home", "App Support", "TrainingVideoPage", "ProductVideoPage",
+                    "e-Forms Page", "Paper FNA Page", "LoginPage",
                 }, Pages(output).SkipWhile(p => p != "Welcome Page").ToArray());
+                // The prospect booked from the home page is the agent's, in the list and the general log.
+                Assert.Contains(_fixture.State.Data.Prospects, p => p.FirstName == "BOLA" && p.LastName == "ADE" && p.CreatedBy == "AG1001");
+                Assert.Contains("row: BOLA ADE", output);
+                Assert.Contains("BOLA ADE | Customer No: |", output);
                 Assert.IsType<LoginPage>(phone.Top);
                 Assert.False(AppSettings.IsLoggedIn);
                 var agent = Assert.Single(StoredAgents(phone));
