@@ -52,7 +52,7 @@ namespace PrideRel.BackOffice
         public int NextSerial() => Interlocked.Increment(ref _serial);
 
         public string AddQuote(string amount) { var id = $"QT{DateTime.UtcNow:yyMMdd}{NextSerial():D5}"; lock (_gate) _quotes[id] = amount; return id; }
-        public string AddCase(CaseRequest request) { var id = (100000 + NextSerial()).ToString(); lock (_gate) _cases[id] = request; return id; }
+        public string AddCase(CaseRequest request) { var id = (100000 + NextSerial()).ToString(); lock (_gate) { _cases[id] = request; Data.OnboardingCases.Add(new OnboardingCaseRecord { CaseId = id, Status = "Pending" }); } return id; }
         public string StartPayment(string amount) { var reference = $"PSK{Guid.NewGuid():N}".Substring(0, 19); lock (_gate) _payments[reference] = amount; return reference; }
         public bool IsStartedPayment(string reference) { lock (_gate) return reference != null && _payments.ContainsKey(reference); }
         public void RecordPayment(PaymentRecord record) { lock (_gate) _paymentRecords.Add(record); }
