@@ -5,7 +5,6 @@ using PrideRel.Models;
 using PrideRel.Services.Concretes.Managers;
 using PrideRel.Services.Contracts;
 using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 
@@ -16,16 +15,8 @@ namespace PrideRel.ViewModels
     /// the chosen one gives the frequency, sum assured, duration and total; Proceed opens the
     /// life product summary.
     /// </summary>
-    public class InstantPlanBookingPageViewModel : BindableBase, INavigationAware
+    public class InstantPlanBookingPageViewModel : LifeBookingPageViewModel
     {
-        readonly INavigationService _navigationService;
-        readonly IPageDialogService _pageDialogService;
-        readonly IProspectRepository _prospectRepository;
-        readonly IProductPlansRepository _productPlanRepository;
-        readonly IAgentRepository _agentRepository;
-        readonly Logical _logical;
-
-        private bool _isBusy;
         private string _title = "Instant Plan Booking";
         private List<string> _premiumList = new List<string>();
         private string _premium;
@@ -47,7 +38,6 @@ namespace PrideRel.ViewModels
         private List<InstantPlanQuoteReq> _quotes = new List<InstantPlanQuoteReq>();
         private InstantPlanQuoteReq _selectedQuote;
         private DelegateCommand _changePremiumCommand;
-        private DelegateCommand _proceedCommand;
 
         public InstantPlanBookingPageViewModel(
             INavigationService navigationService,
@@ -56,20 +46,10 @@ namespace PrideRel.ViewModels
             IProspectRepository prospectRepository,
             IProductPlansRepository productPlanRepository,
             IAgentRepository agentRepository)
+            : base(navigationService, pageDialogService, logical, prospectRepository, productPlanRepository, agentRepository)
         {
-            _navigationService = navigationService;
-            _pageDialogService = pageDialogService;
-            _logical = logical;
-            _prospectRepository = prospectRepository;
-            _productPlanRepository = productPlanRepository;
-            _agentRepository = agentRepository;
         }
 
-        public bool IsBusy
-        {
-            get { return _isBusy; }
-            set { SetProperty(ref _isBusy, value); }
-        }
         public string Title
         {
             get { return _title; }
@@ -162,28 +142,14 @@ namespace PrideRel.ViewModels
             set { SetProperty(ref _selectedDSA, value); }
         }
 
-        public Prospect SelectedProspect { get; private set; }
-        public ProductPlan ProductPlan { get; set; }
-        public Agent LoggedAgent { get; set; }
-
         public DelegateCommand ChangePremiumCommand => _changePremiumCommand ?? (_changePremiumCommand = new DelegateCommand(ExecuteChangePremiumCommand));
-        public DelegateCommand ProceedCommand => _proceedCommand ?? (_proceedCommand = new DelegateCommand(ExecuteProceedCommand));
 
-        public void OnNavigatedFrom(INavigationParameters parameters)
-        {
-        }
-
-        public async void OnNavigatedTo(INavigationParameters parameters)
+        public override async void OnNavigatedTo(INavigationParameters parameters)
         {
             IsBusy = true;
             try
             {
-                if (parameters.ContainsKey("ProspectId") && Guid.TryParse(parameters["ProspectId"].ToString(), out var prospectId))
-                    SelectedProspect = await _prospectRepository.GetById(prospectId);
-                if (parameters.ContainsKey("ProductPlanId") && Guid.TryParse(parameters["ProductPlanId"].ToString(), out var productPlanId))
-                    ProductPlan = await _productPlanRepository.GetProductPlanByProductPlanId(productPlanId);
-                if (parameters.ContainsKey("AgentId") && Guid.TryParse(parameters["AgentId"].ToString(), out var agentId))
-                    LoggedAgent = await _agentRepository.GetAgentByAgentId(agentId);
+                await LoadProspectPlanAndAgent(parameters);
 
                 CustomerNumber = SelectedProspect.CustomerNumber;
                 AgentName = LoggedAgent.FirstName;
@@ -223,7 +189,7 @@ namespace PrideRel.ViewModels
             TotalPremium = _selectedQuote.AnnualPremium * PolicyDuration;
         }
 
-        async void ExecuteProceedCommand()
+        protected override async void ExecuteProceedCommand()
         {
             if (_selectedQuote == null || SelectedBranch == null)
             {
@@ -233,17 +199,8 @@ namespace PrideRel.ViewModels
             IsBusy = true;
             try
             {
-                var navigationParameter = new NavigationParameters();
-                navigationParameter.Add("ProspectId", SelectedProspect.Id);
-                navigationParameter.Add("ProductPlanId", ProductPlan.Id);
-                navigationParameter.Add("AgentId", LoggedAgent.Id);
-                navigationParameter.Add("LifeBooking", new AimsLifeBookingDto
+                await OpenLifeProductSummary(new AimsLifeBookingDto
                 {
-                    AgentCode = LoggedAgent.AgentCode,
-                    CustomerNumber = SelectedProspect.CustomerNumber,
-                    CustomerName = SelectedProspect.FullName,
-                    EmailAddress = SelectedProspect.Email,
-                    ProductName = ProductPlan.PlanCategory,
                     PaymentFrequency = PaymentFrequency,
                     Premium = _selectedQuote.Premium,
                     AnnualPremium = _selectedQuote.AnnualPremium,
@@ -254,7 +211,6 @@ namespace PrideRel.ViewModels
                     Branch = SelectedBranch.Name,
                     DSA = SelectedDSA?.Name
                 });
-                await _navigationService.NavigateAsync("LifeProductSummaryPage", navigationParameter);
             }
             catch (Exception)
             {

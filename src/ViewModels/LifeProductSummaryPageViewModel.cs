@@ -6,7 +6,6 @@ using PrideRel.Models;
 using PrideRel.Services.Concretes.Managers;
 using PrideRel.Services.Contracts;
 using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 
@@ -17,21 +16,12 @@ namespace PrideRel.ViewModels
     /// beneficiaries; Proceed books the policy, has the product's certificate sent, keeps the
     /// policy id and the mail flag on the plan and returns to the product log.
     /// </summary>
-    public class LifeProductSummaryPageViewModel : BindableBase, INavigationAware
+    public class LifeProductSummaryPageViewModel : LifeBookingPageViewModel
     {
-        readonly INavigationService _navigationService;
-        readonly IPageDialogService _pageDialogService;
-        readonly IProspectRepository _prospectRepository;
-        readonly IProductPlansRepository _productPlanRepository;
-        readonly IAgentRepository _agentRepository;
-        readonly Logical _logical;
-
-        private bool _isBusy;
         private AimsLifeBookingDto _booking;
         private string _beneficiaryName;
         private string _beneficiaryType;
         private DelegateCommand _addBeneficiaryCommand;
-        private DelegateCommand _proceedCommand;
 
         public LifeProductSummaryPageViewModel(
             INavigationService navigationService,
@@ -40,20 +30,10 @@ namespace PrideRel.ViewModels
             IProspectRepository prospectRepository,
             IProductPlansRepository productPlanRepository,
             IAgentRepository agentRepository)
+            : base(navigationService, pageDialogService, logical, prospectRepository, productPlanRepository, agentRepository)
         {
-            _navigationService = navigationService;
-            _pageDialogService = pageDialogService;
-            _logical = logical;
-            _prospectRepository = prospectRepository;
-            _productPlanRepository = productPlanRepository;
-            _agentRepository = agentRepository;
         }
 
-        public bool IsBusy
-        {
-            get { return _isBusy; }
-            set { SetProperty(ref _isBusy, value); }
-        }
         public AimsLifeBookingDto Booking
         {
             get { return _booking; }
@@ -71,27 +51,13 @@ namespace PrideRel.ViewModels
             set { SetProperty(ref _beneficiaryType, value); }
         }
 
-        public Prospect SelectedProspect { get; private set; }
-        public ProductPlan ProductPlan { get; set; }
-        public Agent LoggedAgent { get; set; }
-
         public DelegateCommand AddBeneficiaryCommand => _addBeneficiaryCommand ?? (_addBeneficiaryCommand = new DelegateCommand(ExecuteAddBeneficiaryCommand));
-        public DelegateCommand ProceedCommand => _proceedCommand ?? (_proceedCommand = new DelegateCommand(ExecuteProceedCommand));
 
-        public void OnNavigatedFrom(INavigationParameters parameters)
-        {
-        }
-
-        public async void OnNavigatedTo(INavigationParameters parameters)
+        public override async void OnNavigatedTo(INavigationParameters parameters)
         {
             try
             {
-                if (parameters.ContainsKey("ProspectId") && Guid.TryParse(parameters["ProspectId"].ToString(), out var prospectId))
-                    SelectedProspect = await _prospectRepository.GetById(prospectId);
-                if (parameters.ContainsKey("ProductPlanId") && Guid.TryParse(parameters["ProductPlanId"].ToString(), out var productPlanId))
-                    ProductPlan = await _productPlanRepository.GetProductPlanByProductPlanId(productPlanId);
-                if (parameters.ContainsKey("AgentId") && Guid.TryParse(parameters["AgentId"].ToString(), out var agentId))
-                    LoggedAgent = await _agentRepository.GetAgentByAgentId(agentId);
+                await LoadProspectPlanAndAgent(parameters);
                 if (parameters.ContainsKey("LifeBooking"))
                     Booking = parameters["LifeBooking"] as AimsLifeBookingDto;
             }
@@ -108,7 +74,7 @@ namespace PrideRel.ViewModels
             BeneficiaryType = null;
         }
 
-        async void ExecuteProceedCommand()
+        protected override async void ExecuteProceedCommand()
         {
             IsBusy = true;
             try
@@ -127,11 +93,7 @@ namespace PrideRel.ViewModels
                     await _pageDialogService.DisplayAlertAsync("Successful", "The policy has been booked. Your policy Id is " + booked.PolicyId
                         + (certificate.IsSuccessful ? ". The certificate has been sent to the customer's mail" : ". The certificate could not be sent; please resend it from the product log"), "Ok");
 
-                    var navigationParameter = new NavigationParameters();
-                    navigationParameter.Add("ProspectId", SelectedProspect.Id);
-                    navigationParameter.Add("ProductPlanId", ProductPlan.Id);
-                    navigationParameter.Add("AgentId", LoggedAgent.Id);
-                    await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/ProductLogPage", navigationParameter);
+                    await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/ProductLogPage", PlanParameters());
                 }
                 else
                     await _pageDialogService.DisplayAlertAsync("Oooops!", booked.Message ?? "The policy could not be booked. Please retry", "Ok");

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using PrideRel.Models;
 using PrideRel.Services.Concretes.Managers;
 using PrideRel.Services.Contracts;
-using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 
@@ -14,25 +12,8 @@ namespace PrideRel.ViewModels
     /// Life savings booking: the code-behind works out the annual premium, the life cover and the
     /// total from the contribution; Proceed gets the quote and opens the life product summary.
     /// </summary>
-    public class LifeSavingsBookingPageViewModel : BindableBase, INavigationAware
+    public class LifeSavingsBookingPageViewModel : LifeContributionPageViewModel
     {
-        readonly INavigationService _navigationService;
-        readonly IPageDialogService _pageDialogService;
-        readonly IProspectRepository _prospectRepository;
-        readonly IProductPlansRepository _productPlanRepository;
-        readonly IAgentRepository _agentRepository;
-        readonly Logical _logical;
-
-        private bool _isBusy;
-        private string _customerName;
-        private string _paymentFrequency;
-        private decimal _contribution;
-        private decimal _annualPremium;
-        private decimal _lifeCoverValue;
-        private decimal _totalPremium;
-        private int _selectedPolicyDuration;
-        private DelegateCommand _proceedCommand;
-
         public LifeSavingsBookingPageViewModel(
             INavigationService navigationService,
             IPageDialogService pageDialogService,
@@ -40,87 +21,14 @@ namespace PrideRel.ViewModels
             IProspectRepository prospectRepository,
             IProductPlansRepository productPlanRepository,
             IAgentRepository agentRepository)
+            : base(navigationService, pageDialogService, logical, prospectRepository, productPlanRepository, agentRepository)
         {
-            _navigationService = navigationService;
-            _pageDialogService = pageDialogService;
-            _logical = logical;
-            _prospectRepository = prospectRepository;
-            _productPlanRepository = productPlanRepository;
-            _agentRepository = agentRepository;
         }
 
-        public bool IsBusy
-        {
-            get { return _isBusy; }
-            set { SetProperty(ref _isBusy, value); }
-        }
-        public string CustomerName
-        {
-            get { return _customerName; }
-            set { SetProperty(ref _customerName, value); }
-        }
         /// <summary>Monthly, or any other frequency, which the contribution rule counts as two payments a year.</summary>
-        public List<string> PaymentFrequencyList { get; } = new List<string> { "Monthly", "Half yearly" };
-        public string PaymentFrequency
-        {
-            get { return _paymentFrequency; }
-            set { SetProperty(ref _paymentFrequency, value); }
-        }
-        public decimal Contribution
-        {
-            get { return _contribution; }
-            set { SetProperty(ref _contribution, value); }
-        }
-        public decimal AnnualPremium
-        {
-            get { return _annualPremium; }
-            set { SetProperty(ref _annualPremium, value); }
-        }
-        public decimal LifeCoverValue
-        {
-            get { return _lifeCoverValue; }
-            set { SetProperty(ref _lifeCoverValue, value); }
-        }
-        public decimal TotalPremium
-        {
-            get { return _totalPremium; }
-            set { SetProperty(ref _totalPremium, value); }
-        }
-        public int SelectedPolicyDuration
-        {
-            get { return _selectedPolicyDuration; }
-            set { SetProperty(ref _selectedPolicyDuration, value); }
-        }
+        public override List<string> PaymentFrequencyList { get; } = new List<string> { "Monthly", "Half yearly" };
 
-        public Prospect SelectedProspect { get; private set; }
-        public ProductPlan ProductPlan { get; set; }
-        public Agent LoggedAgent { get; set; }
-
-        public DelegateCommand ProceedCommand => _proceedCommand ?? (_proceedCommand = new DelegateCommand(ExecuteProceedCommand));
-
-        public void OnNavigatedFrom(INavigationParameters parameters)
-        {
-        }
-
-        public async void OnNavigatedTo(INavigationParameters parameters)
-        {
-            try
-            {
-                if (parameters.ContainsKey("ProspectId") && Guid.TryParse(parameters["ProspectId"].ToString(), out var prospectId))
-                    SelectedProspect = await _prospectRepository.GetById(prospectId);
-                if (parameters.ContainsKey("ProductPlanId") && Guid.TryParse(parameters["ProductPlanId"].ToString(), out var productPlanId))
-                    ProductPlan = await _productPlanRepository.GetProductPlanByProductPlanId(productPlanId);
-                if (parameters.ContainsKey("AgentId") && Guid.TryParse(parameters["AgentId"].ToString(), out var agentId))
-                    LoggedAgent = await _agentRepository.GetAgentByAgentId(agentId);
-                CustomerName = SelectedProspect?.FullName;
-                PaymentFrequency = PaymentFrequencyList[0];
-            }
-            catch (Exception)
-            {
-            }
-        }
-
-        async void ExecuteProceedCommand()
+        protected override async void ExecuteProceedCommand()
         {
             if (Contribution <= 0 || SelectedPolicyDuration <= 0)
             {
@@ -139,18 +47,8 @@ namespace PrideRel.ViewModels
                     PolicyDuration = SelectedPolicyDuration
                 });
                 if (quote.IsSuccessful)
-                {
-                    var navigationParameter = new NavigationParameters();
-                    navigationParameter.Add("ProspectId", SelectedProspect.Id);
-                    navigationParameter.Add("ProductPlanId", ProductPlan.Id);
-                    navigationParameter.Add("AgentId", LoggedAgent.Id);
-                    navigationParameter.Add("LifeBooking", new AimsLifeBookingDto
+                    await OpenLifeProductSummary(new AimsLifeBookingDto
                     {
-                        AgentCode = LoggedAgent.AgentCode,
-                        CustomerNumber = SelectedProspect.CustomerNumber,
-                        CustomerName = SelectedProspect.FullName,
-                        EmailAddress = SelectedProspect.Email,
-                        ProductName = ProductPlan.PlanCategory,
                         QuoteId = quote.QuoteId,
                         PaymentFrequency = PaymentFrequency,
                         Premium = Contribution,
@@ -160,8 +58,6 @@ namespace PrideRel.ViewModels
                         PolicyDuration = SelectedPolicyDuration,
                         PolicyStartDate = DateTime.Today
                     });
-                    await _navigationService.NavigateAsync("LifeProductSummaryPage", navigationParameter);
-                }
                 else
                     await _pageDialogService.DisplayAlertAsync("Oooops!", quote.Message ?? "The quote could not be generated. Please retry", "Ok");
             }
