@@ -173,6 +173,40 @@ namespace PrideRel.ViewModels
             await LoadProductPlans();
         }
 
+        /// <summary>Keeps the policy id on the plan and shows it as booked.</summary>
+        private Task SavePolicyId(ProductPlan plan, string policyId)
+        {
+            plan.PolicyId = policyId;
+            plan.IsPolicyId = true;
+            plan.IsNotPolicyId = false;
+            return SavePlan(plan);
+        }
+
+        private Task SaveMailSent(ProductPlan plan)
+        {
+            plan.IsMailSent = true;
+            plan.IsNotMailSent = false;
+            return SavePlan(plan);
+        }
+
+        /// <summary>Runs one back-office job at a time; an error's message is shown.</summary>
+        private async Task RunBusy(Func<Task> job)
+        {
+            IsBusy = true;
+            try
+            {
+                await job();
+            }
+            catch (Exception ex)
+            {
+                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
         private NavigationParameters PlanParameters(ProductPlan plan)
         {
             var navigationParameter = new NavigationParameters();
@@ -265,32 +299,20 @@ namespace PrideRel.ViewModels
             var plan = FindPlan(idString);
             if (plan == null || IsBusy)
                 return;
-            IsBusy = true;
-            try
+            await RunBusy(async () =>
             {
                 var payment = await _logical.GetPaymentResponseAsync(plan.QuoteId);
                 if (payment.IsSuccessful && !string.IsNullOrEmpty(payment.PolicyId))
                 {
-                    plan.PolicyId = payment.PolicyId;
                     plan.AmountPaid = payment.AmountPaid ?? plan.AmountPaid;
-                    plan.IsPolicyId = true;
-                    plan.IsNotPolicyId = false;
-                    await SavePlan(plan);
+                    await SavePolicyId(plan, payment.PolicyId);
                     await _pageDialogService.DisplayAlertAsync("Payment", $"Payment received. Policy ID: {plan.PolicyId}", "Ok");
                 }
                 else
                 {
                     await _pageDialogService.DisplayAlertAsync("Payment", $"No payment has been received for quote {plan.QuoteId} yet.", "Ok");
                 }
-            }
-            catch (Exception ex)
-            {
-                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
         /// <summary>Has the plan's certificate made and mailed to the prospect, by product.</summary>
@@ -299,8 +321,7 @@ namespace PrideRel.ViewModels
             var plan = FindPlan(idString);
             if (plan == null || IsBusy)
                 return;
-            IsBusy = true;
-            try
+            await RunBusy(async () =>
             {
                 bool sent;
                 var customerName = SelectedProspect.FullName;
@@ -328,24 +349,14 @@ namespace PrideRel.ViewModels
                 }
                 if (sent)
                 {
-                    plan.IsMailSent = true;
-                    plan.IsNotMailSent = false;
-                    await SavePlan(plan);
+                    await SaveMailSent(plan);
                     await _pageDialogService.DisplayAlertAsync("Certificate", $"The certificate has been mailed to {email}.", "Ok");
                 }
                 else
                 {
                     await _pageDialogService.DisplayAlertAsync("Oooops", "The certificate could not be sent. Please try again later.", "Ok");
                 }
-            }
-            catch (Exception ex)
-            {
-                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
         /// <summary>
@@ -362,8 +373,7 @@ namespace PrideRel.ViewModels
                 ExecuteProceedCommand(idString);
                 return;
             }
-            IsBusy = true;
-            try
+            await RunBusy(async () =>
             {
                 var mailRequest = new AgentBookingCaseMailRequest
                 {
@@ -375,24 +385,14 @@ namespace PrideRel.ViewModels
                 };
                 if (await _logical.SendBookingCaseIdMail(mailRequest))
                 {
-                    plan.IsMailSent = true;
-                    plan.IsNotMailSent = false;
-                    await SavePlan(plan);
+                    await SaveMailSent(plan);
                     await _pageDialogService.DisplayAlertAsync("Notification", "A mail has been sent to your inbox", "Ok");
                 }
                 else
                 {
                     await _pageDialogService.DisplayAlertAsync("Notification", "It seems an error occured while sending a mail to your inbox.", "Ok");
                 }
-            }
-            catch (Exception ex)
-            {
-                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
         private async void ExecuteCaseStatusCommand(string idString)
@@ -400,21 +400,12 @@ namespace PrideRel.ViewModels
             var plan = FindPlan(idString);
             if (plan == null || IsBusy)
                 return;
-            IsBusy = true;
-            try
+            await RunBusy(async () =>
             {
                 var status = await _logical.VerifyCaseApproval(plan.CaseId);
                 await _pageDialogService.DisplayAlertAsync("Case Status",
                     status.IsSuccessful ? $"Case {plan.CaseId}: {status.Status}" : status.Message ?? $"Case {plan.CaseId} could not be checked.", "Ok");
-            }
-            catch (Exception ex)
-            {
-                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
         /// <summary>Books the policy of an approved case and keeps its policy id on the plan.</summary>
@@ -423,8 +414,7 @@ namespace PrideRel.ViewModels
             var plan = FindPlan(idString);
             if (plan == null || IsBusy)
                 return;
-            IsBusy = true;
-            try
+            await RunBusy(async () =>
             {
                 var status = await _logical.VerifyCaseApproval(plan.CaseId);
                 if (!status.IsSuccessful || status.Status != "Approved")
@@ -443,25 +433,14 @@ namespace PrideRel.ViewModels
                 });
                 if (booking.IsSuccessful && !string.IsNullOrEmpty(booking.PolicyId))
                 {
-                    plan.PolicyId = booking.PolicyId;
-                    plan.IsPolicyId = true;
-                    plan.IsNotPolicyId = false;
-                    await SavePlan(plan);
+                    await SavePolicyId(plan, booking.PolicyId);
                     await _pageDialogService.DisplayAlertAsync("Initiate Booking", $"The policy has been booked. Policy ID: {plan.PolicyId}", "Ok");
                 }
                 else
                 {
                     await _pageDialogService.DisplayAlertAsync("Oooops", booking.Message ?? "The policy could not be booked.", "Ok");
                 }
-            }
-            catch (Exception ex)
-            {
-                await _pageDialogService.DisplayAlertAsync("Oooops", ex.Message, "Ok");
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
         private async void ExecuteReferralLinkCommand(string idString)
