@@ -6,7 +6,6 @@ using PrideRel.Services.Concretes.Managers;
 using PrideRel.Services.Contracts;
 using Plugin.FilePicker;
 using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 
@@ -17,21 +16,18 @@ namespace PrideRel.ViewModels
     /// start date and the driver's licence; the back office prices and issues the policy, which
     /// the plan keeps, and the booking is shown on AutoGoSumPage.
     /// </summary>
-    public class AutoGoBookingPageViewModel : BindableBase, INavigationAware
+    public class AutoGoBookingPageViewModel : VehiclePageViewModel
     {
         private readonly INavigationService _navigationService;
         private readonly IPageDialogService _pageDialogService;
-        private readonly Logical _logical;
         private readonly IProspectRepository _prospectRepository;
         private readonly IProductPlansRepository _productPlanRepository;
         private readonly IAgentRepository _agentRepository;
-        private List<ResultSample> _makes = new List<ResultSample>();
         private Prospect _prospect;
         private ProductPlan _plan;
         private Agent _agent;
         private byte[] _file;
 
-        private bool _isBusy;
         private string _firstName;
         private string _lastName;
         private string _otherName;
@@ -41,11 +37,6 @@ namespace PrideRel.ViewModels
         private string _dateofBirth;
         private int _state = -1;
         private string _address;
-        private List<string> _vehicleMakes;
-        private string _selectedVehicleMake;
-        private List<string> _vehicleModels;
-        private string _selectedVehicleModel;
-        private string _selectedYear;
         private string _registrationNumber;
         private string _chassisNumber;
         private string _engineNumber;
@@ -53,24 +44,21 @@ namespace PrideRel.ViewModels
         private string _selectedBranch;
         private DateTime _startDate = DateTime.Today;
         private string _fileLabel;
-        private DelegateCommand _changeVehicleMakeCommand;
         private DelegateCommand _pickFileCommand;
         private DelegateCommand _fileDeleteCommand;
         private DelegateCommand _buyAutoGoCommand;
 
         public AutoGoBookingPageViewModel(INavigationService navigationService, IPageDialogService pageDialogService, Logical logical,
             IProspectRepository prospectRepository, IProductPlansRepository productPlanRepository, IAgentRepository agentRepository)
+            : base(logical)
         {
             _navigationService = navigationService;
             _pageDialogService = pageDialogService;
-            _logical = logical;
             _prospectRepository = prospectRepository;
             _productPlanRepository = productPlanRepository;
             _agentRepository = agentRepository;
-            VehicleYear = Enumerable.Range(0, 30).Select(i => (DateTime.Today.Year - i).ToString()).ToList();
         }
 
-        public bool IsBusy { get => _isBusy; set => SetProperty(ref _isBusy, value); }
         public string FirstName { get => _firstName; set => SetProperty(ref _firstName, value); }
         public string LastName { get => _lastName; set => SetProperty(ref _lastName, value); }
         public string OtherName { get => _otherName; set => SetProperty(ref _otherName, value); }
@@ -81,12 +69,6 @@ namespace PrideRel.ViewModels
         /// <summary>The position of the chosen state in the page's list.</summary>
         public int State { get => _state; set => SetProperty(ref _state, value); }
         public string Address { get => _address; set => SetProperty(ref _address, value); }
-        public List<string> VehicleMakes { get => _vehicleMakes; set => SetProperty(ref _vehicleMakes, value); }
-        public string SelectedVehicleMake { get => _selectedVehicleMake; set => SetProperty(ref _selectedVehicleMake, value); }
-        public List<string> VehicleModels { get => _vehicleModels; set => SetProperty(ref _vehicleModels, value); }
-        public string SelectedVehicleModel { get => _selectedVehicleModel; set => SetProperty(ref _selectedVehicleModel, value); }
-        public List<string> VehicleYear { get; }
-        public string SelectedYear { get => _selectedYear; set => SetProperty(ref _selectedYear, value); }
         public string RegistrationNumber { get => _registrationNumber; set => SetProperty(ref _registrationNumber, value); }
         public string ChassisNumber { get => _chassisNumber; set => SetProperty(ref _chassisNumber, value); }
         public string EngineNumber { get => _engineNumber; set => SetProperty(ref _engineNumber, value); }
@@ -97,16 +79,11 @@ namespace PrideRel.ViewModels
         public DateTime Date => DateTime.Today;
         public string FileLabel { get => _fileLabel; set => SetProperty(ref _fileLabel, value); }
 
-        public DelegateCommand ChangeVehicleMakeCommand => _changeVehicleMakeCommand ?? (_changeVehicleMakeCommand = new DelegateCommand(ExecuteChangeVehicleMakeCommand));
         public DelegateCommand PickFileCommand => _pickFileCommand ?? (_pickFileCommand = new DelegateCommand(ExecutePickFileCommand));
         public DelegateCommand FileDeleteCommand => _fileDeleteCommand ?? (_fileDeleteCommand = new DelegateCommand(ExecuteFileDeleteCommand));
         public DelegateCommand BuyAutoGoCommand => _buyAutoGoCommand ?? (_buyAutoGoCommand = new DelegateCommand(ExecuteBuyAutoGoCommand));
 
-        public void OnNavigatedFrom(INavigationParameters parameters)
-        {
-        }
-
-        public async void OnNavigatedTo(INavigationParameters parameters)
+        public override async void OnNavigatedTo(INavigationParameters parameters)
         {
             if (!parameters.ContainsKey("ProductPlanId")) return;
             IsBusy = true;
@@ -126,9 +103,7 @@ namespace PrideRel.ViewModels
                 Gender = _prospect.Gender == 0 ? "Female" : "Male";
                 DateofBirth = _prospect.Birthdate.ToString("MM/dd/yyyy");
                 Address = _prospect.Address;
-                var makes = await _logical.GetVehicleMakes();
-                _makes = makes?.ReturnedObject ?? new List<ResultSample>();
-                VehicleMakes = _makes.Select(m => m.Name).ToList();
+                await LoadVehicleMakes();
                 var branches = await _logical.GetBranches(1);
                 Branches = (branches?.ReturnedObject ?? new List<ResultSample>()).Select(b => b.Name).ToList();
             }
@@ -136,17 +111,6 @@ namespace PrideRel.ViewModels
             {
                 ex.Message.ToString();
             }
-            IsBusy = false;
-        }
-
-        private async void ExecuteChangeVehicleMakeCommand()
-        {
-            var make = _makes.FirstOrDefault(m => m.Name == SelectedVehicleMake);
-            if (make == null) return;
-            IsBusy = true;
-            var models = await _logical.GetVehicleModels(make.Id);
-            SelectedVehicleModel = null;
-            VehicleModels = (models?.ReturnedObject ?? new List<ResultSample>()).Select(m => m.Name).ToList();
             IsBusy = false;
         }
 

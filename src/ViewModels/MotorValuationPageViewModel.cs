@@ -7,7 +7,6 @@ using PrideRel.Services.Concretes.Managers;
 using PrideRel.Services.Contracts;
 using Plugin.FilePicker;
 using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 
@@ -17,7 +16,7 @@ namespace PrideRel.ViewModels
     /// Values the vehicle for a motor plan: make, model and year give the back office's value,
     /// which the agent may revise with a proof of valuation, then Proceed opens the vehicle details.
     /// </summary>
-    public class MotorValuationPageViewModel : BindableBase, INavigationAware
+    public class MotorValuationPageViewModel : VehiclePageViewModel
     {
         /// <summary>The field name the summary sends as the proof of valuation.</summary>
         public const string ValuationDocument = "User's Valuation Document";
@@ -25,9 +24,6 @@ namespace PrideRel.ViewModels
         private readonly INavigationService _navigationService;
         private readonly IPageDialogService _pageDialogService;
         private readonly IProductPlansRepository _productPlanRepository;
-        private readonly Logical _logical;
-        private List<ResultSample> _makes = new List<ResultSample>();
-        private List<ResultSample> _models = new List<ResultSample>();
         private string _prospectId;
         private string _agentId;
         private string _productPlanId;
@@ -35,73 +31,22 @@ namespace PrideRel.ViewModels
         private double _checkiMinValue;
         private double _checkiMaxValue;
 
-        private bool _isBusy;
-        private List<string> _vehicleMakes;
-        private string _selectedVehicleMake;
-        private List<string> _vehicleModels;
-        private string _selectedVehicleModel;
-        private List<string> _vehicleYear;
-        private string _selectedYear;
         private string _policyType;
         private double _vehicleValue;
         private bool _isReviseValue;
         private bool _isMainTainValue;
         private string _proofOfValuation;
         private DelegateCommand _checkiCommand;
-        private DelegateCommand _changeVehicleMakeCommand;
         private DelegateCommand _pickDocumentCommand;
         private DelegateCommand _proceedCommand;
 
         public MotorValuationPageViewModel(INavigationService navigationService, IPageDialogService pageDialogService,
             Logical logical, IProductPlansRepository productPlanRepository)
+            : base(logical)
         {
             _navigationService = navigationService;
             _pageDialogService = pageDialogService;
-            _logical = logical;
             _productPlanRepository = productPlanRepository;
-            VehicleYear = Enumerable.Range(0, 30).Select(i => (DateTime.Today.Year - i).ToString()).ToList();
-        }
-
-        public bool IsBusy
-        {
-            get => _isBusy;
-            set => SetProperty(ref _isBusy, value);
-        }
-
-        public List<string> VehicleMakes
-        {
-            get => _vehicleMakes;
-            set => SetProperty(ref _vehicleMakes, value);
-        }
-
-        public string SelectedVehicleMake
-        {
-            get => _selectedVehicleMake;
-            set => SetProperty(ref _selectedVehicleMake, value);
-        }
-
-        public List<string> VehicleModels
-        {
-            get => _vehicleModels;
-            set => SetProperty(ref _vehicleModels, value);
-        }
-
-        public string SelectedVehicleModel
-        {
-            get => _selectedVehicleModel;
-            set => SetProperty(ref _selectedVehicleModel, value);
-        }
-
-        public List<string> VehicleYear
-        {
-            get => _vehicleYear;
-            set => SetProperty(ref _vehicleYear, value);
-        }
-
-        public string SelectedYear
-        {
-            get => _selectedYear;
-            set => SetProperty(ref _selectedYear, value);
         }
 
         public string PolicyType
@@ -145,15 +90,10 @@ namespace PrideRel.ViewModels
         public List<FileVariable> Documents { get; } = new List<FileVariable>();
 
         public DelegateCommand CheckiCommand => _checkiCommand ?? (_checkiCommand = new DelegateCommand(ExecuteCheckiCommand));
-        public DelegateCommand ChangeVehicleMakeCommand => _changeVehicleMakeCommand ?? (_changeVehicleMakeCommand = new DelegateCommand(ExecuteChangeVehicleMakeCommand));
         public DelegateCommand PickDocumentCommand => _pickDocumentCommand ?? (_pickDocumentCommand = new DelegateCommand(ExecutePickDocumentCommand));
         public DelegateCommand ProceedCommand => _proceedCommand ?? (_proceedCommand = new DelegateCommand(ExecuteProceedCommand));
 
-        public void OnNavigatedFrom(INavigationParameters parameters)
-        {
-        }
-
-        public async void OnNavigatedTo(INavigationParameters parameters)
+        public override async void OnNavigatedTo(INavigationParameters parameters)
         {
             IsBusy = true;
             try
@@ -166,26 +106,12 @@ namespace PrideRel.ViewModels
                     var plan = await _productPlanRepository.GetProductPlanByProductPlanId(productPlanId);
                     PolicyType = plan?.PlanCategory;
                 }
-                var makes = await _logical.GetVehicleMakes();
-                _makes = makes?.ReturnedObject ?? new List<ResultSample>();
-                VehicleMakes = _makes.Select(m => m.Name).ToList();
+                await LoadVehicleMakes();
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
             }
-            IsBusy = false;
-        }
-
-        private async void ExecuteChangeVehicleMakeCommand()
-        {
-            var make = _makes.FirstOrDefault(m => m.Name == SelectedVehicleMake);
-            if (make == null) return;
-            IsBusy = true;
-            var models = await _logical.GetVehicleModels(make.Id);
-            _models = models?.ReturnedObject ?? new List<ResultSample>();
-            SelectedVehicleModel = null;
-            VehicleModels = _models.Select(m => m.Name).ToList();
             IsBusy = false;
         }
 
