@@ -18,13 +18,10 @@ namespace PrideRel.ViewModels
         private decimal _individualLifeCommission;
         private decimal _individualLifeBonus;
         private decimal _percentageAchieved;
-        private decimal _lifeInflow;
-        private decimal _lifeCommission;
         private decimal _groupLifeInflow;
         private decimal _groupLifeCommission;
         private decimal _groupLifeBonus;
         private decimal _lifeBonus;
-        private decimal _totalOverride;
 
         public AdvisorCommissionPageViewModel(Logical logical, IAgentRepository agentRepository, IPageDialogService pageDialogService)
             : base(logical, agentRepository, pageDialogService)
@@ -73,18 +70,6 @@ namespace PrideRel.ViewModels
             set => SetProperty(ref _percentageAchieved, value);
         }
 
-        public decimal LifeInflow
-        {
-            get => _lifeInflow;
-            set => SetProperty(ref _lifeInflow, value);
-        }
-
-        public decimal LifeCommission
-        {
-            get => _lifeCommission;
-            set => SetProperty(ref _lifeCommission, value);
-        }
-
         public decimal GroupLifeInflow
         {
             get => _groupLifeInflow;
@@ -107,12 +92,6 @@ namespace PrideRel.ViewModels
         {
             get => _lifeBonus;
             set => SetProperty(ref _lifeBonus, value);
-        }
-
-        public decimal TotalOverride
-        {
-            get => _totalOverride;
-            set => SetProperty(ref _totalOverride, value);
         }
 
         protected override async Task<(bool IsSuccessful, string Message)> ShowCommission(CommissionRequest request)

@@ -29,6 +29,9 @@ namespace PrideRel.ViewModels
         private string _title;
         private bool _isBusy;
         private bool _isCommissioned;
+        private decimal _lifeInflow;
+        private decimal _lifeCommission;
+        private decimal _totalOverride;
         private DelegateCommand _monthlyCommissionCommand;
         private DelegateCommand _ytdCommissionCommand;
 
@@ -72,6 +75,25 @@ namespace PrideRel.ViewModels
         {
             get => _isCommissioned;
             set => SetProperty(ref _isCommissioned, value);
+        }
+
+        /// <summary>Figures every role's page shows.</summary>
+        public decimal LifeInflow
+        {
+            get => _lifeInflow;
+            set => SetProperty(ref _lifeInflow, value);
+        }
+
+        public decimal LifeCommission
+        {
+            get => _lifeCommission;
+            set => SetProperty(ref _lifeCommission, value);
+        }
+
+        public decimal TotalOverride
+        {
+            get => _totalOverride;
+            set => SetProperty(ref _totalOverride, value);
         }
 
         public DelegateCommand MonthlyCommissionCommand => _monthlyCommissionCommand ?? (_monthlyCommissionCommand = new DelegateCommand(ExecuteMonthlyCommissionCommand));

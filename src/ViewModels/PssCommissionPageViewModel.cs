@@ -19,11 +19,8 @@ namespace PrideRel.ViewModels
         private decimal _nonMotorCommission;
         private decimal _totalCommission;
         private decimal _percentageAchieved;
-        private decimal _lifeInflow;
-        private decimal _lifeCommission;
         private string _dsmCode;
         private decimal _numberSlg;
-        private decimal _totalOverride;
 
         public PssCommissionPageViewModel(Logical logical, IAgentRepository agentRepository, IPageDialogService pageDialogService)
             : base(logical, agentRepository, pageDialogService)
@@ -78,18 +75,6 @@ namespace PrideRel.ViewModels
             set => SetProperty(ref _percentageAchieved, value);
         }
 
-        public decimal LifeInflow
-        {
-            get => _lifeInflow;
-            set => SetProperty(ref _lifeInflow, value);
-        }
-
-        public decimal LifeCommission
-        {
-            get => _lifeCommission;
-            set => SetProperty(ref _lifeCommission, value);
-        }
-
         public string DsmCode
         {
             get => _dsmCode;
@@ -100,12 +85,6 @@ namespace PrideRel.ViewModels
         {
             get => _numberSlg;
             set => SetProperty(ref _numberSlg, value);
-        }
-
-        public decimal TotalOverride
-        {
-            get => _totalOverride;
-            set => SetProperty(ref _totalOverride, value);
         }
 
         protected override async Task<(bool IsSuccessful, string Message)> ShowCommission(CommissionRequest request)

@@ -24,10 +24,7 @@ namespace PrideRel.ViewModels
         private decimal _groupLifeInflow;
         private decimal _groupLifeCommission;
         private decimal _groupLifeBonus;
-        private decimal _lifeInflow;
-        private decimal _lifeCommission;
         private decimal _lifeBonus;
-        private decimal _totalOverride;
 
         public TeamManagerCommissionPageViewModel(Logical logical, IAgentRepository agentRepository, IPageDialogService pageDialogService)
             : base(logical, agentRepository, pageDialogService)
@@ -112,28 +109,10 @@ namespace PrideRel.ViewModels
             set => SetProperty(ref _groupLifeBonus, value);
         }
 
-        public decimal LifeInflow
-        {
-            get => _lifeInflow;
-            set => SetProperty(ref _lifeInflow, value);
-        }
-
-        public decimal LifeCommission
-        {
-            get => _lifeCommission;
-            set => SetProperty(ref _lifeCommission, value);
-        }
-
         public decimal LifeBonus
         {
             get => _lifeBonus;
             set => SetProperty(ref _lifeBonus, value);
-        }
-
-        public decimal TotalOverride
-        {
-            get => _totalOverride;
-            set => SetProperty(ref _totalOverride, value);
         }
 
         protected override async Task<(bool IsSuccessful, string Message)> ShowCommission(CommissionRequest request)
