@@ -54,6 +54,20 @@ namespace PrideRel.BackOffice
             await app.WaitForShutdownAsync();
         }
 
+        /// <summary>The answer to a successful sign-in: the agent's details with a new access token and handle.</summary>
+        internal static IResult SignedIn(AgentRecord agent, BackOfficeState state) => Results.Json(new
+        {
+            IsSuccessful = true,
+            Message = "Signed in.",
+            Agent = new
+            {
+                agent.AgentCode, agent.FirstName, agent.EmailAddress, agent.Branch, agent.ContactNumber, agent.Location,
+                AgentAuthToken = state.IssueAccessToken(agent.AgentCode),
+                TokenEncrypt = state.IssueHandle(agent.AgentCode),
+                agent.FullName, agent.Gender, agent.IsAdvisor, agent.IsTeamManager, agent.SbuCode,
+            },
+        });
+
         static void MapAgentRoutes(WebApplication app)
         {
             app.MapPost("/api/agents/signin", async (HttpRequest req, BackOfficeState state) =>
@@ -64,18 +78,7 @@ namespace PrideRel.BackOffice
                 var agent = state.FindByUserName(body.UserName);
                 if (agent == null || agent.Password != body.Password)
                     return Results.Json(new { IsSuccessful = false, Message = "Invalid user name or password.", Agent = (object)null }, statusCode: 401);
-                return Results.Json(new
-                {
-                    IsSuccessful = true,
-                    Message = "Signed in.",
-                    Agent = new
-                    {
-                        agent.AgentCode, agent.FirstName, agent.EmailAddress, agent.Branch, agent.ContactNumber, agent.Location,
-                        AgentAuthToken = state.IssueAccessToken(agent.AgentCode),
-                        TokenEncrypt = state.IssueHandle(agent.AgentCode),
-                        agent.FullName, agent.Gender, agent.IsAdvisor, agent.IsTeamManager, agent.SbuCode,
-                    },
-                });
+                return SignedIn(agent, state);
             });
 
             app.MapPost("/api/token/generate", async (HttpRequest req, BackOfficeState state) =>

@@ -121,18 +121,7 @@ namespace PrideRel.BackOffice
                     return Results.Json(new { IsSuccessful = false, IsFirstTimeLogin = true, Message = "Your password has never been set: set it now." });
                 if (agent.Password != body.Password)
                     return Results.Json(new { IsSuccessful = false, Message = "Invalid agent code, user name or password." }, statusCode: 401);
-                return Results.Json(new
-                {
-                    IsSuccessful = true,
-                    Message = "Signed in.",
-                    Agent = new
-                    {
-                        agent.AgentCode, agent.FirstName, agent.EmailAddress, agent.Branch, agent.ContactNumber, agent.Location,
-                        AgentAuthToken = state.IssueAccessToken(agent.AgentCode),
-                        TokenEncrypt = state.IssueHandle(agent.AgentCode),
-                        agent.FullName, agent.Gender, agent.IsAdvisor, agent.IsTeamManager, agent.SbuCode,
-                    },
-                });
+                return SignedIn(agent, state);
             });
 
             app.MapPost("/api/agents/external/firstTimePassword", async (HttpRequest req, BackOfficeState state) =>
