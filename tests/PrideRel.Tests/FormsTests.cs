@@ -11,7 +11,6 @@ namespace PrideRel.Tests
 {
     public class FormsTests : IClassFixture<BackOfficeFixture>
     {
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
         private readonly BackOfficeFixture _fixture;
 
         public FormsTests(BackOfficeFixture fixture) => _fixture = fixture;
@@ -19,7 +18,7 @@ namespace PrideRel.Tests
         /// <summary>Signs in and keeps a prospect locally; gives the query naming the prospect and the agent.</summary>
         private static string SignInWithProspect(Phone phone, string email, out Prospect prospect)
         {
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
             prospect = new Prospect { Id = Guid.NewGuid(), FirstName = "Chidi", LastName = "Okafor", Email = email, Gender = 1 };
             phone.App.Container.Resolve<IProspectRepository>().SaveProspectClientAsync(prospect).Wait();
@@ -59,7 +58,7 @@ namespace PrideRel.Tests
         public void EFormLinkIsBuiltForTheFormAndMailedOnlyToAWellFormedAddress()
         {
             using var phone = new Phone();
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             Assert.True(phone.Navigate("/NavigationPage/EFormsPageNew").Success);
 
             var output = phone.Run("pick 4 Claim Form");
@@ -118,7 +117,7 @@ namespace PrideRel.Tests
         public void PaperFnaWithItsPictureIsStoredAndMailedButNotWithoutAnEmail()
         {
             using var phone = new Phone();
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             Assert.True(phone.Navigate("/NavigationPage/PaperFnaPage").Success);
             var picture = Path.Combine(phone.DataFolder, "fna.jpg");
             File.WriteAllBytes(picture, new byte[] { 9, 8, 7 });

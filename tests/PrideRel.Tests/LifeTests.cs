@@ -11,8 +11,6 @@ namespace PrideRel.Tests
 {
     public class LifeTests : IClassFixture<BackOfficeFixture>
     {
-        // LoginPage: [2] user name, [3] password, [5] Login.
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
         // LoginPage [6] opens the external login: [2] agent code, [3] user name, [4] password, [6] Login.
         private static readonly string[] ExternalSignIn = { "tap 6", "type 2 EX2002", "type 3 femi", "type 4 Femi#2002", "tap 6" };
         private const string Refused = "Value entered does not match the required value for the payment frequency selected";
@@ -24,7 +22,7 @@ namespace PrideRel.Tests
         private static (Phone Phone, ProductPlan Plan, string Email) Open(string page, string category, int age = 30, string[] signIn = null)
         {
             var phone = new Phone();
-            phone.Run(signIn ?? SignIn);
+            phone.Run(signIn ?? Phone.SignIn);
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
             var prospect = new Prospect
             {

@@ -14,7 +14,6 @@ namespace PrideRel.Tests
 {
     public class MotorTests : IClassFixture<BackOfficeFixture>
     {
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
         private readonly BackOfficeFixture _fixture;
 
         public MotorTests(BackOfficeFixture fixture) => _fixture = fixture;
@@ -24,7 +23,7 @@ namespace PrideRel.Tests
         /// <summary>Signs in, seeds a prospect and a plan of this category and opens the page with their ids.</summary>
         private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Open(Phone phone, string page, string category, string more = "")
         {
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             var agent = Resolve<IAgentRepository>(phone).GetAgents().Result.Single();
             var prospect = new Prospect
             {

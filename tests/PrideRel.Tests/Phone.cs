@@ -24,6 +24,9 @@ namespace PrideRel.Tests
             App = Program.Start(DataFolder);
         }
 
+        /// <summary>Signs in as adaeze (AG1001) on LoginPage: [2] user name, [3] password, [5] Login.</summary>
+        public static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
+
         public string DataFolder { get; }
 
         public App App { get; }

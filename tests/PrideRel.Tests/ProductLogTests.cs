@@ -11,7 +11,6 @@ namespace PrideRel.Tests
 {
     public class ProductLogTests : IClassFixture<BackOfficeFixture>
     {
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
 
         private readonly BackOfficeFixture _fixture;
 
@@ -21,7 +20,7 @@ namespace PrideRel.Tests
         private static (Phone Phone, string Screen) ProductLogWith(params ProductPlan[] plans)
         {
             var phone = new Phone();
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             var agent = phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
             phone.Navigate($"/NavigationPage/ProspectListPage?AgentId={agent.Id}");
             var funke = phone.App.Container.Resolve<IProspectRepository>().GetAll().Result.Single(p => p.FirstName == "FUNKE");

@@ -10,8 +10,6 @@ namespace PrideRel.Tests
 {
     public class ProspectTests : IClassFixture<BackOfficeFixture>
     {
-        // LoginPage: [2] user name, [3] password, [5] Login.
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
 
         // ProspectRegistrationPage: [3] title, [4] first, [6] last name, [7] gender, [8] birth date, [9] phone,
         // [10] email, [11] address, [12] consent, [13] policy class, [14] policy type, [15] Proceed.
@@ -27,7 +25,7 @@ namespace PrideRel.Tests
 
         private static Agent SignedIn(Phone phone)
         {
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             return phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.Single();
         }
 

@@ -11,8 +11,6 @@ namespace PrideRel.Tests
 {
     public class SignInTests : IClassFixture<BackOfficeFixture>
     {
-        // LoginPage: [2] user name, [3] password, [5] Login.
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
 
         private static Models.Agent[] StoredAgents(Phone phone) =>
             phone.App.Container.Resolve<IAgentRepository>().GetAgents().Result.ToArray();
@@ -21,7 +19,7 @@ namespace PrideRel.Tests
         public void SignInShowsTheAgentAndKeepsItLocally()
         {
             using var phone = new Phone();
-            var output = phone.Run(SignIn);
+            var output = phone.Run(Phone.SignIn);
 
             Assert.IsType<AgentWelcomePage>(phone.Top);
             foreach (var shown in new[] { "Adaeze", "adaeze.obi@pride.example", "AG1001", "Lagos Island" })
@@ -54,7 +52,7 @@ namespace PrideRel.Tests
             string dataFolder;
             using (var phone = new Phone(keepData: true))
             {
-                phone.Run(SignIn);
+                phone.Run(Phone.SignIn);
                 dataFolder = phone.DataFolder;
             }
 
@@ -68,7 +66,7 @@ namespace PrideRel.Tests
         public void ChangingThePictureStoresItOnTheAgentAndShowsIt()
         {
             using var phone = new Phone();
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             var picture = Path.Combine(phone.DataFolder, "me.jpg");
             File.WriteAllBytes(picture, new byte[] { 1, 2, 3, 4 });
 

@@ -11,8 +11,6 @@ namespace PrideRel.Tests
 {
     public class TravelTests : IClassFixture<BackOfficeFixture>
     {
-        // LoginPage: [2] user name, [3] password, [5] Login.
-        private static readonly string[] SignIn = { "type 2 adaeze", "type 3 Adaeze#1001", "tap 5" };
         private static readonly string Future = DateTime.Today.AddDays(10).ToString("yyyy-MM-dd");
 
         // TravelQuotePage: [1] destination, [2] days, [3] departure date, [5] variant, [6] group
@@ -37,7 +35,7 @@ namespace PrideRel.Tests
         /// <summary>Signs in and stores a prospect and a General Travel plan locally.</summary>
         private static Seeded SignInAndSeed(Phone phone, string email)
         {
-            phone.Run(SignIn);
+            phone.Run(Phone.SignIn);
             var connection = phone.App.Container.Resolve<IRepositoryManager>().Connection;
             var seeded = new Seeded
             {
