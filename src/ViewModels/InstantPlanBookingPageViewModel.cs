@@ -146,6 +146,8 @@ namespace PrideRel.ViewModels
 
         public override async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Coming back from the summary brings no parameters; the premium chosen stays.
+            if (!parameters.ContainsKey("ProductPlanId")) return;
             IsBusy = true;
             try
             {

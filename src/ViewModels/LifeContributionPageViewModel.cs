@@ -68,11 +68,14 @@ namespace PrideRel.ViewModels
         public int SelectedPolicyDuration
         {
             get { return _selectedPolicyDuration; }
-            set { SetProperty(ref _selectedPolicyDuration, value); }
+            // A duration chosen after the contribution gives the total the contribution's handler would.
+            set { if (SetProperty(ref _selectedPolicyDuration, value)) TotalPremium = AnnualPremium * value; }
         }
 
         public override async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Coming back from the summary brings no parameters; the figures entered stay.
+            if (!parameters.ContainsKey("ProductPlanId")) return;
             try
             {
                 await LoadProspectPlanAndAgent(parameters);

@@ -14,7 +14,7 @@ namespace PrideRel.ViewModels
     /// <summary>
     /// Shows the life booking a booking page handed on (product, premium, cover) with its
     /// beneficiaries; Proceed books the policy, has the product's certificate sent, keeps the
-    /// policy id and the mail flag on the plan and returns to the product log.
+    /// policy id and the premium on the plan and returns to the product log.
     /// </summary>
     public class LifeProductSummaryPageViewModel : LifeBookingPageViewModel
     {
@@ -86,9 +86,8 @@ namespace PrideRel.ViewModels
                     ProductPlan.PolicyId = booked.PolicyId;
                     ProductPlan.IsPolicyId = true;
                     ProductPlan.IsNotPolicyId = false;
+                    ProductPlan.AmountPaid = Booking.Premium.ToString();
                     var certificate = await SendCertificate(booked.PolicyId);
-                    ProductPlan.IsMailSent = certificate.IsSuccessful;
-                    ProductPlan.IsNotMailSent = !certificate.IsSuccessful;
                     await _productPlanRepository.UpdateAsync(ProductPlan);
                     await _pageDialogService.DisplayAlertAsync("Successful", "The policy has been booked. Your policy Id is " + booked.PolicyId
                         + (certificate.IsSuccessful ? ". The certificate has been sent to the customer's mail" : ". The certificate could not be sent; please resend it from the product log"), "Ok");

@@ -95,6 +95,8 @@ namespace PrideRel.ViewModels
 
         public override async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Coming back from vehicle details brings no parameters; the vehicle chosen stays.
+            if (!parameters.ContainsKey("ProductPlanId")) return;
             IsBusy = true;
             try
             {

@@ -162,7 +162,6 @@ namespace PrideRel.ViewModels
                     plan.IsPolicyId = true;
                     plan.IsNotPolicyId = false;
                     plan.IsRetryBooking = false;
-                    plan.IsMailSent = true;
                 }
                 else
                     plan.IsRetryBooking = true;

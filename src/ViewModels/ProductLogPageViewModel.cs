@@ -140,6 +140,11 @@ namespace PrideRel.ViewModels
                 {
                     SelectedProspect = await _prospectRepository.GetById(prospectId);
                 }
+                else if (SelectedProspect != null)
+                {
+                    // Shown again by the back button: the prospect as it now stands, such as a customer number linked since.
+                    SelectedProspect = await _prospectRepository.GetById(SelectedProspect.Id);
+                }
                 if (SelectedProspect != null)
                 {
                     ProfilePicture = SelectedProspect.ProfilePicture;
@@ -348,14 +353,9 @@ namespace PrideRel.ViewModels
                         break;
                 }
                 if (sent)
-                {
-                    await SaveMailSent(plan);
                     await _pageDialogService.DisplayAlertAsync("Certificate", $"The certificate has been mailed to {email}.", "Ok");
-                }
                 else
-                {
                     await _pageDialogService.DisplayAlertAsync("Oooops", "The certificate could not be sent. Please try again later.", "Ok");
-                }
             });
         }
 
@@ -408,12 +408,18 @@ namespace PrideRel.ViewModels
             });
         }
 
-        /// <summary>Books the policy of an approved case and keeps its policy id on the plan.</summary>
+        /// <summary>Books the policy of an approved case, once, and keeps its policy id on the plan.</summary>
         private async void ExecuteIntitateBookingCommand(string idString)
         {
             var plan = FindPlan(idString);
             if (plan == null || IsBusy)
                 return;
+            if (!string.IsNullOrEmpty(plan.PolicyId) || string.IsNullOrEmpty(plan.CaseId))
+            {
+                await _pageDialogService.DisplayAlertAsync("Initiate Booking", string.IsNullOrEmpty(plan.PolicyId)
+                    ? "This plan has no case to book." : $"The policy {plan.PolicyId} has already been booked.", "Ok");
+                return;
+            }
             await RunBusy(async () =>
             {
                 var status = await _logical.VerifyCaseApproval(plan.CaseId);

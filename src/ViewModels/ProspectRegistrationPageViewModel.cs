@@ -201,6 +201,8 @@ namespace PrideRel.ViewModels
 
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Coming back from the product log brings no parameters; the details entered stay.
+            if (!parameters.ContainsKey("AgentId")) return;
             IsBusy = true;
             try
             {

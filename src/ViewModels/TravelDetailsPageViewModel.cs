@@ -243,8 +243,8 @@ namespace PrideRel.ViewModels
         }
 
         /// <summary>
-        /// Books the policy, has its certificate mailed, stores the policy id and whether the mail
-        /// went on the product plan, and opens the product log. A refused booking stores nothing.
+        /// Books the policy, has its certificate mailed, stores the policy id and the premium on the
+        /// product plan, and opens the product log. A refused booking stores nothing.
         /// </summary>
         private async void ExecuteProceedCommand()
         {
@@ -314,8 +314,7 @@ namespace PrideRel.ViewModels
                     ProductPlan.PolicyId = booking.PolicyNumber;
                     ProductPlan.IsPolicyId = true;
                     ProductPlan.IsNotPolicyId = false;
-                    ProductPlan.IsMailSent = mailSent;
-                    ProductPlan.IsNotMailSent = !mailSent;
+                    ProductPlan.AmountPaid = TravelProduct.Premium.ToString();
                     await _productPlanRepository.UpdateAsync(ProductPlan);
 
                     if (mailSent)

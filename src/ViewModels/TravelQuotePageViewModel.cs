@@ -307,6 +307,8 @@ namespace PrideRel.ViewModels
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Coming back from the quote display brings no parameters; the quote entered stays.
+            if (!parameters.ContainsKey("ProductPlanId")) return;
             IsBusy = true;
 
             try

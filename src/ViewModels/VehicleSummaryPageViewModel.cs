@@ -546,6 +546,7 @@ namespace PrideRel.ViewModels
 
                 if (isQuoteId.QuoteId != null)
                 {
+                    ProductPlan.AmountPaid = SelectedMotorProduct.Premium.ToString();
                     // The PDF must exist before the case, because CreateMotorCaseRequest attaches
                     // its Document as the first file.
                     await GenerateMotorSummaryPdf();
@@ -569,6 +570,8 @@ namespace PrideRel.ViewModels
                         mailRequest.ProductType = ProductPlan.PlanCategory;
 
                         bool MailSent = await _logical.SendBookingCaseIdMail(mailRequest);
+                        ProductPlan.IsMailSent = MailSent;
+                        ProductPlan.IsNotMailSent = !MailSent;
                         if (MailSent)
                         {
                             await _pageDialogService.DisplayAlertAsync("Notification", "A mail has been sent to your inbox", "Ok");

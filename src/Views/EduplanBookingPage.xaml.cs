@@ -95,9 +95,10 @@ namespace PrideRel.Views
 
         async void Label_Unfocused(object sender, FocusEventArgs e)
         {
-            // Uses the viewmodel field cached by the contribution handler, so it stays null until
-            // that handler has run once. Example: 1,000,000 a month is 12,000,000 a year and
-            // 60,000,000 cover, which is reset to 0 here.
+            // Takes the page's view model as the contribution handler does, so the check runs in
+            // either order. Example: 1,000,000 a month is 12,000,000 a year and 60,000,000 cover,
+            // which is reset to 0 here.
+            viewmodel = (EduplanBookingPageViewModel)this.BindingContext;
             if(viewmodel.LifeCoverValue > 50000000)
             {
                 await DisplayAlert("Error", "Life cover value can not be more than 50million naira", "Ok");

@@ -57,12 +57,6 @@ namespace PrideRel.BackOffice
         public string PolicyId { get; set; }
         public string CustomerName { get; set; }
         public string EmailAddress { get; set; }
-        public string PaymentFrequency { get; set; }
-        public decimal Premium { get; set; }
-        public decimal LifeCover { get; set; }
-        public decimal TotalPremium { get; set; }
-        public int PolicyDuration { get; set; }
-        public List<BeneficiaryRecord> Beneficiaries { get; set; } = new List<BeneficiaryRecord>();
     }
 
     public partial class BackOfficeData
@@ -170,7 +164,7 @@ namespace PrideRel.BackOffice
             MapLifeCertificate(app, "/api/ixnezosol/InstantPlanPdfCert", "Instant Plan");
         }
 
-        /// <summary>A certificate for a booked policy of the product, mailed to the customer.</summary>
+        /// <summary>A certificate for a booked policy of the product, made from the booking and mailed to the customer.</summary>
         static void MapLifeCertificate(WebApplication app, string path, string product)
         {
             app.MapPost(path, async (HttpRequest req, BackOfficeState state) =>
@@ -181,9 +175,9 @@ namespace PrideRel.BackOffice
                 if (booked == null || booked.ProductName != product || string.IsNullOrEmpty(body.EmailAddress))
                     return Results.Json(new { IsSuccessful = false, Message = $"No booked {product} policy {body.PolicyId} to certify." });
                 var certificate = $"{product} certificate\nPolicy Id: {body.PolicyId}\nInsured: {body.CustomerName}\n" +
-                                  $"Premium: {body.Premium:N2} {body.PaymentFrequency}\nLife cover: {body.LifeCover:N2}\n" +
-                                  $"Policy duration: {body.PolicyDuration} years\nTotal premium: {body.TotalPremium:N2}\n" +
-                                  string.Concat((body.Beneficiaries ?? new List<BeneficiaryRecord>()).Select(b => $"Beneficiary: {b.FullName} ({b.Type})\n"));
+                                  $"Premium: {booked.Premium:N2} {booked.PaymentFrequency}\nLife cover: {booked.LifeCover:N2}\n" +
+                                  $"Policy duration: {booked.PolicyDuration} years\nTotal premium: {booked.TotalPremium:N2}\n" +
+                                  string.Concat((booked.Beneficiaries ?? new List<BeneficiaryRecord>()).Select(b => $"Beneficiary: {b.FullName} ({b.Type})\n"));
                 state.Mail(body.EmailAddress, $"{product} certificate {body.PolicyId}", certificate);
                 return Results.Json(new { IsSuccessful = true, Message = "Certificate sent." });
             });

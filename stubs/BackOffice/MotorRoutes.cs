@@ -3,6 +3,7 @@
 // PayStack payment start and verification, payment records, policy certificates and AutoGo
 // bookings. Every answer is worked out from the request and what the state holds.
 using System.Text;
+using System.Text.Json;
 
 namespace PrideRel.BackOffice
 {
@@ -57,6 +58,10 @@ namespace PrideRel.BackOffice
         public bool IsStartedPayment(string reference) { lock (_gate) return reference != null && _payments.ContainsKey(reference); }
         public void RecordPayment(PaymentRecord record) { lock (_gate) _paymentRecords.Add(record); }
         public string AddPolicy(string prefix, object request) { var id = $"{prefix}/{DateTime.UtcNow:yyyy}/{NextSerial():D6}"; lock (_gate) _policies[id] = request; return id; }
+        /// <summary>The request a motor or AutoGo policy was issued for, or null.</summary>
+        public object Policy(string id) { lock (_gate) return id != null && _policies.TryGetValue(id, out var request) ? request : null; }
+        /// <summary>The amount of a quote made here, or null.</summary>
+        public string QuoteAmount(string id) { lock (_gate) return id != null && _quotes.TryGetValue(id, out var amount) ? amount : null; }
     }
 
     public static partial class BackOfficeServer
@@ -169,16 +174,22 @@ namespace PrideRel.BackOffice
                 return Results.Json(true);
             });
 
-            // Issues the policy and mails its certificate to the customer.
+            // Issues the policy and mails its certificate to the customer. A policy issued here is
+            // certified again from what it was issued for, with no payment reference.
             app.MapPost("/api/ixnezosol/generalBizPdfCert", async (HttpRequest req, BackOfficeState state) =>
             {
                 if (AgentFor(req, state) == null) return Results.Unauthorized();
                 var body = await Read<CertificateRequest>(req);
+                var issued = body.TryGetValue("PolicyId", out var i) && !string.IsNullOrEmpty(i?.ToString()) ? i.ToString() : null;
+                var held = state.Policy(issued);
                 var reference = body.TryGetValue("PaymentReference", out var r) ? r?.ToString() : null;
-                if (!state.IsPaid(reference))
+                if (held == null && !state.IsPaid(reference))
                     return Results.Json(new { IsSuccessful = false, Message = "The premium has not been paid.", PolicyNumber = (string)null, Document = (string)null });
+                if (held != null)
+                    foreach (var field in JsonSerializer.SerializeToElement(held, held.GetType()).EnumerateObject())
+                        if (!body.TryGetValue(field.Name, out var given) || string.IsNullOrEmpty(given?.ToString())) body[field.Name] = field.Value;
                 // A certificate sent again is for the policy already issued.
-                var policy = body.TryGetValue("PolicyId", out var issued) && !string.IsNullOrEmpty(issued?.ToString()) ? issued.ToString() : state.AddPolicy("MTR", body);
+                var policy = issued ?? state.AddPolicy("MTR", body);
                 var fields = new[] { new KeyValuePair<string, object>("PolicyNumber", policy) }.Concat(body);
                 var email = body.TryGetValue("EmailAddress", out var e) ? e?.ToString() : null;
                 if (!string.IsNullOrEmpty(email))

@@ -29,6 +29,8 @@ namespace PrideRel.BackOffice
         public string PhoneNumber { get; set; }
         public DateTime DateOfBirth { get; set; }
         public string Address { get; set; }
+        /// <summary>The code of the customer's country, as the country list numbers it.</summary>
+        public string Nationality { get; set; }
     }
 
     /// <summary>What a quote costs: the amount a paid quote reports.</summary>
@@ -156,7 +158,8 @@ namespace PrideRel.BackOffice
             {
                 if (!state.IsPaid(quoteId))
                     return Results.Json(new { IsSuccessful = false, Message = $"Quote {quoteId} has not been paid.", PolicyId = (string)null, AmountPaid = (string)null });
-                var amount = state.Data.QuotePayments.FirstOrDefault(q => q.QuoteId == quoteId)?.Amount;
+                var amount = state.Data.QuotePayments.FirstOrDefault(q => q.QuoteId == quoteId)?.Amount
+                    ?? (decimal.TryParse(state.QuoteAmount(quoteId), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var quoted) ? quoted : (decimal?)null);
                 return Results.Json(new { IsSuccessful = true, Message = "Paid.", PolicyId = state.PolicyFor(quoteId), AmountPaid = amount?.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) });
             });
 

@@ -9,6 +9,7 @@ namespace PrideRel.BackOffice
     {
         public int Id { get; set; }
         public string Destination { get; set; }
+        /// <summary>The list the app asks the destination in: 1 for general, 3 for student and 2 for pilgrimage travel.</summary>
         public int PlanType { get; set; }
         /// <summary>What the destination multiplies a variant's daily rate by.</summary>
         public double Loading { get; set; }
@@ -50,14 +51,24 @@ namespace PrideRel.BackOffice
         public List<int> Ages { get; set; } = new List<int>();
     }
 
-    /// <summary>What the booking route reads of the app's booking request; the rest is not kept.</summary>
+    public class TravellerRecord
+    {
+        public string FullName { get; set; }
+    }
+
+    /// <summary>What the back office keeps of the app's booking request: what the booking route checks and the certificate shows.</summary>
     public class TravelBookingRequest
     {
+        public string Destination { get; set; }
+        public string Variant { get; set; }
         public DateTime CoverStartDate { get; set; }
+        public DateTime CoverEndDate { get; set; }
+        public double Premium { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string PassportNumber { get; set; }
         public string PassportDocument { get; set; }
+        public List<TravellerRecord> ExtraTravellers { get; set; } = new List<TravellerRecord>();
     }
 
     public class TravelCertRequest
@@ -65,13 +76,6 @@ namespace PrideRel.BackOffice
         public string PolicyNumber { get; set; }
         public string InsuredName { get; set; }
         public string EmailAddress { get; set; }
-        public string PassportNumber { get; set; }
-        public string Destination { get; set; }
-        public string Variant { get; set; }
-        public DateTime CoverStartDate { get; set; }
-        public DateTime CoverEndDate { get; set; }
-        public double Premium { get; set; }
-        public List<string> Travellers { get; set; } = new List<string>();
     }
 
     public partial class BackOfficeData
@@ -147,9 +151,10 @@ namespace PrideRel.BackOffice
             app.MapPost("/api/ixnezosol/travelCertificate", async (HttpRequest req, BackOfficeState state) =>
             {
                 var body = await Read<TravelCertRequest>(req);
-                if (state.FindTravelPolicy(body.PolicyNumber) == null || string.IsNullOrWhiteSpace(body.EmailAddress))
+                var booked = state.FindTravelPolicy(body.PolicyNumber);
+                if (booked == null || string.IsNullOrWhiteSpace(body.EmailAddress))
                     return Results.Json("", statusCode: 404);
-                state.Mail(body.EmailAddress, $"Travel insurance certificate {body.PolicyNumber}", Certificate(body));
+                state.Mail(body.EmailAddress, $"Travel insurance certificate {body.PolicyNumber}", Certificate(body, booked));
                 return Results.Json($"Certificate {body.PolicyNumber} sent to {body.EmailAddress}.");
             });
         }
@@ -182,18 +187,20 @@ namespace PrideRel.BackOffice
             return null;
         }
 
-        static string Certificate(TravelCertRequest body)
+        /// <summary>The certificate of the policy as booked, for the insured the request names.</summary>
+        static string Certificate(TravelCertRequest body, TravelBookingRequest booked)
         {
+            var travellers = new[] { booked.FirstName + " " + booked.LastName }.Concat((booked.ExtraTravellers ?? new List<TravellerRecord>()).Select(t => t.FullName));
             var text = new StringBuilder();
             text.AppendLine("TRAVEL INSURANCE CERTIFICATE");
             text.AppendLine($"Policy number: {body.PolicyNumber}");
             text.AppendLine($"Insured: {body.InsuredName}");
-            text.AppendLine($"Passport number: {body.PassportNumber}");
-            text.AppendLine($"Destination: {body.Destination}");
-            text.AppendLine($"Variant: {body.Variant}");
-            text.AppendLine($"Cover: {body.CoverStartDate:yyyy-MM-dd} to {body.CoverEndDate:yyyy-MM-dd}");
-            text.AppendLine($"Premium: NGN {body.Premium:N2}");
-            text.Append($"Travellers: {string.Join(", ", body.Travellers ?? new List<string>())}");
+            text.AppendLine($"Passport number: {booked.PassportNumber}");
+            text.AppendLine($"Destination: {booked.Destination}");
+            text.AppendLine($"Variant: {booked.Variant}");
+            text.AppendLine($"Cover: {booked.CoverStartDate:yyyy-MM-dd} to {booked.CoverEndDate:yyyy-MM-dd}");
+            text.AppendLine($"Premium: NGN {booked.Premium:N2}");
+            text.Append($"Travellers: {string.Join(", ", travellers)}");
             return text.ToString();
         }
     }

@@ -109,7 +109,10 @@ namespace PrideRel.Platform
                     return true;
                 case "date" when element is DatePicker:
                     if (!DateTime.TryParseExact(text, "yyyy-M-d", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)) return Fail($"not a date '{text}' (yyyy-mm-dd)");
+                    // A date picker is focused while its dialog is open, as on the phone.
+                    controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
                     controller.SetValueFromRenderer(DatePicker.DateProperty, date);
+                    controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     return true;
                 default: return Fail($"cannot {command} [{n}]");
             }

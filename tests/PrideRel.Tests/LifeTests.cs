@@ -6,6 +6,7 @@ using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
+using static PrideRel.Tests.Phone;
 
 namespace PrideRel.Tests
 {
@@ -36,19 +37,19 @@ namespace PrideRel.Tests
             return (phone, plan, prospect.Email);
         }
 
-        /// <summary>The plan as stored after the summary's Proceed: booked, with the certificate mailed, and the product log shown with its policy id.</summary>
-        private void AssertBooked(Phone phone, ProductPlan plan, string email, string certificate, string output)
+        /// <summary>The plan as stored after the summary's Proceed: booked with its premium, the certificate mailed, and the product log shown with its policy id and no Initiate Booking.</summary>
+        private void AssertBooked(Phone phone, ProductPlan plan, string email, string certificate, string premium, string output)
         {
             var stored = phone.App.Container.Resolve<IProductPlansRepository>().GetProductPlanByProductPlanId(plan.Id).Result;
             Assert.False(string.IsNullOrEmpty(stored.PolicyId));
             Assert.True(stored.IsPolicyId);
             Assert.False(stored.IsNotPolicyId);
-            Assert.True(stored.IsMailSent);
-            Assert.False(stored.IsNotMailSent);
+            Assert.Equal((false, false), (stored.IsMailSent, stored.IsNotMailSent));
+            Assert.Equal(premium, stored.AmountPaid);
             var mail = Assert.Single(_fixture.Mails(), m => m.Contains("To: " + email) && m.Contains(certificate));
             Assert.Contains("Policy Id: " + stored.PolicyId, mail);
             Assert.IsType<ProductLogPage>(phone.Top);
-            Assert.Contains($"row: {plan.PlanCategory} | Policy ID: | {stored.PolicyId} |", output);
+            Assert.Contains($"row: {plan.PlanCategory} | Policy ID: | {stored.PolicyId} | Referral Link | Send Certificate\n", output);
         }
 
         // LifeSavingsBookingPage: [1] frequency, [2] duration, [3] contribution, [4] Proceed.
@@ -59,7 +60,8 @@ namespace PrideRel.Tests
             var (phone, plan, email) = Open("LifeSavingsBookingPage", "Life Savings");
             using (phone)
             {
-                var output = phone.Run("pick 1 Monthly", "type 2 10", "type 3 2500");
+                // The contribution first, then the duration.
+                var output = phone.Run("pick 1 Monthly", "type 3 2500", "type 2 10");
                 Assert.Contains("Annual Premium: 30,000.00", output);
                 Assert.Contains("Life Cover: 150,000.00", output);
                 Assert.Contains("Total Premium: 300,000.00", output);
@@ -72,11 +74,19 @@ namespace PrideRel.Tests
                 output = phone.Run("type 3 2500", "tap 4");
                 Assert.IsType<LifeProductSummaryPage>(phone.Top);
                 Assert.Contains("Life Cover: 150,000.00", output);
+                Assert.Contains("Total Premium: 300,000.00", output);
                 output = phone.Run("type 1 Tolu Adeyemi", "type 2 Child", "tap 3", "tap 5", "Ok");
                 Assert.Contains("row: Beneficiary Name | Tolu Adeyemi | Beneficiary Type | Child", output);
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Life Savings certificate", output);
-                Assert.Contains("Beneficiary: Tolu Adeyemi (Child)", _fixture.Mails().Single(m => m.Contains("To: " + email)));
+                AssertBooked(phone, plan, email, "Life Savings certificate", "2500", output);
+
+                // Sent again from the product log, the certificate carries the booking's figures and beneficiaries.
+                output = phone.Run(Tap(output, "row: Life Savings"), "Ok", TapIn(output, "Life Savings", "Send Certificate"), "Ok");
+                Assert.Contains("Premium: 2500", output);
+                var mails = _fixture.Mails().Where(m => m.Contains("To: " + email)).ToArray();
+                Assert.Equal(2, mails.Length);
+                foreach (var text in new[] { "Premium: 2,500.00 Monthly", "Life cover: 150,000.00", "Policy duration: 10 years", "Total premium: 300,000.00", "Beneficiary: Tolu Adeyemi (Child)" })
+                    Assert.All(mails, mail => Assert.Contains(text, mail));
             }
         }
 
@@ -102,7 +112,12 @@ namespace PrideRel.Tests
             var (phone, plan, email) = Open("EduplanBookingPage", "Edu Plan");
             using (phone)
             {
-                var output = phone.Run("pick 2 Monthly", "type 4 10", "type 3 4999", "Ok");
+                // The cover typed before any contribution is checked too.
+                var output = phone.Run("type 6 60000000", "Ok");
+                Assert.Contains("Life cover value can not be more than 50million naira", output);
+                Assert.Equal(0m, ((EduplanBookingPageViewModel)phone.Top.BindingContext).LifeCoverValue);
+
+                output = phone.Run("pick 2 Monthly", "type 4 10", "type 3 4999", "Ok");
                 Assert.Contains(Refused, output);
                 Assert.Equal(0m, ((EduplanBookingPageViewModel)phone.Top.BindingContext).Contribution);
 
@@ -123,7 +138,7 @@ namespace PrideRel.Tests
 
                 output = phone.Run("tap 4", "Ok");
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Edu Plan certificate", output);
+                AssertBooked(phone, plan, email, "Edu Plan certificate", "5000", output);
             }
         }
 
@@ -162,7 +177,7 @@ namespace PrideRel.Tests
                 Assert.Contains("Premium: 333.33", output);
                 output = phone.Run("tap 4", "Ok");
                 Assert.Contains("The policy has been booked", output);
-                AssertBooked(phone, plan, email, "Instant Plan certificate", output);
+                AssertBooked(phone, plan, email, "Instant Plan certificate", "333.33", output);
             }
         }
 

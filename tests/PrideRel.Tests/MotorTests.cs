@@ -9,6 +9,7 @@ using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
+using static PrideRel.Tests.Phone;
 
 namespace PrideRel.Tests
 {
@@ -29,7 +30,7 @@ namespace PrideRel.Tests
             {
                 Id = Guid.NewGuid(), FirstName = "Chinedu", LastName = "Okafor", Gender = 1,
                 Birthdate = new DateTime(1985, 4, 12), Email = "chinedu.okafor@mail.example", MobileNumber = "08011112222",
-                Address = "12 Awolowo Road, Ikoyi", StateOfOrigin = "Lagos", CustomerNumber = "CU5001"
+                Address = "12 Awolowo Road, Ikoyi", StateOfOrigin = "Lagos", CustomerNumber = "CU100234"
             };
             Resolve<IProspectRepository>(phone).SaveProspectClientAsync(prospect).Wait();
             var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = prospect.Id, PlanCategory = category, IsNotPolicyId = true };
@@ -162,12 +163,20 @@ namespace PrideRel.Tests
             var paid = Plan(phone, plan.Id);
             Assert.StartsWith("MTR/", paid.PolicyId);
             Assert.True(paid.IsPolicyId);
-            Assert.True(paid.IsMailSent);
+            Assert.False(paid.IsMailSent);
             Assert.False(string.IsNullOrEmpty(paid.CaseId));
             Assert.Contains(paid.PolicyId, output);
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(paid.PolicyId));
             Assert.IsType<ProductLogPage>(phone.Top);
             Assert.Contains($"Policy ID: | {paid.PolicyId} | Case ID: | {paid.CaseId} |", output.Substring(output.LastIndexOf("== Product Log ==")));
+
+            // Sent again from the product log, the certificate is made from the policy as issued.
+            var mails = _fixture.Mails().Length;
+            output = phone.Run(TapIn(output, "Auto Plus", "Send Certificate"), "Ok");
+            Assert.Contains("The certificate has been mailed to " + prospect.Email, output);
+            var resent = _fixture.Mails().Skip(mails).Single(m => m.Contains("Your policy certificate " + paid.PolicyId));
+            foreach (var text in new[] { "VehicleMake: Toyota", "RegistrationNumber: LND 123 AB", "Premium: NGN 25,000", "StartDate: " + DateTime.Today.ToString("MM/dd/yyyy") })
+                Assert.Contains(text, resent);
         }
 
         [Fact]
@@ -178,14 +187,27 @@ namespace PrideRel.Tests
 
             var output = phone.Run("tap 2", "Ok", "Ok", "Ok");
 
+            // The prospect is linked to customer CU100234, whose nationality goes on the case.
             var saved = Plan(phone, plan.Id);
             Assert.StartsWith("QT", saved.QuoteId);
             Assert.True(saved.IsCaseId);
+            Assert.Equal("25000", saved.AmountPaid);
+            Assert.Equal((true, false), (saved.IsMailSent, saved.IsNotMailSent));
             Assert.Contains("Your case Id is " + saved.CaseId, output);
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Dear Adaeze Obi,") && m.Contains("Case " + saved.CaseId));
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(saved.QuoteId));
             Assert.IsType<ProductLogPage>(phone.Top);
-            Assert.Contains($"Quote ID: | {saved.QuoteId} | Case ID: | {saved.CaseId} |", output.Substring(output.LastIndexOf("== Product Log ==")));
+            var log = output.Substring(output.LastIndexOf("== Product Log =="));
+            Assert.Contains($"Quote ID: | {saved.QuoteId} | Case ID: | {saved.CaseId} | Referral Link | Refresh | Initiate Booking | Check Case Status\n", log);
+
+            output = phone.Run(TapIn(log, "Auto Plus", "Initiate Booking"), "Ok", Tap(log, "row: Auto Plus"), "Ok");
+            Assert.Contains($"Case {saved.CaseId} is not approved yet.", output);
+            Assert.Contains("Premium: 25000", output);
+            _fixture.State.MarkPaid(saved.QuoteId);
+            phone.Run(TapIn(log, "Auto Plus", "Refresh"), "Ok");
+            Assert.Equal("25000.00", Plan(phone, plan.Id).AmountPaid);
+            phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/PayLaterPage?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}");
+            Assert.Contains("25000.00", phone.Run("show"));
         }
 
         [Fact]
@@ -208,6 +230,9 @@ namespace PrideRel.Tests
             output = phone.Run("tap 1");
             Assert.IsType<ProductLogPage>(phone.Top);
             Assert.Contains($"row: AutoGo | Policy ID: | {booked.PolicyId} |", output);
+            output = phone.Run(TapIn(output, "AutoGo", "Send Certificate"), "Ok");
+            Assert.Contains("The certificate has been mailed to chinedu.okafor@mail.example.", output);
+            Assert.Contains(_fixture.Mails(), m => m.Contains("Your policy certificate " + booked.PolicyId) && m.Contains("RegistrationNumber: KJA 456 CD"));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using PrideRel.Host;
 using PrideRel.Platform;
 using Prism.Ioc;
@@ -39,6 +40,22 @@ namespace PrideRel.Tests
             var output = new StringWriter();
             new ConsoleScreen(App, new StringReader(string.Join("\n", lines)), output).Run();
             return output.ToString();
+        }
+
+        /// <summary>The number of the element on the last screen printed whose line holds <paramref name="text"/>.</summary>
+        public static string Tap(string output, string text)
+        {
+            var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
+            var line = screen.Split('\n').First(l => l.StartsWith("[") && l.Contains(text));
+            return "tap " + line.Substring(1, line.IndexOf(']') - 1);
+        }
+
+        /// <summary>Taps the button <paramref name="text"/> of the row that begins with <paramref name="category"/> on the last screen printed.</summary>
+        public static string TapIn(string output, string category, string text)
+        {
+            var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
+            var row = screen.Substring(screen.IndexOf("row: " + category + " |", StringComparison.Ordinal));
+            return Tap("== " + row, "(" + text + ")");
         }
 
         /// <summary>Navigates with the app's own navigation service, then lets the main thread settle.</summary>

@@ -6,6 +6,7 @@ using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
+using static PrideRel.Tests.Phone;
 
 namespace PrideRel.Tests
 {
@@ -38,22 +39,6 @@ namespace PrideRel.Tests
 
         private static ProductPlan Stored(Phone phone, ProductPlan plan) =>
             phone.App.Container.Resolve<IProductPlansRepository>().GetProductPlanByProductPlanId(plan.Id).Result;
-
-        /// <summary>The number of the element on the last screen printed whose line holds <paramref name="text"/>.</summary>
-        private static string Tap(string output, string text)
-        {
-            var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
-            var line = screen.Split('\n').First(l => l.StartsWith("[") && l.Contains(text));
-            return "tap " + line.Substring(1, line.IndexOf(']') - 1);
-        }
-
-        /// <summary>Taps the button <paramref name="text"/> of the row that begins with <paramref name="category"/> on the last screen printed.</summary>
-        private static string TapIn(string output, string category, string text)
-        {
-            var screen = output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
-            var row = screen.Substring(screen.IndexOf("row: " + category + " |", StringComparison.Ordinal));
-            return Tap("== " + row, "(" + text + ")");
-        }
 
         [Fact]
         public void TheProspectsPlansAreListedWithTheirIdsAndAddProductAddsAnother()
@@ -103,18 +88,25 @@ namespace PrideRel.Tests
         }
 
         [Fact]
-        public void CaseStatusIsShownAndACaseNotApprovedIsNotBooked()
+        public void CaseStatusIsShownAndOnlyAnApprovedCaseOfAPlanNotBookedIsBooked()
         {
             var plan = new ProductPlan { PlanCategory = "Life Savings", CaseId = "CASE-3002", IsCaseId = true, IsMailSent = true };
-            var (phone, screen) = ProductLogWith(plan);
+            var noCase = new ProductPlan { PlanCategory = "Edu Plan", IsMailSent = true };
+            var booked = new ProductPlan { PlanCategory = "Instant Plan", CaseId = "CASE-3001", PolicyId = "IP/2026/00001", IsPolicyId = true, IsMailSent = true };
+            var (phone, screen) = ProductLogWith(plan, noCase, booked);
             using (phone)
             {
-                var status = phone.Run(Tap(screen, "(Check Case Status)"), "Ok");
-                var booking = phone.Run(Tap(status, "(Initiate Booking)"), "Ok");
+                var status = phone.Run(TapIn(screen, "Life Savings", "Check Case Status"), "Ok");
+                var booking = phone.Run(TapIn(status, "Life Savings", "Initiate Booking"), "Ok");
+                var refused = phone.Run(TapIn(booking, "Edu Plan", "Initiate Booking"), "Ok", TapIn(booking, "Instant Plan", "Initiate Booking"), "Ok");
 
                 Assert.Contains("Case CASE-3002: Pending", status);
                 Assert.Contains("Case CASE-3002 is not approved yet.", booking);
                 Assert.Null(Stored(phone, plan).PolicyId);
+                Assert.Contains("This plan has no case to book.", refused);
+                Assert.Contains("The policy IP/2026/00001 has already been booked.", refused);
+                Assert.Equal("IP/2026/00001", Stored(phone, booked).PolicyId);
+                Assert.DoesNotContain("Oooops", refused);
             }
         }
 
@@ -174,8 +166,9 @@ namespace PrideRel.Tests
                 Assert.Contains(mails, m => m.Contains("Your policy certificate " + motor.PolicyId) && m.Contains("PolicyType: Auto Plus"));
                 Assert.Contains(mails, m => m.Contains("Travel insurance certificate " + travelPolicy) && m.Contains("Insured: FUNKE ADEYEMI"));
                 Assert.Contains(mails, m => m.Contains("Edu Plan certificate " + eduPolicy) && m.Contains("Insured: FUNKE ADEYEMI"));
-                Assert.All(new[] { motor, travel, edu }, plan => Assert.True(Stored(phone, plan).IsMailSent));
+                Assert.All(new[] { motor, travel, edu }, plan => Assert.False(Stored(phone, plan).IsMailSent));
                 Assert.Contains("The certificate has been mailed to funke.adeyemi@mail.example.", output);
+                Assert.DoesNotContain("(Initiate Booking)", output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal)));
                 Assert.DoesNotContain("Oooops", output);
             }
         }
@@ -191,6 +184,7 @@ namespace PrideRel.Tests
                 var resent = phone.Run(Tap(screen, "(Resend Mail)"), "Ok");
                 var status = phone.Run(Tap(resent, "(Check Case Status)"), "Ok");
                 var booked = phone.Run(Tap(status, "(Initiate Booking)"), "Ok");
+                var again = phone.Run(Tap(booked, "(Initiate Booking)"), "Ok");
 
                 Assert.Contains("A mail has been sent to your inbox", resent);
                 Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Case CASE-3001 created"));
@@ -200,6 +194,8 @@ namespace PrideRel.Tests
                 Assert.True(stored.IsPolicyId);
                 Assert.Contains("The policy has been booked. Policy ID: " + stored.PolicyId, booked);
                 Assert.Contains($"Policy ID: | {stored.PolicyId} |", booked);
+                Assert.Contains($"The policy {stored.PolicyId} has already been booked.", again);
+                Assert.Equal(stored.PolicyId, Stored(phone, plan).PolicyId);
             }
         }
     }

@@ -82,8 +82,10 @@ namespace PrideRel.Tests
             var plan = Assert.Single(LocalPlans(phone));
             Assert.Equal(("Auto Plus", prospect.Id), (plan.PlanCategory, plan.ProspectId));
 
-            phone.Navigate(ListPage(agent));
-            Assert.Contains("row: NGOZI EZE", phone.Run("show"));
+            // Back past the registration page, the list shows the prospect added.
+            output = phone.Run("back", "back");
+            Assert.IsType<ProspectListPage>(phone.Top);
+            Assert.Contains("row: NGOZI EZE", output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal)));
         }
 
         [Fact]
@@ -141,6 +143,12 @@ namespace PrideRel.Tests
             Assert.Contains("(CU100871)", output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal)));
             Assert.Equal("CU100871", LocalProspects(phone).Single(p => p.Id == chioma.Id).CustomerNumber);
             Assert.Equal("CU100871", _fixture.State.Data.Prospects.Single(p => p.FirstName == "CHIOMA").CustomerNumber);
+
+            // Back past the customer data page, the first product log shows the number linked.
+            output = phone.Run("back", "back");
+            Assert.IsType<ProductLogPage>(phone.Top);
+            Assert.Contains("(CU100871)", output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal)));
+            Assert.DoesNotContain("Search customer", output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal)));
         }
 
         [Fact]

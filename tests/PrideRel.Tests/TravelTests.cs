@@ -6,6 +6,7 @@ using PrideRel.Services.Contracts;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
+using static PrideRel.Tests.Phone;
 
 namespace PrideRel.Tests
 {
@@ -13,12 +14,12 @@ namespace PrideRel.Tests
     {
         private static readonly string Future = DateTime.Today.AddDays(10).ToString("yyyy-MM-dd");
 
-        // TravelQuotePage: [1] destination, [2] days, [3] departure date, [5] variant, [6] group
-        // switch, [7] Get Quote; with the switch on, [7] "3 months - 18 years" and [11] Get Quote.
+        // TravelQuotePage: [1] destination, [2] days, [3] departure date, [4] return date, [5] variant,
+        // [6] group switch, [7] Get Quote; with the switch on, [7] "3 months - 18 years" and [11] Get Quote.
         // United Kingdom (loading 1.5), Economy (400 a day), 14 days, the prospect (40: factor 1)
         // and one child (factor 0.5): 400 x 1.5 x 14 x 1.5 = 12,600.
         private static readonly string[] UkEconomyForTwo =
-            { "pick 1 United Kingdom", $"date 3 {Future}", "type 2 14", "pick 5 Economy", "tap 6", "type 7 1" };
+            { "pick 1 United Kingdom", "type 2 14", $"date 3 {Future}", "pick 5 Economy", "tap 6", "type 7 1" };
 
         private readonly BackOfficeFixture _fixture;
 
@@ -91,6 +92,7 @@ namespace PrideRel.Tests
 
             var output = phone.Run(UkEconomyForTwo.Concat(new[] { "tap 11", "Cancel" }).ToArray());
             Assert.Contains("Premium payable for the selected combination: NGN12,600.00", output);
+            Assert.Contains(DateTime.Today.AddDays(24).ToString("dd/MM/yyyy"), output.Substring(output.LastIndexOf($"> date 3 {Future}")));
             Assert.IsType<TravelQuotePage>(phone.Top);
 
             output = phone.Run("tap 11", "Proceed");
@@ -102,6 +104,18 @@ namespace PrideRel.Tests
             Assert.Equal(12600, saved.Premium);
             Assert.Equal("2", saved.No_of_Persons);
             Assert.Equal(seeded.Plan.Id, saved.ProductPlanId);
+
+            // Student Travel asks destination list 3 and Pilgrimage Travel list 2, each priced from its own variants:
+            // Canada (1.2) Worldwide (300 a day) 14 days = 5,040; Saudi Arabia (1.0) Pilgrimage Basic (500 a day) = 7,000.
+            foreach (var (category, destination, variant, premium) in new[] { ("Student Travel", "Canada", "Worldwide", "NGN5,040.00"), ("Pilgrimage Travel", "Saudi Arabia", "Pilgrimage Basic", "NGN7,000.00") })
+            {
+                var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = seeded.Prospect.Id, PlanCategory = category, IsNotPolicyId = true };
+                phone.App.Container.Resolve<IRepositoryManager>().Connection.InsertAsync(plan).Wait();
+                phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/TravelQuotePage?ProspectId={seeded.Prospect.Id}&AgentId={seeded.Agent.Id}&ProductPlanId={plan.Id}");
+                output = phone.Run($"pick 1 {destination}", "type 2 14", $"date 3 {Future}", $"pick 5 {variant}", "tap 7", "Proceed");
+                Assert.Contains("Premium payable for the selected combination: " + premium, output);
+                Assert.IsType<TravelQuoteDisplay>(phone.Top);
+            }
         }
 
         [Fact]
@@ -129,13 +143,19 @@ namespace PrideRel.Tests
             Assert.Contains("Policy ID: " + plan.PolicyId, output);
             Assert.True(plan.IsPolicyId);
             Assert.False(plan.IsNotPolicyId);
-            Assert.True(plan.IsMailSent);
-            Assert.False(plan.IsNotMailSent);
-            var mail = Assert.Single(MailsTo("buyer@mail.example"));
-            foreach (var text in new[] { plan.PolicyId, "CHIDI OKAFOR, ADA OKAFOR", "A09876543", "United Kingdom", "NGN 12,600.00" })
-                Assert.Contains(text, mail);
+            Assert.Equal((false, false), (plan.IsMailSent, plan.IsNotMailSent));
+            Assert.Equal("12600", plan.AmountPaid);
             Assert.IsType<ProductLogPage>(phone.Top);
-            Assert.Contains($"row: General Travel | Policy ID: | {plan.PolicyId} |", output);
+            var log = output.Substring(output.LastIndexOf("== Product Log =="));
+            Assert.Contains($"row: General Travel | Policy ID: | {plan.PolicyId} | Referral Link | Send Certificate\n", log);
+
+            // Sent again from the product log, the certificate carries the booking's details.
+            output = phone.Run(Tap(log, "row: General Travel"), "Ok", TapIn(log, "General Travel", "Send Certificate"), "Ok");
+            Assert.Contains("Premium: 12600", output);
+            var mails = MailsTo("buyer@mail.example");
+            Assert.Equal(2, mails.Length);
+            foreach (var text in new[] { plan.PolicyId, "CHIDI OKAFOR, ADA OKAFOR", "A09876543", "United Kingdom", "NGN 12,600.00", $"Cover: {Future} to {DateTime.Today.AddDays(24):yyyy-MM-dd}" })
+                Assert.All(mails, mail => Assert.Contains(text, mail));
         }
 
         [Fact]
@@ -155,7 +175,7 @@ namespace PrideRel.Tests
         }
 
         [Fact]
-        public void ACertificateThatCannotBeMailedLeavesThePolicyMarkedMailNotSent()
+        public void ACertificateThatCannotBeMailedIsReportedAndThePolicyKept()
         {
             using var phone = new Phone();
             var seeded = SignInAndSeed(phone, null);
@@ -166,7 +186,7 @@ namespace PrideRel.Tests
             var plan = StoredPlan(phone, seeded);
             Assert.StartsWith("TRV/", plan.PolicyId);
             Assert.True(plan.IsPolicyId);
-            Assert.True(plan.IsNotMailSent);
+            Assert.False(plan.IsNotMailSent);
             Assert.Contains("The certificate could not be sent", output);
         }
 

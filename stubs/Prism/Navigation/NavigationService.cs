@@ -3,7 +3,8 @@
 // the whole stack is replaced). Each segment names a page registered for navigation and may carry
 // "?key=value" parameters. After a NavigationPage segment the next pages are pushed on it; the
 // segment after a MasterDetailPage becomes its Detail. The view models of the page left and of the
-// pages reached get OnNavigatedFrom / OnNavigatedTo.
+// pages reached get OnNavigatedFrom / OnNavigatedTo; so do, with no parameters, those of a page the
+// back button pops off a NavigationPage and of the page it shows again.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,6 +126,12 @@ namespace Prism.Navigation
             var navigationService = new NavigationService(_container);
             var page = (Page)_container.Resolve(typeof(object), name, navigationService);
             navigationService.Page = page;
+            if (page is NavigationPage stack)
+                stack.Popped += (sender, e) =>
+                {
+                    Notify(e.Page, new NavigationParameters(), (aware, p) => aware.OnNavigatedFrom(p));
+                    Notify(stack.CurrentPage, new NavigationParameters(), (aware, p) => aware.OnNavigatedTo(p));
+                };
             if (ViewModelLocator.GetAutowireViewModel(page) == null)
                 ViewModelLocator.SetAutowireViewModel(page, true);
 
