@@ -147,8 +147,9 @@ namespace PrideRel.Tests
             // Back past the customer data page, the first product log shows the number linked.
             output = phone.Run("back", "back");
             Assert.IsType<ProductLogPage>(phone.Top);
-            Assert.Contains("(CU100871)", output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal)));
-            Assert.DoesNotContain("Search customer", output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal)));
+            var log = output.Substring(output.LastIndexOf("== Product Log ==", StringComparison.Ordinal));
+            Assert.Contains("(CU100871)", log);
+            Assert.DoesNotContain("Search customer", log);
         }
 
         [Fact]
