@@ -38,7 +38,7 @@ namespace PrideRel.BackOffice
     public class PaymentVerifyRequest { public string Reference { get; set; } }
     public class PaymentRecord { public string Reference { get; set; } public string Amount { get; set; } public string AgentCode { get; set; } public string CustomerNumber { get; set; } public string PolicyType { get; set; } public string QuoteId { get; set; } }
     public class CertificateRequest : Dictionary<string, object> { }
-    public class AutoGoRequest { public string AgentCode { get; set; } public string FullName { get; set; } public string Email { get; set; } public string VehicleMake { get; set; } public string VehicleModel { get; set; } public string VehicleYear { get; set; } public string RegistrationNumber { get; set; } public string ChassisNumber { get; set; } public string StartDate { get; set; } public string DriversLicense { get; set; } }
+    public class AutoGoRequest { public string AgentCode { get; set; } public string FullName { get; set; } public string Email { get; set; } public string VehicleMake { get; set; } public string VehicleModel { get; set; } public string VehicleYear { get; set; } public string RegistrationNumber { get; set; } public string ChassisNumber { get; set; } public string StartDate { get; set; } public string DriversLicense { get; set; } public string Premium { get; set; } }
 
     public partial class BackOfficeState
     {
@@ -58,8 +58,40 @@ namespace PrideRel.BackOffice
         public bool IsStartedPayment(string reference) { lock (_gate) return reference != null && _payments.ContainsKey(reference); }
         public void RecordPayment(PaymentRecord record) { lock (_gate) _paymentRecords.Add(record); }
         public string AddPolicy(string prefix, object request) { var id = $"{prefix}/{DateTime.UtcNow:yyyy}/{NextSerial():D6}"; lock (_gate) _policies[id] = request; return id; }
-        /// <summary>The request a motor or AutoGo policy was issued for, or null.</summary>
-        public object Policy(string id) { lock (_gate) return id != null && _policies.TryGetValue(id, out var request) ? request : null; }
+        /// <summary>What a policy was issued for: the motor or AutoGo request, or for a paid quote what its case holds; or null.</summary>
+        public object Policy(string id)
+        {
+            lock (_gate) if (id != null && _policies.TryGetValue(id, out var request)) return request;
+            return QuotePolicy(id);
+        }
+
+        /// <summary>The vehicle, premium and cover of the pay-later case made for the paid quote a policy was issued for, or null.</summary>
+        object QuotePolicy(string id)
+        {
+            string quote;
+            lock (_prospectGate) quote = _paidQuotePolicies.FirstOrDefault(p => p.Value == id).Key;
+            CaseRequest found;
+            lock (_gate) found = quote == null ? null : _cases.Values.FirstOrDefault(c => Variable(c, "enterQuoteId") == quote);
+            if (found == null) return null;
+            int.TryParse(Variable(found, "carMakeInitiationForm"), out var make);
+            int.TryParse(Variable(found, "carModelInitiationForm"), out var model);
+            decimal.TryParse(Variable(found, "amountExpected"), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var premium);
+            string Date(string name) => DateTime.TryParse(Variable(found, name), out var date) ? date.ToString("MM/dd/yyyy") : null;
+            return new
+            {
+                VehicleMake = Data.VehicleMakes.FirstOrDefault(m => m.Id == make)?.Name,
+                VehicleModel = Data.VehicleModels.FirstOrDefault(m => m.Id == model)?.Name,
+                VehicleYear = Variable(found, "yearOfMakeInitiationForm"),
+                RegistrationNumber = Variable(found, "plateNumber"),
+                ChassisNumber = Variable(found, "chassisNumber"),
+                Premium = "NGN " + premium.ToString("N0"),
+                StartDate = Date("insuranceStartDate"),
+                EndDate = Date("insuranceEndDate"),
+            };
+        }
+
+        static string Variable(CaseRequest request, string name) => request.caseVariables.caseVariable.FirstOrDefault(v => v.VariableName == name)?.VariableValue;
+
         /// <summary>The amount of a quote made here, or null.</summary>
         public string QuoteAmount(string id) { lock (_gate) return id != null && _quotes.TryGetValue(id, out var amount) ? amount : null; }
     }
@@ -174,8 +206,8 @@ namespace PrideRel.BackOffice
                 return Results.Json(true);
             });
 
-            // Issues the policy and mails its certificate to the customer. A policy issued here is
-            // certified again from what it was issued for, with no payment reference.
+            // Issues the policy and mails its certificate to the customer. A policy issued here, or for
+            // a paid quote, is certified again from what it was issued for, with no payment reference.
             app.MapPost("/api/ixnezosol/generalBizPdfCert", async (HttpRequest req, BackOfficeState state) =>
             {
                 if (AgentFor(req, state) == null) return Results.Unauthorized();
@@ -203,6 +235,8 @@ namespace PrideRel.BackOffice
                 if (state.FindByCode(body.AgentCode) == null || string.IsNullOrEmpty(body.ChassisNumber) || string.IsNullOrEmpty(body.RegistrationNumber)
                     || string.IsNullOrEmpty(body.DriversLicense) || !DateTime.TryParse(body.StartDate, out var start) || start < DateTime.Today)
                     return Results.Json(new { IsSuccessful = false, Message = "The booking needs the agent, the vehicle's numbers, a driver's license and a start date from today.", PolicyNumber = (string)null, Premium = (string)null });
+                // The premium charged is kept with the policy, for its certificate.
+                body.Premium = "NGN " + state.Data.AutoGoPremium.ToString("N0");
                 var policy = state.AddPolicy("AGO", body);
                 return Results.Json(new { IsSuccessful = true, Message = "", PolicyNumber = policy, Premium = state.Data.AutoGoPremium.ToString("0") });
             });

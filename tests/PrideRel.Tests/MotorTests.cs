@@ -77,7 +77,7 @@ namespace PrideRel.Tests
         // [8] TPPD value, [9] TPPD unit rate, [10] document, [11] upload, then the document rows and Proceed.
         private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Summary(Phone phone)
         {
-            var opened = Open(phone, "VehicleDetailsPage", "Auto Plus", "&PolicyType=Auto%20Plus&VehicleValue=1000000&VehicleMake=Toyota&VehicleModel=Corolla&VehicleYear=2020");
+            var opened = Open(phone, "VehicleDetailsPage", "Auto Plus", "&PolicyType=Auto%20Plus&VehicleValue=1000000&VehicleMake=Toyota&VehicleModel=Corolla&VehicleYear=2020&MotorMakeId=1&MotorModelId=11");
             phone.Run("type 1 LND 123 AB", "type 2 JTDBR32E720123456", "type 3 ENG778899", "pick 4 Ikeja", "type 5 2.5",
                 "pick 10 Client Signature", "tap 11", File(phone, "signature.png"), "tap 13");
             Assert.IsType<VehicleSummaryPage>(phone.Top);
@@ -204,8 +204,16 @@ namespace PrideRel.Tests
             Assert.Contains($"Case {saved.CaseId} is not approved yet.", output);
             Assert.Contains("Premium: 25000", output);
             _fixture.State.MarkPaid(saved.QuoteId);
-            phone.Run(TapIn(log, "Auto Plus", "Refresh"), "Ok");
-            Assert.Equal("25000.00", Plan(phone, plan.Id).AmountPaid);
+            output = phone.Run(TapIn(log, "Auto Plus", "Refresh"), "Ok");
+            var paid = Plan(phone, plan.Id);
+            Assert.Equal("25000.00", paid.AmountPaid);
+
+            // The certificate of the policy issued for the paid quote is made from the quote's case.
+            phone.Run(TapIn(output.Substring(output.LastIndexOf("== Product Log ==")), "Auto Plus", "Send Certificate"), "Ok");
+            var certificate = _fixture.Mails().Single(m => m.Contains("Your policy certificate " + paid.PolicyId));
+            foreach (var text in new[] { "VehicleMake: Toyota", "VehicleModel: Corolla", "VehicleYear: 2020", "RegistrationNumber: LND 123 AB", "ChassisNumber: JTDBR32E720123456",
+                "Premium: NGN 25,000", "StartDate: " + DateTime.Today.ToString("MM/dd/yyyy"), "EndDate: " + DateTime.Today.AddYears(1).AddDays(-1).ToString("MM/dd/yyyy") })
+                Assert.Contains(text, certificate);
             phone.Navigate($"PrideRel:///BaseMasterDetailPage/MyNavigationPage/PayLaterPage?ProspectId={prospect.Id}&AgentId={agent.Id}&ProductPlanId={plan.Id}");
             Assert.Contains("25000.00", phone.Run("show"));
         }
@@ -232,7 +240,7 @@ namespace PrideRel.Tests
             Assert.Contains($"row: AutoGo | Policy ID: | {booked.PolicyId} |", output);
             output = phone.Run(TapIn(output, "AutoGo", "Send Certificate"), "Ok");
             Assert.Contains("The certificate has been mailed to chinedu.okafor@mail.example.", output);
-            Assert.Contains(_fixture.Mails(), m => m.Contains("Your policy certificate " + booked.PolicyId) && m.Contains("RegistrationNumber: KJA 456 CD"));
+            Assert.Contains(_fixture.Mails(), m => m.Contains("Your policy certificate " + booked.PolicyId) && m.Contains("RegistrationNumber: KJA 456 CD") && m.Contains("Premium: NGN 15,000"));
         }
     }
 }
