@@ -209,7 +209,7 @@ namespace PrideRel.Tests
             Assert.Equal("25000.00", paid.AmountPaid);
 
             // The certificate of the policy issued for the paid quote is made from the quote's case.
-            phone.Run(TapIn(output.Substring(output.LastIndexOf("== Product Log ==")), "Auto Plus", "Send Certificate"), "Ok");
+            phone.Run(TapIn(output, "Auto Plus", "Send Certificate"), "Ok");
             var certificate = _fixture.Mails().Single(m => m.Contains("Your policy certificate " + paid.PolicyId));
             foreach (var text in new[] { "VehicleMake: Toyota", "VehicleModel: Corolla", "VehicleYear: 2020", "RegistrationNumber: LND 123 AB", "ChassisNumber: JTDBR32E720123456",
                 "Premium: NGN 25,000", "StartDate: " + DateTime.Today.ToString("MM/dd/yyyy"), "EndDate: " + DateTime.Today.AddYears(1).AddDays(-1).ToString("MM/dd/yyyy") })
