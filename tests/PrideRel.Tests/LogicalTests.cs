@@ -36,7 +36,7 @@ namespace PrideRel.Tests
                     seen.Add($"{context.Request.Url.AbsolutePath} {context.Request.Headers["Authorization"]} {body}");
                     var answer = context.Request.Url.AbsolutePath == "/api/token/generate" && body.Contains("\"handle\"") ? "{\"AccessToken\":\"renewed\"}"
                         : context.Request.Headers["Authorization"] == "Bearer renewed" ? "{}" : null;
-                    context.Response.StatusCode = answer == null ? 401 : 200;
+                    context.Response.StatusCode = context.Request.Url.AbsolutePath.EndsWith("/getProspectDetails") ? 404 : answer == null ? 401 : 200;
                     using (var writer = new StreamWriter(context.Response.OutputStream))
                         writer.Write(answer ?? "");
                 }
@@ -53,6 +53,12 @@ namespace PrideRel.Tests
                 Assert.StartsWith("/api/token/generate", seen[1]);
                 Assert.StartsWith("/api/dorvano/customerOnboarding Bearer renewed", seen[2]);
                 Assert.Equal("renewed", Assert.Single(agents.GetAgents().Result).AgentAuthToken);
+
+                // An error status with no body gives the empty prospect, not null.
+                Assert.NotNull(Task.Run(() => logical.GetProspect(new CheckExistingProspectModel())).Result);
+                // A registration that never reaches the back office is not reported as a success.
+                Environment.SetEnvironmentVariable("PRIDEREL_BACKOFFICE", BackOfficeFixture.FreeAddress());
+                Assert.False(Task.Run(() => logical.BearerTokenRegister(new RegisterToken())).Result.IsSuccessStatusCode);
             }
             finally
             {

@@ -59,9 +59,10 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
-                        // The same content instance is posted again, so the retry sends an
-                        // identical body. The retry happens once at most. A second 401 lands in
+                        // The first content was spent by the first send, so the retry sends a
+                        // fresh copy of the same body. The retry happens once at most. A second 401 lands in
                         // the else branch below and is deserialized like any other reply.
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(IxnezoSolUrls.generalBizPdfCert, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -75,7 +76,7 @@ namespace PrideRel.Services.Concretes.Managers
                             // must therefore look at fields of the result, not at whether an
                             // object came back, to tell success from failure.
                             var result = response.Content.ReadAsStringAsync().Result;
-                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                         }
                     }
                 }
@@ -89,7 +90,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
 
 
                 }
@@ -139,7 +140,8 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
-                        // The retry reuses the serialized content built above.
+                        // The retry sends a fresh copy of the content built above.
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(IxnezoSolUrls.EduPlanPdfCert, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -150,7 +152,7 @@ namespace PrideRel.Services.Concretes.Managers
                         else
                         {
                             var result = response.Content.ReadAsStringAsync().Result;
-                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                         }
                     }
                 }
@@ -164,7 +166,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
 
 
                 }
@@ -212,6 +214,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(IxnezoSolUrls.InstantPlanPdfCert, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -222,7 +225,7 @@ namespace PrideRel.Services.Concretes.Managers
                         else
                         {
                             var result = response.Content.ReadAsStringAsync().Result;
-                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                         }
                     }
                 }
@@ -236,7 +239,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
 
 
                 }
@@ -291,6 +294,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(pdfRequest), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.generateMotorSummaryPdf, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -301,7 +305,7 @@ namespace PrideRel.Services.Concretes.Managers
                         {
                             var result = response.Content.ReadAsStringAsync().Result;
 
-                            Response = JsonConvert.DeserializeObject<AccountOpeningFormResponse>(result);
+                            Response = JsonConvert.DeserializeObject<AccountOpeningFormResponse>(result) ?? Response;
                         }
                     }
                 }
@@ -314,7 +318,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    Response = JsonConvert.DeserializeObject<AccountOpeningFormResponse>(result);
+                    Response = JsonConvert.DeserializeObject<AccountOpeningFormResponse>(result) ?? Response;
 
 
                 }
@@ -365,6 +369,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.bookLifePolicy, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -377,7 +382,7 @@ namespace PrideRel.Services.Concretes.Managers
                             // an error reply and a success reply share one type.
                             var result = response.Content.ReadAsStringAsync().Result;
 
-                            Response = JsonConvert.DeserializeObject<LifeBookingResponse>(result);
+                            Response = JsonConvert.DeserializeObject<LifeBookingResponse>(result) ?? Response;
                         }
                     }
                 }
@@ -390,7 +395,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    Response = JsonConvert.DeserializeObject<LifeBookingResponse>(result);
+                    Response = JsonConvert.DeserializeObject<LifeBookingResponse>(result) ?? Response;
 
 
                 }
@@ -443,6 +448,7 @@ namespace PrideRel.Services.Concretes.Managers
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
                         // The mail request is posted a second time with the same body after
                         // renewal.
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.sendBookingcaseId, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -520,6 +526,7 @@ namespace PrideRel.Services.Concretes.Managers
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
                         // The same prospect body is posted again after renewal. The server
                         // therefore receives the insert twice on this path.
+                        content = new StringContent(JsonConvert.SerializeObject(prospect), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.insertProspectDetails, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -592,6 +599,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (save == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(prospect), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.updateProspectDetails, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -665,6 +673,7 @@ namespace PrideRel.Services.Concretes.Managers
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
                         // The confirmation body is posted a second time after renewal.
+                        content = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.confirmOnboardingCaseCreated, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -747,7 +756,7 @@ namespace PrideRel.Services.Concretes.Managers
                             var result = response.Content.ReadAsStringAsync().Result;
                             // The error body is read as a list. A non-array body throws, and the
                             // method returns the empty list.
-                            prospects = JsonConvert.DeserializeObject<List<ProspectDetails>>(result);
+                            prospects = JsonConvert.DeserializeObject<List<ProspectDetails>>(result) ?? prospects;
                         }
                     }
                 }
@@ -760,7 +769,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    prospects = JsonConvert.DeserializeObject<List<ProspectDetails>>(result);
+                    prospects = JsonConvert.DeserializeObject<List<ProspectDetails>>(result) ?? prospects;
 
 
                 }
@@ -809,6 +818,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (save == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.getProspectDetails, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -819,7 +829,7 @@ namespace PrideRel.Services.Concretes.Managers
                         else
                         {
                             var result = response.Content.ReadAsStringAsync().Result;
-                            prospect = JsonConvert.DeserializeObject<ProspectDetails>(result);
+                            prospect = JsonConvert.DeserializeObject<ProspectDetails>(result) ?? prospect;
                         }
                     }
                 }
@@ -832,7 +842,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    prospect = JsonConvert.DeserializeObject<ProspectDetails>(result);
+                    prospect = JsonConvert.DeserializeObject<ProspectDetails>(result) ?? prospect;
 
 
                 }

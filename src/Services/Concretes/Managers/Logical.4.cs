@@ -253,9 +253,9 @@ namespace PrideRel.Services.Concretes.Managers
 
         public async Task<HttpResponseMessage> BearerTokenRegister(RegisterToken request)
         {
-            // If the post throws, this empty message is returned, and its status code is 200 OK by
-            // default. Callers cannot tell that outcome apart from success by status code alone.
-            var response = new HttpResponseMessage();
+            // If the post throws, this message is returned, with a failure status rather than the
+            // default 200 OK, so callers do not take a post that never arrived for success.
+            var response = new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
             try
             {
                 var clientHelper = new HttpClient
@@ -393,9 +393,10 @@ namespace PrideRel.Services.Concretes.Managers
                         // Setting Authorization again replaces the old header rather than adding a
                         // second one, so the retry sends only the renewed token.
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
-                        // The same StringContent instance is posted a second time. The first
+                        // A fresh copy of the same body is posted a second time. The first
                         // attempt sends the Bearer property, while the retry sends the token just
                         // saved on the agent record.
+                        content = new StringContent(JsonConvert.SerializeObject(payment), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.InsertPaymentDetails, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -635,6 +636,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (save == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(savedBooking), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.SavedBookingRequest, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -730,6 +732,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(payStackPaymentRequest), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.InitiatePayStackPaymentTest, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -741,7 +744,7 @@ namespace PrideRel.Services.Concretes.Managers
                             // After a failed retry, only Message is copied from the error body, so
                             // every other field of the returned response keeps its default value.
                             var result = response.Content.ReadAsStringAsync().Result;
-                            paymentResponse.Message = JsonConvert.DeserializeObject<PayStackPaymentResponse>(result).Message;
+                            paymentResponse.Message = JsonConvert.DeserializeObject<PayStackPaymentResponse>(result)?.Message ?? response.ReasonPhrase;
                         }
                     }
 
@@ -756,7 +759,7 @@ namespace PrideRel.Services.Concretes.Managers
                     var result = response.Content.ReadAsStringAsync().Result;
                     // On failure the caller gets a response whose only filled field is Message.
                     // The other fields stay at their defaults.
-                    paymentResponse.Message = JsonConvert.DeserializeObject<PayStackPaymentResponse>(result).Message;
+                    paymentResponse.Message = JsonConvert.DeserializeObject<PayStackPaymentResponse>(result)?.Message ?? response.ReasonPhrase;
                 }
             }
             catch (Exception ex)
@@ -798,6 +801,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(IxnezoSolUrls.VerifyPayStackPaymentTest, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -809,7 +813,7 @@ namespace PrideRel.Services.Concretes.Managers
                             var result = response.Content.ReadAsStringAsync().Result;
                             // Only the Message survives from an error body, so status fields of
                             // the verify response keep their defaults.
-                            verifyPayStackPaymentResponse.Message = JsonConvert.DeserializeObject<VerifyPayStackPaymentResponse>(result).Message;
+                            verifyPayStackPaymentResponse.Message = JsonConvert.DeserializeObject<VerifyPayStackPaymentResponse>(result)?.Message ?? response.ReasonPhrase;
                         }
                     }
 
@@ -822,7 +826,7 @@ namespace PrideRel.Services.Concretes.Managers
                 else
                 {
                     var result = response.Content.ReadAsStringAsync().Result;
-                    verifyPayStackPaymentResponse.Message = JsonConvert.DeserializeObject<VerifyPayStackPaymentResponse>(result).Message;
+                    verifyPayStackPaymentResponse.Message = JsonConvert.DeserializeObject<VerifyPayStackPaymentResponse>(result)?.Message ?? response.ReasonPhrase;
                 }
             }
             catch (Exception ex)

@@ -50,8 +50,9 @@ namespace PrideRel.Services.Concretes.Managers
                     if (res == 1)
                     {
                         // The header is replaced on the same client, so the resend carries the new
-                        // token and reuses the same request content.
+                        // token and a fresh copy of the same request content.
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(IxnezoSolUrls.GenerateEppProjectionSheet, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -66,7 +67,7 @@ namespace PrideRel.Services.Concretes.Managers
                             // and is swallowed.
                             var responseContent = response.Content;
                             string result = responseContent.ReadAsStringAsync().Result;
-                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                         }
                     }
                 }
@@ -80,7 +81,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                 }
             }
             catch (Exception ex)
@@ -119,7 +120,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    Response = JsonConvert.DeserializeObject<QuotePaymentResponse>(result);
+                    Response = JsonConvert.DeserializeObject<QuotePaymentResponse>(result) ?? Response;
                 }
 
             }
@@ -268,6 +269,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (res == 1)
                     {
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(IxnezoSolUrls.lifesavingsPdfCert, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -279,7 +281,7 @@ namespace PrideRel.Services.Concretes.Managers
                         {
                             var responseContent = response.Content;
                             string result = responseContent.ReadAsStringAsync().Result;
-                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                            certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                         }
                     }
                 }
@@ -293,7 +295,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result);
+                    certResponse = JsonConvert.DeserializeObject<GeneralBizPdfCertResponse>(result) ?? certResponse;
                 }
             }
             catch (Exception ex)
@@ -340,7 +342,7 @@ namespace PrideRel.Services.Concretes.Managers
                         {
                             var responseContent = response.Content;
                             string result = responseContent.ReadAsStringAsync().Result;
-                            occupation = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                            occupation = JsonConvert.DeserializeObject<SyncDataSample>(result) ?? occupation;
                         }
                     }
                 }
@@ -354,7 +356,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    occupation = JsonConvert.DeserializeObject<SyncDataSample>(result);
+                    occupation = JsonConvert.DeserializeObject<SyncDataSample>(result) ?? occupation;
                 }
             }
             catch (Exception ex)
@@ -425,7 +427,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    Response = JsonConvert.DeserializeObject<CaseIdStatusResponse>(result);
+                    Response = JsonConvert.DeserializeObject<CaseIdStatusResponse>(result) ?? Response;
                 }
             }
             catch (Exception edx)
@@ -460,7 +462,7 @@ namespace PrideRel.Services.Concretes.Managers
                 {
                     var responseContent = response.Content;
                     string result = responseContent.ReadAsStringAsync().Result;
-                    Response = JsonConvert.DeserializeObject<EncryptResponse>(result);
+                    Response = JsonConvert.DeserializeObject<EncryptResponse>(result) ?? Response;
                 }
             }
             catch (Exception edx)

@@ -74,8 +74,7 @@ namespace PrideRel.Services.Concretes.Managers
                 // response.
                 Models.Agent AgentBearer = await GetLastAgent();
                 var clientHelper = new HttpClient();
-                // The same content instance is posted again on retry, so the request is serialised
-                // only once.
+                // The retry posts a fresh copy of this content, since the first send spends it.
                 var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
 
                 // Five minutes instead of the HttpClient default of 100 seconds, because
@@ -105,6 +104,7 @@ namespace PrideRel.Services.Concretes.Managers
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
                         // There is a single retry. A second 401 is not renewed again; its body is
                         // deserialised like any other failure.
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(DorvaNoUrls.customerOnboarding, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -174,6 +174,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (Saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(pMRequestParam), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(DorvaNoUrls.customerOnboardingCase, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -235,6 +236,7 @@ namespace PrideRel.Services.Concretes.Managers
                     if (Saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(DorvaNoUrls.customerOnboardingMail, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -299,9 +301,10 @@ namespace PrideRel.Services.Concretes.Managers
                     if (Saved == 1)
                     {
                         clientHelper.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
-                        // The form is reposted with the same content object after renewal. The
+                        // The form is reposted, in a fresh content object, after renewal. The
                         // server may therefore see the form twice if the first 401 came after
                         // partial processing on its side.
+                        content = new StringContent(JsonConvert.SerializeObject(accountCreationFormModel), Encoding.UTF8, "application/json");
                         response = await clientHelper.PostAsync(DorvaNoUrls.accountCreationForm, content);
                         if (response.IsSuccessStatusCode)
                         {
@@ -373,6 +376,7 @@ namespace PrideRel.Services.Concretes.Managers
                         // This local named client hides the class field of the same name. Only
                         // this local instance carries the renewed token.
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AgentBearer.AgentAuthToken);
+                        content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
                         response = await client.PostAsync(DorvaNoUrls.generateLifePdfDocs, content);
                         if (response.IsSuccessStatusCode)
                         {
