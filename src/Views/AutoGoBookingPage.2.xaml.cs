@@ -67,11 +67,11 @@ namespace PrideRel.Views
             bioGrid.Children.Add(Field(" Date of Birth", ValueFrame("DateofBirth"), 3), 0, 3);
 
             var statePicker = SelectPicker();
-            statePicker.SetBinding(Picker.SelectedIndexProperty, "State");
             foreach (var state in States)
             {
                 statePicker.Items.Add(state);
             }
+            statePicker.SetBinding(Picker.SelectedIndexProperty, "State");
             bioGrid.Children.Add(Field(" State", statePicker, 3), 1, 3);
 
             bioGrid.Children.Add(Field(" Address", ValueFrame("Address"), 3), 0, 2, 4, 5);

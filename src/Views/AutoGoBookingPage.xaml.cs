@@ -22,7 +22,7 @@ namespace PrideRel.Views
         /// Letters and digits only, 16 or 17 long, with I, O and Q excluded in both cases; the
         /// anchors stop longer text from matching part of it.
         /// </summary>
-        private string ChassisValidation = "^[a-hA-Hj-nJ-Np-zP-Z0-9]{16,17}$";
+        private string ChassisValidation = "^[a-hA-Hj-nJ-Npr-zPR-Z0-9]{16,17}$";
 
         public AutoGoBookingPage()
         {

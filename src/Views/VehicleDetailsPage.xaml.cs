@@ -17,7 +17,7 @@ namespace PrideRel.Views
         /// uses the trimmed text, but this pattern runs on the untrimmed text, so padded input
         /// fails it.
         /// </summary>
-        string ChassisValidation = "^[a-hA-Hj-nJ-Np-zP-Z0-9]{16,17}$";
+        string ChassisValidation = "^[a-hA-Hj-nJ-Npr-zPR-Z0-9]{16,17}$";
         
 
         public VehicleDetailsPage()
@@ -27,7 +27,7 @@ namespace PrideRel.Views
         }
 
 
-        private void Entry_Unfocused(object sender, FocusEventArgs e)
+        private async void Entry_Unfocused(object sender, FocusEventArgs e)
         {
             try
             {
@@ -76,19 +76,18 @@ namespace PrideRel.Views
                     viewModel.FloodBindable = 0.ToString();
                 }
 
-                // This total leaves out extra TPPD and the car tracker, so leaving a rate field
-                // replaces any total set by the TPPD picker handler.
-                viewModel.TotalPremium = viewModel.BaseRateCalculated + viewModel.EBBCalculated + viewModel.FloodCalculated;
+                // Extra TPPD is read back from the amount the TPPD picker handler last showed.
+                double.TryParse(viewModel.ExtraTPPDBindable, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out var extraTppd);
+                viewModel.TotalPremium = viewModel.BaseRateCalculated + viewModel.EBBCalculated + viewModel.FloodCalculated + extraTppd + viewModel.CarTrackerCalculated;
                 viewModel.TotalPremiumBindable = viewModel.TotalPremium.ToString("N0");
 
 
             }
             catch (Exception ret)
             {
-                // A rate that does not parse as a number throws here; the message is discarded,
-                // the exception is swallowed, and parts set before the failure keep their new
-                // values.
-                string test = ret.Message.ToString();
+                // A rate that does not parse as a number throws here; parts set before the failure
+                // keep their new values and the total is not updated, so the agent is told.
+                await DisplayAlert("Error", ret.Message, "Ok");
             }
         }
 

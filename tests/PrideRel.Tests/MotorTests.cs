@@ -124,6 +124,8 @@ namespace PrideRel.Tests
             output = phone.Run("pick 8 5000000", "pick 9 1500");
             Assert.Contains("Extra TPPD premium: 4,500", output);
             Assert.Contains("Total premium: 37,000", output);
+            output = phone.Run("type 7 0.25");
+            Assert.Contains("Total premium: 37,000", output.Substring(output.LastIndexOf("== ")));
 
             var viewModel = (VehicleDetailsPageViewModel)phone.Top.BindingContext;
             output = phone.Run("type 2 JTDBR32E720123456");
