@@ -108,7 +108,7 @@ namespace PrideRel.ViewModels
         }
 
         /// <summary>
-        /// Every path clears IsBusy, including failures, which are swallowed. If AgentId is missing
+        /// Every path clears IsBusy, including failures, which are reported. If AgentId is missing
         /// or not a Guid, LoggedAgent keeps whatever value it already had.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
@@ -144,13 +144,15 @@ namespace PrideRel.ViewModels
             catch (Exception) 
             {
                 IsBusy = false;
+                await _pageDialogService.DisplayAlertAsync("Error", "The prospects could not be loaded. Please try again.", "Ok");
             }  
         }
 
         /// <summary>
         /// Rebuilds Prospects and ProspectsBindable from the back office list. Each entry is either
         /// saved as a new local record or merged into its existing local record. An exception stops
-        /// the loop without rethrowing, so entries processed before it stay in both lists.
+        /// the loop and is rethrown to the caller, which reports it; entries processed before it
+        /// stay in both lists.
         /// </summary>
         private async Task LoadProspects()
         {
@@ -218,7 +220,7 @@ namespace PrideRel.ViewModels
             }
             catch(Exception)
             {
-
+                throw;
             }
             Prospects = Prospects.ToList();
             ProspectsBindable = ProspectsBindable;
@@ -259,11 +261,14 @@ namespace PrideRel.ViewModels
                     parameter.Add("ProspectId", idString);
                     parameter.Add("AgentId", LoggedAgent.Id);
                     await _navigationService.NavigateAsync("ProspectViewDetails", parameter);
-                    _isBusy = false;
                 }
                 catch (Exception)
                 {
                 }              
+                finally
+                {
+                    _isBusy = false;
+                }
             }
         }
 

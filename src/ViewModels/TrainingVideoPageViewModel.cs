@@ -56,8 +56,10 @@ namespace PrideRel.ViewModels
         private async void ExecuteBackCommand()
         {
             var navigationParameter = new NavigationParameters();
-            // Closes the video by going back to the home page in the shell, for the same agent.
-            navigationParameter.Add("AgentId", Agent.Id);
+            // Closes the video by going back to the home page in the shell, for the same agent
+            // when one was loaded.
+            if (Agent != null)
+                navigationParameter.Add("AgentId", Agent.Id);
             await _navigationService.NavigateAsync("PrideRel:///BaseMasterDetailPage/MyNavigationPage/BaseNavigationPage", navigationParameter);
         }
     }

@@ -172,7 +172,7 @@ namespace PrideRel.ViewModels
             }
             catch (Exception)
             {
-               
+                await _pageDialogService.DisplayAlertAsync("Error", "Unable to load the travel quote. Please retry.", "Ok");
             }
 
             // Reset after the catch so the busy state clears even when a lookup throws.
@@ -234,7 +234,7 @@ namespace PrideRel.ViewModels
 
         /// <summary>
         /// Passes the ids of the loaded entities so the next page can reload them; if any entity
-        /// failed to load, the null access throws and navigation does not happen.
+        /// failed to load, the null access throws, navigation does not happen and an error is shown.
         /// </summary>
         private async void ExecuteBuyPlanCommand()
         {
@@ -249,7 +249,7 @@ namespace PrideRel.ViewModels
             }
             catch (Exception)
             {
-               
+                await _pageDialogService.DisplayAlertAsync("Error", "Unable to open the travel details. Please retry.", "Ok");
             }
         }
     }

@@ -345,7 +345,7 @@ namespace PrideRel.ViewModels
             }
             catch (Exception ex)
             {
-
+                await _pageDialogService.DisplayAlertAsync("Error", "Unable to load the travel quote. Please retry.", "Ok");
             }
 
             IsBusy = false;
@@ -378,12 +378,12 @@ namespace PrideRel.ViewModels
                 else if (ProductType.Contains("Stu"))
                 {
                     SelectedPlanTypeId = 2;
-                    TravelDestinations = await _logical.GetTravelDestinations(3);
+                    TravelDestinations = await _logical.GetTravelDestinations(SelectedPlanTypeId);
                 }
                 else
                 {
                     SelectedPlanTypeId = 3;
-                    TravelDestinations = await _logical.GetTravelDestinations(2);
+                    TravelDestinations = await _logical.GetTravelDestinations(SelectedPlanTypeId);
                 }
 
                 // Destinations are appended, not replaced, so each call adds to whatever
@@ -707,11 +707,11 @@ namespace PrideRel.ViewModels
                                 break;
 
                             case "Worldwide 1 (Pearl)":
-                                PlanCode = "PEW";
+                                PlanCode = "PEW1";
                                 break;
 
                             case "Worldwide (Pearl)":
-                                PlanCode = "PEW1";
+                                PlanCode = "PEW";
                                 break;
 
                             case "Pilgrimage Basic":
@@ -834,7 +834,7 @@ namespace PrideRel.ViewModels
                                 No_of_Persons = NoOfTravellers.ToString(),
                                 Variant = TravelVariant,
                                 ReturnDate = SelectedDate.AddDays(Convert.ToInt32(Duration)),
-                                Premium = Convert.ToDouble(response.message),
+                                Premium = response.ReturnedObject.TravelPlanCost.FirstOrDefault().PlanCost,
                                 Duration = Duration,
                                 PlanType = ProductType,
                                 PhoneNumber = SelectedProspect.MobileNumber,

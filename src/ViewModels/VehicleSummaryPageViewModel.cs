@@ -408,6 +408,7 @@ namespace PrideRel.ViewModels
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                await _pageDialogService.DisplayAlertAsync("Oooops!", "It seems an error occured while loading this summary. Please try again", "Ok");
             }
         }
 
@@ -425,7 +426,8 @@ namespace PrideRel.ViewModels
             {
                 // Needs SelectedProspect, SelectedMotorProduct, Riders and Documents to be set,
                 // and Documents must contain a "Client Signature" entry. Otherwise FirstOrDefault
-                // yields null, reading FileContent throws, and the catch swallows the exception.
+                // yields null, reading FileContent throws, and the catch leaves an unsuccessful
+                // response.
                 var pdfRequest = new MotorPdfRequest
                 {
 
@@ -451,14 +453,13 @@ namespace PrideRel.ViewModels
                     PolicyType= PolicyType,
                     PremiumPaid = "NGN " + SelectedMotorProduct.Premium.ToString("N0"),
                     CapturedSignature = Documents.Where(x=>  x.FieldName=="Client Signature").FirstOrDefault().FileContent,
-                    Rider1 = !Riders.IsCarTracker ? "Car Tracker" : "",
-                    Rider2 = !Riders.IsEBB ? "Excess Buy Back" : "",
-                    Rider3 = !Riders.IsExtraTppd ? "Extra Third-party Property Damage" : "",
-                    Rider4 = !Riders.IsFlood ? "Flood" : "",
+                    Rider1 = Riders.IsCarTracker ? "Car Tracker" : "",
+                    Rider2 = Riders.IsEBB ? "Excess Buy Back" : "",
+                    Rider3 = Riders.IsExtraTppd ? "Extra Third-party Property Damage" : "",
+                    Rider4 = Riders.IsFlood ? "Flood" : "",
                 };
-                // Callers learn the outcome only through this property. If the request throws
-                // before this line, the property keeps whatever it held before the call, which is
-                // null on the first call.
+                // Callers learn the outcome only through this property. If the request throws,
+                // the catch sets it to an unsuccessful response.
                 GeneratedMotorSummaryPdf = await _logical.GenerateMotorSummaryPdf(pdfRequest);
                 if (GeneratedMotorSummaryPdf.IsSuccessful)
                 {
@@ -469,6 +470,7 @@ namespace PrideRel.ViewModels
                     foreach (var item in Documents)
                     {
                         Models.Documents document = new Models.Documents();
+                        document.Id = Guid.NewGuid();
                         document.MotorProductId = SelectedMotorProduct.Id;
                         document.ContentType = item.ContentType;
                         document.Extension = item.Extension;
@@ -482,7 +484,7 @@ namespace PrideRel.ViewModels
             }
             catch (Exception ex)
             {
-
+                GeneratedMotorSummaryPdf = new AccountOpeningFormResponse();
             }
         }
         /// <summary>
@@ -548,9 +550,9 @@ namespace PrideRel.ViewModels
                 {
                     ProductPlan.AmountPaid = SelectedMotorProduct.Premium.ToString();
                     // The PDF must exist before the case, because CreateMotorCaseRequest attaches
-                    // its Document as the first file.
+                    // its Document as the first file; without it no case is created.
                     await GenerateMotorSummaryPdf();
-                    bool caseCreated = await CreateMotorCaseRequest(isQuoteId.QuoteId);
+                    bool caseCreated = GeneratedMotorSummaryPdf.IsSuccessful && await CreateMotorCaseRequest(isQuoteId.QuoteId);
                     if (caseCreated)
                     {
                         var mailRequest = new AgentBookingCaseMailRequest();
@@ -611,7 +613,7 @@ namespace PrideRel.ViewModels
             }
             catch (Exception)
             {
-
+                await _pageDialogService.DisplayAlertAsync("Oooops!", "It seems an error occured while booking this policy. Please try again", "Ok");
 
 
             }
@@ -630,6 +632,7 @@ namespace PrideRel.ViewModels
             CaseVariable3 caseV38 = null;
             CaseVariable3 caseV39 = null;
             CaseVariable3 caseV40 = null;
+            CaseVariable3 caseV41 = null;
 
             List<FileVariable> File1 = new List<FileVariable>();
             List<FileVariable> File2 = new List<FileVariable>();
@@ -697,60 +700,59 @@ namespace PrideRel.ViewModels
                     FileName = SelectedProspect.FullName + "'s Vehicle Summary.pdf"
                 };
                 File1.Add(file);
-                // The counter goes up once per field name searched, not once per match. With three
-                // uploaded documents, only Vehicle License, Proof of Ownership and Full Front View
-                // are looked up, and every later field keeps its empty list.
+                // The counter goes up by the documents each field name matched, so the search
+                // stops only once every uploaded document has been found.
                 if (DocumentCount < Documents.Count)
                 {
                     File3 = Documents.Where(x => x.FieldName == "Vehicle License").ToList();
-                    DocumentCount++;
+                    DocumentCount += File3.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File4 = Documents.Where(x => x.FieldName == "Proof of Ownership").ToList();
-                    DocumentCount++;
+                    DocumentCount += File4.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File5 = Documents.Where(x => x.FieldName == "Full Front View").ToList();
-                    DocumentCount++;
+                    DocumentCount += File5.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File6 = Documents.Where(x => x.FieldName == "Full Back View").ToList();
-                    DocumentCount++;
+                    DocumentCount += File6.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File7 = Documents.Where(x => x.FieldName == "Car Right Side View").ToList();
-                    DocumentCount++;
+                    DocumentCount += File7.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File8 = Documents.Where(x => x.FieldName == "Car Left Side View").ToList();
-                    DocumentCount++;
+                    DocumentCount += File8.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File9 = Documents.Where(x => x.FieldName == "Dashboard of Vehicle").ToList();
-                    DocumentCount++;
+                    DocumentCount += File9.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File10 = Documents.Where(x => x.FieldName == "Vehicle Inspection Form").ToList();
-                    DocumentCount++;
+                    DocumentCount += File10.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     File11 = Documents.Where(x => x.FieldName == "Vehicle Inspection Number").ToList();
-                    DocumentCount++;
+                    DocumentCount += File11.Count;
                 }
                 if (DocumentCount < Documents.Count)
                 {
                     try
                     {
                         File12 = Documents.Where(x => x.FieldName == "Proof of Rate Concession").ToList();
-                        DocumentCount++;
+                        DocumentCount += File12.Count;
                     }
                     catch (Exception ex)
                     {
@@ -763,7 +765,7 @@ namespace PrideRel.ViewModels
                     try
                     {
                         File13 = Documents.Where(x => x.FieldName == "User's Valuation Document").ToList();
-                        DocumentCount++;
+                        DocumentCount += File13.Count;
                     }
                     catch (Exception ex)
                     {
@@ -914,7 +916,7 @@ namespace PrideRel.ViewModels
                 }
                 if (Image11.Length > 0)
                 {
-                    var caseV41 = new CaseVariable3
+                    caseV41 = new CaseVariable3
                     {
                         FileVariableName = "consentForm",
                         VariableValues = Image11
@@ -941,6 +943,8 @@ namespace PrideRel.ViewModels
                     caseVariable3List.Add(caseV39);
                 if (caseV40 != null)
                     caseVariable3List.Add(caseV40);
+                if (caseV41 != null)
+                    caseVariable3List.Add(caseV41);
 
                 // Stays empty unless exactly one team manager is found for an advisor.
                 string TeamManagerName = string.Empty;
@@ -1020,9 +1024,8 @@ namespace PrideRel.ViewModels
                 // Otherwise it is the customer's own nationality code.
                 caseVariable.Add(new CaseVariable { VariableName = "customerNationality", VariableValue = !Customer.IsSuccessful ? "1" : Customer.Result.Nationality.ToString() });
                 // The label appends "n" to the country name, so "Nigeria" becomes "Nigerian". The
-                // fixed fallback is used only when the country repository returned null, because
-                // Nationality starts as an empty Countries object.
-                caseVariable.Add(new CaseVariable { VariableName = "customerNationality_label", VariableValue = Nationality != null ? Nationality.Country + "n" : "Nigerian" });
+                // fixed fallback is used when no country was found, including a failed lookup.
+                caseVariable.Add(new CaseVariable { VariableName = "customerNationality_label", VariableValue = Nationality?.Country != null ? Nationality.Country + "n" : "Nigerian" });
                 caseVariable.Add(new CaseVariable { VariableName = "policyClass", VariableValue = "29" });
                 caseVariable.Add(new CaseVariable { VariableName = "policyClass_label", VariableValue = "Motor" });
                 // Only an exact, case-sensitive "Auto Plus" gets "7". Every other plan category
@@ -1106,7 +1109,7 @@ namespace PrideRel.ViewModels
                 caseVariable.Add(new CaseVariable { VariableName = "amountExpected", VariableValue = SelectedMotorProduct.Premium.ToString() });
                 caseVariable.Add(new CaseVariable { VariableName = "amountExpected_label", VariableValue = SelectedMotorProduct.Premium.ToString() });
                 caseVariable.Add(new CaseVariable { VariableName = "plateType", VariableValue = "" });
-                caseVariable.Add(new CaseVariable { VariableName = "plateType", VariableValue = "" });
+                caseVariable.Add(new CaseVariable { VariableName = "plateType_label", VariableValue = "" });
 
                 caseVariable.Add(new CaseVariable { VariableName = "minimumChekiValue", VariableValue = SelectedMotorProduct.CheckiMinValue.ToString() });
                 caseVariable.Add(new CaseVariable { VariableName = "maximumChekiValue", VariableValue = SelectedMotorProduct.CheckiMaxValue.ToString() });
@@ -1138,7 +1141,7 @@ namespace PrideRel.ViewModels
                 // 125000 gives "125,000" where the culture uses commas. amountExpected and
                 // amountUtilised send the plain value "125000".
                 caseVariable.Add(new CaseVariable { VariableName = "summaryAmountExpected", VariableValue = SelectedMotorProduct.Premium.ToString("N0") });
-                caseVariable.Add(new CaseVariable { VariableName = "summaryAmountExpected _label", VariableValue = SelectedMotorProduct.Premium.ToString("N0") });
+                caseVariable.Add(new CaseVariable { VariableName = "summaryAmountExpected_label", VariableValue = SelectedMotorProduct.Premium.ToString("N0") });
 
                 caseVariable.Add(new CaseVariable { VariableName = "policyProcessingCenter", VariableValue = LoggedAgent.PolicyProcessingRegion });
                 caseVariable.Add(new CaseVariable { VariableName = "policyProcessingCenterID", VariableValue = LoggedAgent.PolicyProcessingRegionID.ToString() });
@@ -1287,7 +1290,7 @@ namespace PrideRel.ViewModels
                     mailRequest.PolicyName = ProductPlan.PlanCategory;
                     mailRequest.QuoteId = ProductPlan.QuoteId;
                     var response = await _logical.QuoteIdMailAsync(mailRequest);
-                    if (response || !response)
+                    if (response)
                     {
                         await _pageDialogService.DisplayAlertAsync("Completed", "A Quote ID has been generated and sent to the customer's mail. Details to make payment are also in the sent mail", "Ok");
                     }

@@ -31,7 +31,9 @@ namespace PrideRel.BackOffice
     public class QuoteRequest { public string AgentCode { get; set; } public string Amount { get; set; } public string Email { get; set; } public string Surname { get; set; } public string OtherNames { get; set; } public string PolicyType { get; set; } }
     public class QuoteMailRequest { public string CustomerName { get; set; } public string EmailAddress { get; set; } public string PolicyName { get; set; } public string QuoteId { get; set; } }
     public class CaseVariableRecord { public string VariableName { get; set; } public string VariableValue { get; set; } }
-    public class CaseVariablesRecord { public List<CaseVariableRecord> caseVariable { get; set; } }
+    public class CaseFileRecord { public string FieldName { get; set; } public string FileName { get; set; } public string FileContent { get; set; } }
+    public class CaseFileVariableRecord { public string FileVariableName { get; set; } public List<List<CaseFileRecord>> VariableValues { get; set; } }
+    public class CaseVariablesRecord { public List<CaseVariableRecord> caseVariable { get; set; } public List<CaseFileVariableRecord> fileVariables { get; set; } }
     public class CaseRequest { public string name { get; set; } public string pro_uid { get; set; } public CaseVariablesRecord caseVariables { get; set; } }
     public class CaseMailRequest { public string AgentName { get; set; } public string AgentEmail { get; set; } public string CaseId { get; set; } public string CustomerNumber { get; set; } public string ProductClass { get; set; } public string ProductType { get; set; } }
     public class PaymentStartRequest { public string Email { get; set; } public string Amount { get; set; } }
@@ -53,6 +55,8 @@ namespace PrideRel.BackOffice
         public int NextSerial() => Interlocked.Increment(ref _serial);
 
         public string AddQuote(string amount) { var id = $"QT{DateTime.UtcNow:yyMMdd}{NextSerial():D5}"; lock (_gate) _quotes[id] = amount; return id; }
+        /// <summary>A case made here, as the app posted it, or null.</summary>
+        public CaseRequest Case(string id) { lock (_gate) return id != null && _cases.TryGetValue(id, out var found) ? found : null; }
         public string AddCase(CaseRequest request) { var id = (100000 + NextSerial()).ToString(); lock (_gate) { _cases[id] = request; Data.OnboardingCases.Add(new OnboardingCaseRecord { CaseId = id, Status = "Pending" }); } return id; }
         public string StartPayment(string amount) { var reference = $"PSK{Guid.NewGuid():N}".Substring(0, 19); lock (_gate) _payments[reference] = amount; return reference; }
         public bool IsStartedPayment(string reference) { lock (_gate) return reference != null && _payments.ContainsKey(reference); }

@@ -9,7 +9,7 @@ namespace PrideRel.BackOffice
     {
         public int Id { get; set; }
         public string Destination { get; set; }
-        /// <summary>The list the app asks the destination in: 1 for general, 3 for student and 2 for pilgrimage travel.</summary>
+        /// <summary>The list the app asks the destination in: 1 for general, 2 for student and 3 for pilgrimage travel.</summary>
         public int PlanType { get; set; }
         /// <summary>What the destination multiplies a variant's daily rate by.</summary>
         public double Loading { get; set; }
@@ -126,7 +126,7 @@ namespace PrideRel.BackOffice
                 return Results.Json(new
                 {
                     IsSuccessful = true,
-                    message = cost.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                    message = "The trip has been priced.",
                     ReturnedObject = new
                     {
                         BenefitName = variant.Benefits.Select(b => b.Name),

@@ -75,11 +75,12 @@ namespace PrideRel.Tests
 
         // VehicleDetailsPage: [1] registration, [2] chassis, [3] engine, [4] branch, [5] base rate, [6] EBB, [7] flood,
         // [8] TPPD value, [9] TPPD unit rate, [10] document, [11] upload, then the document rows and Proceed.
-        private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Summary(Phone phone)
+        private static (Prospect Prospect, ProductPlan Plan, Agent Agent) Summary(Phone phone, params string[] uploads)
         {
             var opened = Open(phone, "VehicleDetailsPage", "Auto Plus", "&PolicyType=Auto%20Plus&VehicleValue=1000000&VehicleMake=Toyota&VehicleModel=Corolla&VehicleYear=2020&MotorMakeId=1&MotorModelId=11");
-            phone.Run("type 1 LND 123 AB", "type 2 JTDBR32E720123456", "type 3 ENG778899", "pick 4 Ikeja", "type 5 2.5",
-                "pick 10 Client Signature", "tap 11", File(phone, "signature.png"), "tap 13");
+            var output = phone.Run(new[] { "type 1 LND 123 AB", "type 2 JTDBR32E720123456", "type 3 ENG778899", "pick 4 Ikeja", "type 5 2.5",
+                "pick 10 Client Signature", "tap 11", File(phone, "signature.png") }.Concat(uploads).ToArray());
+            phone.Run(Tap(output, "Proceed"));
             Assert.IsType<VehicleSummaryPage>(phone.Top);
             return opened;
         }
@@ -185,7 +186,7 @@ namespace PrideRel.Tests
         public void PayLaterGivesTheQuoteAndCaseIdsAndMailsTheCase()
         {
             using var phone = new Phone();
-            var (prospect, plan, agent) = Summary(phone);
+            var (prospect, plan, agent) = Summary(phone, "pick 10 Consent Form", "tap 11", File(phone, "consent.pdf"));
 
             var output = phone.Run("tap 2", "Ok", "Ok", "Ok");
 
@@ -199,6 +200,12 @@ namespace PrideRel.Tests
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + agent.EmailAddress) && m.Contains("Dear Adaeze Obi,") && m.Contains("Case " + saved.CaseId));
             Assert.Contains(_fixture.Mails(), m => m.Contains("To: " + prospect.Email) && m.Contains(saved.QuoteId));
             Assert.IsType<ProductLogPage>(phone.Top);
+            // The case carries the consent form uploaded after the signature, and the summary PDF lists no rider not chosen.
+            var files = _fixture.State.Case(saved.CaseId).caseVariables.fileVariables;
+            Assert.Contains(files.Single(f => f.FileVariableName == "consentForm").VariableValues[0], d => d.FieldName == "Consent Form");
+            var summary = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(files.Single(f => f.FileVariableName == "proposalForm").VariableValues[0][0].FileContent));
+            Assert.Contains("Rider1: \n", summary);
+            Assert.DoesNotContain("Car Tracker", summary);
             var log = output.Substring(output.LastIndexOf("== Product Log =="));
             Assert.Contains($"Quote ID: | {saved.QuoteId} | Case ID: | {saved.CaseId} | Referral Link | Refresh | Initiate Booking | Check Case Status\n", log);
 

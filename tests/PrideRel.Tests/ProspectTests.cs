@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PrideRel.Models;
 using PrideRel.Services.Contracts;
+using PrideRel.ViewModels;
 using PrideRel.Views;
 using Prism.Ioc;
 using Xunit;
@@ -116,6 +117,12 @@ namespace PrideRel.Tests
 
             var list = phone.Run("show");
             var row = list.Split('\n').First(l => l.Contains("row: EMEKA NWOSU"));
+            // A tap that fails (here with no agent) leaves the list ready for the next one.
+            var viewModel = (ProspectListPageViewModel)phone.Top.BindingContext;
+            viewModel.LoggedAgent = null;
+            phone.Run("tap " + row.Substring(1, row.IndexOf(']') - 1));
+            Assert.IsType<ProspectListPage>(phone.Top);
+            viewModel.LoggedAgent = agent;
             var output = phone.Run("tap " + row.Substring(1, row.IndexOf(']') - 1));
 
             Assert.IsType<ProductLogPage>(phone.Top);

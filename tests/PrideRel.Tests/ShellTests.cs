@@ -162,6 +162,11 @@ namespace PrideRel.Tests
             Assert.Contains("web: https://videos.example/productsads", output);
             Assert.Equal(new[] { "Home", "TrainingVideoPage", "Home", "ProductVideoPage", "Home" }, Pages(output).SkipWhile(p => p != "Home").ToArray());
             Assert.IsType<BaseNavigationPage>(phone.Top);
+
+            // Opened without an agent, Back still closes the video.
+            phone.Navigate("PrideRel:///BaseMasterDetailPage/MyNavigationPage/TrainingVideoPage");
+            Assert.DoesNotContain("error:", phone.Run("tap 1"));
+            Assert.IsType<BaseNavigationPage>(phone.Top);
         }
 
         [Fact]

@@ -105,9 +105,11 @@ namespace PrideRel.Tests
             Assert.Equal("2", saved.No_of_Persons);
             Assert.Equal(seeded.Plan.Id, saved.ProductPlanId);
 
-            // Student Travel asks destination list 3 and Pilgrimage Travel list 2, each priced from its own variants:
-            // Canada (1.2) Worldwide (300 a day) 14 days = 5,040; Saudi Arabia (1.0) Pilgrimage Basic (500 a day) = 7,000.
-            foreach (var (category, destination, variant, premium) in new[] { ("Student Travel", "Canada", "Worldwide", "NGN5,040.00"), ("Pilgrimage Travel", "Saudi Arabia", "Pilgrimage Basic", "NGN7,000.00") })
+            // Student Travel asks destination list 2 and Pilgrimage Travel list 3, each priced from its own variants:
+            // Canada (1.2) Worldwide (300 a day) 14 days = 5,040; Saudi Arabia (1.0) Pilgrimage Basic (500 a day) = 7,000;
+            // and Worldwide (Pearl) is priced as PEW: United States (2.0), 900 a day, 14 days = 25,200.
+            foreach (var (category, destination, variant, premium) in new[] { ("Student Travel", "Canada", "Worldwide", "NGN5,040.00"), ("Pilgrimage Travel", "Saudi Arabia", "Pilgrimage Basic", "NGN7,000.00"),
+                ("General Travel", "United States", "Worldwide (Pearl)", "NGN25,200.00") })
             {
                 var plan = new ProductPlan { Id = Guid.NewGuid(), ProspectId = seeded.Prospect.Id, PlanCategory = category, IsNotPolicyId = true };
                 phone.App.Container.Resolve<IRepositoryManager>().Connection.InsertAsync(plan).Wait();
