@@ -114,6 +114,8 @@ namespace PrideRel.ViewModels
         public string SelectedTppdvalue { get => _selectedTppdvalue; set => SetProperty(ref _selectedTppdvalue, value); }
         public string SelectedTppdAmountPayable { get => _selectedTppdAmountPayable; set => SetProperty(ref _selectedTppdAmountPayable, value); }
         public string ExtraTPPDBindable { get => _extraTPPDBindable; set => SetProperty(ref _extraTPPDBindable, value); }
+        /// <summary>The extra TPPD charge the TPPD picker last showed, 0 when none.</summary>
+        public double ExtraTPPDCalculated => double.TryParse(ExtraTPPDBindable, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out var extraTppd) ? extraTppd : 0;
         public double CarTrackerCalculated { get => _carTrackerCalculated; set => SetProperty(ref _carTrackerCalculated, value); }
         public double TotalPremium { get => _totalPremium; set => SetProperty(ref _totalPremium, value); }
         public string TotalPremiumBindable { get => _totalPremiumBindable; set => SetProperty(ref _totalPremiumBindable, value); }
@@ -223,7 +225,6 @@ namespace PrideRel.ViewModels
             {
                 Guid.TryParse(_received["ProspectId"]?.ToString(), out var prospectId);
                 Guid.TryParse(_received["ProductPlanId"]?.ToString(), out var productPlanId);
-                double.TryParse(ExtraTPPDBindable, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out var extraTppd);
                 var motorProduct = new MotorProduct
                 {
                     Id = Guid.NewGuid(),
@@ -259,7 +260,7 @@ namespace PrideRel.ViewModels
                     IsExtraTppd = !string.IsNullOrEmpty(SelectedTppdvalue) && !string.IsNullOrEmpty(SelectedTppdAmountPayable),
                     ExtraTppdValue = SelectedTppdvalue,
                     ExtraTppdChoice = SelectedTppdAmountPayable,
-                    ExtraTppdAmount = extraTppd
+                    ExtraTppdAmount = ExtraTPPDCalculated
                 };
                 await _motorProductRepository.SaveAsync(motorProduct);
                 await _motorRidersRepository.SaveAsync(riders);

@@ -76,9 +76,7 @@ namespace PrideRel.Views
                     viewModel.FloodBindable = 0.ToString();
                 }
 
-                // Extra TPPD is read back from the amount the TPPD picker handler last showed.
-                double.TryParse(viewModel.ExtraTPPDBindable, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out var extraTppd);
-                viewModel.TotalPremium = viewModel.BaseRateCalculated + viewModel.EBBCalculated + viewModel.FloodCalculated + extraTppd + viewModel.CarTrackerCalculated;
+                viewModel.TotalPremium = viewModel.BaseRateCalculated + viewModel.EBBCalculated + viewModel.FloodCalculated + viewModel.ExtraTPPDCalculated + viewModel.CarTrackerCalculated;
                 viewModel.TotalPremiumBindable = viewModel.TotalPremium.ToString("N0");
 
 
